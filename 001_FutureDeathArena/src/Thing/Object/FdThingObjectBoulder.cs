@@ -1,0 +1,69 @@
+using System;
+using AlreNo;
+using AlreNo.Collision;
+using AlreNo.Controls;
+using AlreNo.Globals;
+using AlreNo.Level;
+using AlreNo.Level.TileSystem;
+using AlreNo.Level.TileSystem.EventAssignment;
+using AlreNo.LineSystem;
+using AlreNo.Render;
+using AlreNo.Service.Bitmap;
+using AlreNo.Storage;
+using AlreNo.Thing;
+using AlreNo.Thing.Runs;
+using AlreNo.Thing.System;
+using AlreNo.ThingKit;
+using AlreNo.Utils;
+using AlreNo.Utils.Heat;
+using AlreNo.Utils.ScreenEffectSystem;
+using AlreNo.Utils.Shader;
+using AlreNo.Utils.Texture.TextureParticleSystem;
+using AlreNo.Utils.Tool;
+using AlreNo.Window;
+
+namespace FutureDeathArena.Thing.Object {
+    /// <summary>
+    /// Boulder that falls straight down faster each frame, ignoring baked collision, until it is
+    /// below the camera.
+    /// </summary>
+    class FdThingObjectBoulder : FdThing {
+
+        public float mDirectionY;
+        public float mAccel;
+
+        public FdThingObjectBoulder() {
+
+        }
+
+        #region OTA Event Methods
+
+        public override void Do_JustStarted() {
+            base.Do_JustStarted();
+
+            mDirectionY = 1.0f;
+            mAccel = 0.0f;
+
+            Get_Body().mIgnoreBakedCollision = true;
+            Get_Body().mCannotBePushed = true;
+            Get_Body().mType = 70;
+        }
+
+        public override void Do_Action() {
+            base.Do_Action();
+
+            if (Is_UnderCamera()) {
+                Do_SetComplete();
+                return;
+            }
+
+            // Speed grows linearly each frame. With BASE_SPEED 2 and ACCEL 0.5, frame n moves 2 +
+            // 0.5n.
+            Do_Move(0, mAccel + (mDirectionY * Get_TuningAsFloat("BASE_SPEED")));
+
+            mAccel += Get_TuningAsFloat("ACCEL");
+        }
+
+        #endregion
+    }
+}

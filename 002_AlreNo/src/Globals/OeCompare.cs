@@ -1,0 +1,8 @@
+namespace AlreNo.Globals {
+    /// <summary>
+    /// Ordering contract taking any object.
+    /// </summary>
+    public interface OeCompare {
+        int CompareTo(object o);
+    }
+}

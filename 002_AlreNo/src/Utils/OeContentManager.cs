@@ -1,0 +1,22 @@
+using Microsoft.Xna.Framework.Content;
+using System;
+
+namespace AlreNo.Utils
+{
+	/// <summary>
+	/// Content manager that hands loaded disposables to a no-op, so it keeps no record of them to
+	/// release on unload.
+	/// </summary>
+	class OeContentManager : ContentManager
+	{
+		public OeContentManager(IServiceProvider serviceProvider) : base(serviceProvider) {}
+		public override T Load<T>(String assetName)
+		{
+			return ReadAsset<T>(assetName, IgnoreDisposableAsset);
+		}
+		void IgnoreDisposableAsset(IDisposable disposable)
+		{
+			//Normally we would keep track of disposables, this override allows us to control those disposables
+		}
+	}
+}
