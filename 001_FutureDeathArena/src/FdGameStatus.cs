@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using AlreNo.CollisionPhysics;
 using AlreNo.Collections;
 using AlreNo.Utils;
 using AlreNo.Globals;

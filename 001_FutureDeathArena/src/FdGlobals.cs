@@ -1,5 +1,4 @@
 using AlreNo.Globals;
-using AlreNo.Save.Data;
 using AlreNo.Utils;
 using AlreNo.Input;
 using AlreNo.Resources;

@@ -1,14 +1,12 @@
 using System;//Math
 using Microsoft.Xna.Framework;//Color
 using Microsoft.Xna.Framework.Graphics;//GraphicsDevice
-using AlreNo.Debug;//oedebug
 using AlreNo.Globals;//drawtool
 using AlreNo.Resources;//audiomanager
 using AlreNo.Utils;//configfilezzz
 using AlreNo.Input;//oeinput
 using AlreNo.Collections;//OeList
 
-using FutureDeathArena.Bf.Map;
 using FutureDeathArena.Thing.Sys;
 
 namespace FutureDeathArena

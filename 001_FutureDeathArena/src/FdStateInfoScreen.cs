@@ -7,7 +7,6 @@ using AlreNo.Utils;//configfilezzz
 using AlreNo.Input;//oeinput
 using AlreNo.Collections;//OeList
 
-using FutureDeathArena.Bf.Map;
 using FutureDeathArena.Thing.Sys;
 
 namespace FutureDeathArena

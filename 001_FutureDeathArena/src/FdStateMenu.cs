@@ -5,7 +5,6 @@ using AlreNo.Resources;//audiomanager
 using AlreNo.Utils;//spritebatch
 using AlreNo.Input;//oeinput
 
-using FutureDeathArena.Bf.Map;
 
 namespace FutureDeathArena
 {

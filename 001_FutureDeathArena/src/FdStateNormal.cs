@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using AlreNo.Resources;
 using AlreNo.Globals;
 using AlreNo.Input;
-using AlreNo.Api;
 
 namespace FutureDeathArena {
 	/// <summary>

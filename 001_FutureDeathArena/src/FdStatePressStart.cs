@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using AlreNo.Api;
 using AlreNo.Globals;
 using AlreNo.Input;
 using AlreNo.Resources;

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using AlreNo.Globals;
-using AlreNo.Interfaces;
 using AlreNo.Resources;
 using AlreNo.Utils;
 

@@ -5,7 +5,6 @@ using AlreNo.Core;
 using Microsoft.Xna.Framework.Input;
 using AlreNo.Resources;
 using AlreNo.Globals;
-using AlreNo.Shapes;
 
 namespace FutureDeathArena {
 	/// <summary>

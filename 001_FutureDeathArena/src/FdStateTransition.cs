@@ -1,11 +1,8 @@
 using System;
 using AlreNo.Utils;
-using AlreNo.Sprite;
 using AlreNo.LevelData;
-using AlreNo.Background;
 using AlreNo.Resources;
 using AlreNo.Collision;
-using AlreNo.Particle;
 using AlreNo.Core;
 using FutureDeathArena.Thing.Sys;
 

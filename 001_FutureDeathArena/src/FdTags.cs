@@ -1,4 +1,3 @@
-using AlreNo.Tag;
 
 namespace FutureDeathArena
 {	

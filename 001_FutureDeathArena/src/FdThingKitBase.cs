@@ -1,11 +1,8 @@
 using AlreNo.Thing;
-using AlreNo.Map;
-using AlreNo.Sprite.SpriteData;
 using AlreNo.Utils;
 using AlreNo.ThingKit;
 using AlreNo.Resources;
 
-using FutureDeathArena.Thing.Movement;
 using FutureDeathArena.Thing.Sys;
 
 namespace FutureDeathArena

@@ -1,15 +1,6 @@
 using System;
 using Microsoft.Xna.Framework.Graphics;
-using AlreNo.Assets.Resource;
-using AlreNo.Borders;
-using AlreNo.Camera;
-using AlreNo.CoreEngine.System;
-using AlreNo.Assets.Resource.Libraries;
-using AlreNo.Assets.Logic.Resource.Libraries;
-using AlreNo.Assets.Resource.Libraries.Managers;
-using AlreNo.Thing.Sprite;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Draw;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;

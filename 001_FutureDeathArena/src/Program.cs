@@ -1,5 +1,4 @@
 using AlreNo;
-using AlreNo.Debug;
 
 namespace FutureDeathArena {
     class Program {

@@ -1,5 +1,4 @@
 using System;
-using AlreNo.GameState;
 using System.IO;
 using AlreNo.Globals;
 using Microsoft.Xna.Framework;

@@ -1,9 +1,6 @@
 using System;
-using AlreNo.Assets;
 using AlreNo.Collections;
-using AlreNo.Debug;
 using AlreNo.Globals;
-using AlreNo.LevelData.Extension;
 using AlreNo.Thing;
 using AlreNo.Utils;
 using FutureDeathArena.Thing.Object;

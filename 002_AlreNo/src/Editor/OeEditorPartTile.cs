@@ -6,7 +6,6 @@ using AlreNo.LevelData;
 using AlreNo.Globals;
 using AlreNo.Gui;
 using AlreNo.Editor;
-using AlreNo.Animation;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace AlreNo.Editor

@@ -2,7 +2,6 @@ using System;
 using AlreNo.Collections;
 using AlreNo.Core;
 using AlreNo.Globals;
-using AlreNo.Sheets;
 using AlreNo.Utils;
 
 namespace AlreNo.Globals

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using AlreNo.Globals;
 using AlreNo.Resources;
-using AlreNo.GameObjects.Sprite;
 using AlreNo.Collections;
 using AlreNo.LevelData;
 

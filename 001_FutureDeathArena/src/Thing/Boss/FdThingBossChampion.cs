@@ -1,11 +1,8 @@
 using System;
-using FutureDeathArena.Setting;
 using FutureDeathArena.Thing.Enemy;
 using FutureDeathArena.Thing.Object;
 using AlreNo.Collision;
-using AlreNo.ImageEffects;
 using AlreNo.LevelData;
-using AlreNo.Thing.ThingKit;
 using AlreNo.Utils;
 using AlreNo.Thing;
 

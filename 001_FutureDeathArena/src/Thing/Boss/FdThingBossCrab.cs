@@ -3,7 +3,6 @@ using AlreNo.Utils;
 using AlreNo.Thing;
 using AlreNo.Collision;
 using AlreNo.LevelData;
-using AlreNo.ThingKit.OeThingKitBase;
 using AlreNo.Globals;
 
 namespace FutureDeathArena.Thing.Boss

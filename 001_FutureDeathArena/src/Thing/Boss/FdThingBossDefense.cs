@@ -1,14 +1,10 @@
 using AlreNo.Collections;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Boss;
 using AlreNo.Utils;
-using AlreNo.Utils.ExceptionSystem;
 using AlreNo.Collision;
 using AlreNo.Thing;
 using AlreNo.LevelData;
 using AlreNo.Resources;
-using OrangeService.GameBase.Generic;
-using OrangeService.Resource;
 using Microsoft.Xna.Framework;
 
 namespace FutureDeathArena.Thing.Boss

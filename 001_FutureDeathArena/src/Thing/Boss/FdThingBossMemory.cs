@@ -1,13 +1,8 @@
 using System;
-using FutureDeathArena.Core;
-using FutureDeathArena.Thing.Effect;
 using FutureDeathArena.Thing.Enemy;
-using FutureDeathArena.Thing.Miscellaneous;
-using FutureDeathArena.Thing.Prize;
 using AlreNo;
 using AlreNo.Collision;
 using AlreNo.LevelData;
-using AlreNo.Particle;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;

@@ -1,6 +1,4 @@
-using FutureDeathArena.Thing.Kit.OneArmKit;
 using AlreNo.Utils;
-using AlreNo.ThingKit.OeEnemyKit;
 
 namespace FutureDeathArena.Thing.Boss
 {

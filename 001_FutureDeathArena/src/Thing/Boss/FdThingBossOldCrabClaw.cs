@@ -1,7 +1,6 @@
 using AlreNo;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.OeEnemyKit;
 using AlreNo.Utils;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using AlreNo;
 using AlreNo.Collision;
 using AlreNo.LevelData;
-using AlreNo.Particle;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;

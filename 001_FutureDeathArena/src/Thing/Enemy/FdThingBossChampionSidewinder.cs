@@ -1,6 +1,5 @@
 using AlreNo.Thing;
 using AlreNo.Utils;
-using AlreNo.Utils.XnaWrappers;
 
 namespace FutureDeathArena.Thing.Enemy
 {

@@ -1,6 +1,5 @@
 using AlreNo.Thing;
 using AlreNo.Utils;
-using AlreNo.Utils.XnaWrappers;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace FutureDeathArena.Thing.Enemy

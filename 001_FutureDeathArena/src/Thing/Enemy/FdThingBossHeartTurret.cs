@@ -1,14 +1,9 @@
 using AlreNo;
-using FutureDeathArena.Thing.Map;
-using AlreNo.Sprite;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using AlreNo.GameState;
-using AlreNo.Particle;
 using AlreNo.Collision;
 using FutureDeathArena.Thing.Object;
-using AlreNo.File;
 
 namespace FutureDeathArena.Thing.Enemy
 {

@@ -1,11 +1,8 @@
 using AlreNo;
-using FutureDeathArena.Thing.Map;
 using AlreNo.Collision;
-using AlreNo.Sprite;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using AlreNo.GameState;
 
 namespace FutureDeathArena.Thing.Enemy
 {

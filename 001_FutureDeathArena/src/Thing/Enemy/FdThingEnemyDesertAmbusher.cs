@@ -1,13 +1,8 @@
 using AlreNo;
-using FutureDeathArena.Thing.Map;
-using AlreNo.Sprite;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using AlreNo.GameState;
-using AlreNo.Particle;
 using AlreNo.Collision;
-using AlreNo.Path;
 
 namespace FutureDeathArena.Thing.Enemy
 {

@@ -2,15 +2,11 @@ using AlreNo.Utils;
 using AlreNo;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using AlreNo.Sprite;
-using AlreNo.Audio;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.Action;
 using AlreNo.Input;
 using AlreNo.Collections;
 using AlreNo.LevelData;
-using AlreNo.Sprite.Effect;
 
 namespace FutureDeathArena.Thing.Enemy
 {

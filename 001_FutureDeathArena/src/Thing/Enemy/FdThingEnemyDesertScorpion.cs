@@ -1,13 +1,9 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using AlreNo;
-using AlreNo.Action;
-using AlreNo.Audio;
 using AlreNo.Collections;
 using AlreNo.Input;
 using AlreNo.LevelData;
-using AlreNo.Sprite;
-using AlreNo.Sprite.Effect;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;

@@ -1,5 +1,4 @@
 using AlreNo.Collision;
-using AlreNo.GameState;
 using AlreNo.Globals;
 using AlreNo.LevelData;
 using AlreNo.Thing;

@@ -1,5 +1,3 @@
-using AlreNo.GameState;
-using AlreNo.Tile;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
 

@@ -1,4 +1,3 @@
-using AlreNo.GameState;
 using AlreNo.Globals;
 using AlreNo.LevelData;
 using AlreNo.Thing;

@@ -1,6 +1,5 @@
 using AlreNo.LevelData;
 using AlreNo.Utils;
-using AlreNo.GameState;
 using AlreNo.Globals;
 
 namespace FutureDeathArena.Thing.Enemy

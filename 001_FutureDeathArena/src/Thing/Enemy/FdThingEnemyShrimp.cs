@@ -1,12 +1,6 @@
 using AlreNo.Collision;
 using AlreNo.Collections;
-using AlreNo.Number;
 using AlreNo.Utils;
-using OrangeService.Collision;
-using OrangeService.Thing.Interlock;
-using OrangeService.ThingKit;
-using OrangeService.ThingKit.ThingKitPlugins;
-using FutureDeathArena.Map;
 
 namespace FutureDeathArena.Thing.Enemy
 {

@@ -1,5 +1,3 @@
-using OrangeService.ThingKit.ThingKitPlugins;
-using OrangeService.ThingKit;
 using AlreNo.Collision;
 using AlreNo.Utils;
 

@@ -1,9 +1,5 @@
 using AlreNo.Collision;
 using AlreNo.Utils;
-using OrangeService.ThingKit;
-using OrangeService.ThingKit.ThingKitPlugins;
-using AlreNo.Number;
-using OrangeService.Collision;
 
 namespace FutureDeathArena.Thing.Enemy
 {

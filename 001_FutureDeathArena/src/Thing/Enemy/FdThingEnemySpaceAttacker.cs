@@ -1,5 +1,3 @@
-using OrangeService.ThingKit;
-using OrangeService.ThingKit.ThingKitPlugins;
 using AlreNo.Utils;
 using AlreNo.Thing;
 

@@ -1,6 +1,3 @@
-using OrangeService.Collision;
-using OrangeService.ThingKit;
-using OrangeService.ThingKit.ThingKitPlugins;
 using AlreNo.Utils;
 using AlreNo.Collections;
 using AlreNo.Thing;

@@ -1,12 +1,9 @@
-using FutureDeathArena.Thing.FX;
 using AlreNo.Input;
 using AlreNo.Thing;
 using AlreNo.Utils;
 using AlreNo.Collision;
 using AlreNo.Globals;
-using AlreNo.Context;
 using Microsoft.Xna.Framework.Graphics ;
-using FutureDeathArena.Scripts;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
  

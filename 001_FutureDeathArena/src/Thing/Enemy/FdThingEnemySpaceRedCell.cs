@@ -1,12 +1,8 @@
-using FutureDeathArena.Thing.FX;
 using AlreNo.Input;
 using AlreNo.Thing;
 using AlreNo.Utils;
 using AlreNo.Collision;
 using AlreNo.Globals;
-using AlreNo.Context;
-using FutureDeathArena.Level;
-using FutureDeathArena.Scripts;
 using Microsoft.Xna.Framework.Graphics ;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;

@@ -1,6 +1,5 @@
 namespace FutureDeathArena.Thing.Enemy
 {
-    using AlreNo.Level;
     using AlreNo.Thing;
     using AlreNo.Utils;
 

@@ -1,6 +1,5 @@
 namespace FutureDeathArena.Thing.Enemy
 {
-    using FutureDeathArena.Render;
     using AlreNo.Thing;
     using AlreNo.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using FutureDeathArena.Thing.Player;
 using AlreNo.Utils;
 using AlreNo.Globals;
 

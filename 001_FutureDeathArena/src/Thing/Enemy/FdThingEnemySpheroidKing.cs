@@ -1,6 +1,5 @@
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using FutureDeathArena.Thing.Player;
 using AlreNo.Utils;
 using AlreNo.Globals;
 

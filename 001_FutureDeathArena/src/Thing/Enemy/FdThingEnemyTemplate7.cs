@@ -1,25 +1,7 @@
 using AlreNo.LevelData;
-using AlreNo.System;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using FutureDeathArena.Kit;
-using FutureDeathArena.Badge;
-using FutureDeathArena.System;
-using FutureDeathArena.Thing.MobileEffect;
-using FutureDeathArena.Thing.MobileInteractable;
-using FutureDeathArena.Kit._6.ThingKit;
-using FutureDeathArena.Kit._6.UtilKit.AssetKit;
-using FutureDeathArena.Kit._6.UtilKit.CreatorKit;
-using FutureDeathArena.Kit._6.UtilKit.GeneralKit;
-using FutureDeathArena.Kit._6.UtilKit.SettingsKit;
-using FutureDeathArena.Kit._6.OrangeKit.MobileKit;
-using FutureDeathArena.Kit._6.OrangeKit.PhysicsKit;
-using FutureDeathArena.Kit._6.OrangeKit.GeneralKit;
-using FutureDeathArena.Kit._6.MonogameKit;
-using FutureDeathArena.Kit._6.CollisionKit;
-using FutureDeathArena.Core;
-using FutureDeathArena.Logic;
 
 namespace FutureDeathArena.Thing.Enemy
 {

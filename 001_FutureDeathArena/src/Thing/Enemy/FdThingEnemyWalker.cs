@@ -1,26 +1,8 @@
 using AlreNo.LevelData;
-using AlreNo.System;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
 using System;
-using FutureDeathArena.Kit;
-using FutureDeathArena.Badge;
-using FutureDeathArena.System;
-using FutureDeathArena.Thing.MobileEffect;
-using FutureDeathArena.Thing.MobileInteractable;
-using FutureDeathArena.Kit._6.ThingKit;
-using FutureDeathArena.Kit._6.UtilKit.AssetKit;
-using FutureDeathArena.Kit._6.UtilKit.CreatorKit;
-using FutureDeathArena.Kit._6.UtilKit.GeneralKit;
-using FutureDeathArena.Kit._6.UtilKit.SettingsKit;
-using FutureDeathArena.Kit._6.OrangeKit.MobileKit;
-using FutureDeathArena.Kit._6.OrangeKit.PhysicsKit;
-using FutureDeathArena.Kit._6.OrangeKit.GeneralKit;
-using FutureDeathArena.Kit._6.MonogameKit;
-using FutureDeathArena.Kit._6.CollisionKit;
-using FutureDeathArena.Core;
-using FutureDeathArena.Logic;
 
 namespace FutureDeathArena.Thing.Enemy
 {
@@ -61,12 +43,12 @@ namespace FutureDeathArena.Thing.Enemy
             mTimerSurprised = new OeFrameTimer();
         }
 
-        public void CallbackHit(Object o)
+        public void CallbackHit(object o)
         {
             Do_ShootBullet(true, 0, Get_TuningAsFloat("BULLET_SPEED"));
         }
 
-        public void CallbackDeath(Object o)
+        public void CallbackDeath(object o)
         {
             Do_EightWayShot(Get_TuningAsFloat("BULLET_SPEED_EXPLODE"));
         }

@@ -1,7 +1,6 @@
 using System;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Data;
 using AlreNo.Utils;
 using AlreNo.LevelData;
 
@@ -42,12 +41,12 @@ namespace FutureDeathArena.Thing.Enemy
 			mTimerSurprised = new OeFrameTimer();
 		}
 		
-		public void CallbackHit(Object o)
+		public void CallbackHit(object o)
 		{
 			Do_ShootBullet(true, 0, Get_TuningAsFloat("BULLET_SPEED"));
 		}
 		
-		public void CallbackDeath(Object o)
+		public void CallbackDeath(object o)
 		{
 			Do_EightWayShot(Get_TuningAsFloat("BULLET_SPEED_EXPLODE"));
 		}

@@ -1,6 +1,5 @@
 using AlreNo.LevelData;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Data;
 using AlreNo.Utils;
 using AlreNo.Thing;
 

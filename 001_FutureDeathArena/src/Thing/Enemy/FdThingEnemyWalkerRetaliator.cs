@@ -1,7 +1,6 @@
 using System;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Data;
 using AlreNo.Utils;
 using AlreNo.LevelData;
 
@@ -44,7 +43,7 @@ namespace FutureDeathArena.Thing.Enemy
 			mTimerShoot = new OeFrameTimer();
 		}
 		
-		public void CallbackOnHit(Object o)
+		public void CallbackOnHit(object o)
 		{
 			FdThingKitBasicEnemy kit = (FdThingKitBasicEnemy) o;
 		
@@ -75,7 +74,7 @@ namespace FutureDeathArena.Thing.Enemy
 			}
 		}
 		
-		public void CallbackOnDeath(Object o)
+		public void CallbackOnDeath(object o)
 		{
 			Do_EightWayShot(Get_TuningAsFloat("BULLET_SPEED_EXPLODE"));
 		}

@@ -1,6 +1,5 @@
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.ThingKit.Data;
 using AlreNo.Utils;
 using AlreNo.LevelData;
 

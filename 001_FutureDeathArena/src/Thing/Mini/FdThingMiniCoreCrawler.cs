@@ -3,10 +3,7 @@ using AlreNo.Collision;
 using AlreNo.LevelData;
 using AlreNo.Thing;
 using AlreNo.ThingKit;
-using AlreNo.Tuning;
 using AlreNo.Utils;
-using FutureDeathArena.Build;
-using FutureDeathArena.Tool;
 
 namespace FutureDeathArena.Thing.Mini
 {

@@ -2,24 +2,11 @@ using System;
 using System.Linq;
 using AlreNo;
 using AlreNo.LevelData;
-using AlreNo.Audio;
 using AlreNo.Resources;
-using AlreNo.Resources.ResourceTypes;
-using AlreNo.Graphics;
 using AlreNo.Utils;
 using AlreNo.Thing;
-using AlreNo.Shooter;
-using AlreNo.Thing.Child;
-using AlreNo.Thing.Helper;
 using AlreNo.ThingKit;
-using AlreNo.Event;
-using AlreNo.Particle;
-using AlreNo.Things.Utils;
 using AlreNo.Collision;
-using AlreNo.Things.ThingKit;
-using AlreNo.Resources.StringIds;
-using AlreNo.Things.Platforms;
-using FutureDeathArena.ThingKit;
 
 namespace FutureDeathArena.Thing.Mini
 {
@@ -210,7 +197,7 @@ namespace FutureDeathArena.Thing.Mini
             mTimerMoveFinalReorientDelay = new OeFrameTimer();
         }
 
-        public void Callback(Object o)
+        public void Callback(object o)
         {
             DestroyMySummons(/* bigBullet */  true, /* bullet */ true, /* bouncer */ true, /* orby */ true);
             Do_SummonCore();

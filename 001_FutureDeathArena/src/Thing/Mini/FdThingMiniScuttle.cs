@@ -1,9 +1,7 @@
 using AlreNo;
 using AlreNo.Collision;
-using AlreNo.Data;
 using AlreNo.LevelData;
 using AlreNo.Thing;
-using AlreNo.ThingKit.OeThingKitBase;
 using AlreNo.Utils;
 namespace FutureDeathArena.Thing.Mini
 {

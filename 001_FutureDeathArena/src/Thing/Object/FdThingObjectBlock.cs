@@ -1,26 +1,10 @@
 using System;
 using AlreNo;
 using AlreNo.Collision;
-using AlreNo.Controls;
 using AlreNo.Globals;
-using AlreNo.Level;
-using AlreNo.Level.TileSystem;
-using AlreNo.Level.TileSystem.EventAssignment;
-using AlreNo.LineSystem;
-using AlreNo.Render;
-using AlreNo.Service.Bitmap;
-using AlreNo.Storage;
 using AlreNo.Thing;
-using AlreNo.Thing.Runs;
-using AlreNo.Thing.System;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using AlreNo.Utils.Heat;
-using AlreNo.Utils.ScreenEffectSystem;
-using AlreNo.Utils.Shader;
-using AlreNo.Utils.Texture.TextureParticleSystem;
-using AlreNo.Utils.Tool;
-using AlreNo.Window;
 
 namespace FutureDeathArena.Thing.Object {
     /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using Microsoft.Xna.Framework;
-using AlreNo.Graphics;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
 using AlreNo.Collision;
-using FutureDeathArena.Sprite;
 
 namespace FutureDeathArena.Thing.Object
 {

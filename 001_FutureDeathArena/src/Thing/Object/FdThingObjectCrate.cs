@@ -1,12 +1,9 @@
 using System;
 using Microsoft.Xna.Framework;
 using AlreNo.Utils;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using AlreNo.Particle;
-using FutureDeathArena.Sprite;
 using FutureDeathArena.Thing.Sys;
 
 namespace FutureDeathArena.Thing.Object

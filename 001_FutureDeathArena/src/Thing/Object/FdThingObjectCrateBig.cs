@@ -1,12 +1,9 @@
 using System;
 using Microsoft.Xna.Framework;
 using AlreNo.Utils;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using AlreNo.Particle;
-using FutureDeathArena.Sprite;
 using AlreNo.ThingKit;
 
 namespace FutureDeathArena.Thing.Object
@@ -26,7 +23,7 @@ namespace FutureDeathArena.Thing.Object
 			this.Get_Kit().mCallbackOnDeath = this.Callback;
 		}
 
-		public void Callback(Object caller)
+		public void Callback(object caller)
 		{
 			this.Imprint(0);
 		}

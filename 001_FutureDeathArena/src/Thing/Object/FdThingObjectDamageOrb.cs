@@ -1,11 +1,8 @@
 using System;
 using AlreNo.Utils;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using FutureDeathArena.Sprite;
-using AlreNo.Particle;
 
 namespace FutureDeathArena.Thing.Object
 {

@@ -1,12 +1,9 @@
 using AlreNo.Collections;
 using AlreNo.ThingKit;
 using AlreNo.Utils;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using FutureDeathArena.Sprite;
-using AlreNo.Particle;
 
 namespace FutureDeathArena.Thing.Object
 {

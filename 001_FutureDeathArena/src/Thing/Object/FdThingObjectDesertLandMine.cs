@@ -1,10 +1,8 @@
 using System;
 using AlreNo.Utils;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using FutureDeathArena.Sprite;
 
 namespace FutureDeathArena.Thing.Object
 {

@@ -1,9 +1,7 @@
 using System;
-using AlreNo.Graphics;
 using AlreNo.LevelData;
 using AlreNo.Collision;
 using AlreNo.Thing;
-using FutureDeathArena.Sprite;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object

@@ -1,7 +1,6 @@
 using System;
 using FutureDeathArena.Thing.Sys;
 using AlreNo.Collision;
-using AlreNo.Thing.Object;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object

@@ -1,6 +1,5 @@
 using System;
 using AlreNo.Collision;
-using AlreNo.Thing.Object;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object

@@ -1,7 +1,5 @@
 using System;
 using AlreNo.Collision;
-using AlreNo.Graphic;
-using AlreNo.Thing.Object;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object

@@ -1,8 +1,6 @@
 using System;
-using FutureDeathArena.Data;
 using AlreNo;
 using AlreNo.Collision;
-using AlreNo.Thing.Object;
 using AlreNo.Utils;
 namespace FutureDeathArena.Thing.Object
 {

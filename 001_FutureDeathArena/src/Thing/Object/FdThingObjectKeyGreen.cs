@@ -1,6 +1,5 @@
 using System;
 using AlreNo.Collision;
-using AlreNo.Thing.Object;
 
 namespace FutureDeathArena.Thing.Object
 {

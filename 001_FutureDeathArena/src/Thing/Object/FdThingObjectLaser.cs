@@ -1,7 +1,6 @@
 using System;
 using AlreNo;
 using AlreNo.Collision;
-using AlreNo.Thing.Object;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object

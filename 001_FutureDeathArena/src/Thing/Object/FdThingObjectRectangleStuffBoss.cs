@@ -1,5 +1,5 @@
 using AlreNo.Collision;
-using static FutureDeathArena.Thing.Sys.FdThing;
+using static FutureDeathArena.Thing.FdThing;
 using AlreNo.Thing;
 using AlreNo.LevelData;
 using AlreNo.Globals;
@@ -8,7 +8,6 @@ using FutureDeathArena.Thing.Sys;
 using AlreNo.ThingKit;
 using System.Linq.Expressions;
 using AlreNo.Utils;
-using FutureDeathArena.LevelWorld;
 using static FutureDeathArena.Thing.Sys.FdThingEnemy;
 using FutureDeathArena.Thing.Enemy;
 

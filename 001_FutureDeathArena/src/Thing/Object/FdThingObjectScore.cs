@@ -1,10 +1,9 @@
 using AlreNo.Collision;
-using static FutureDeathArena.Thing.Sys.FdThing;
+using static FutureDeathArena.Thing.FdThing;
 using AlreNo.Thing;
 using AlreNo.LevelData;
 using AlreNo.Globals;
 using AlreNo.Utils;
-using FutureDeathArena.LevelWorld;
 using FutureDeathArena.Thing.Sys;
 
 namespace FutureDeathArena.Thing.Object

@@ -1,5 +1,5 @@
 using AlreNo.Collision;
-using static FutureDeathArena.Thing.Sys.FdThing;
+using static FutureDeathArena.Thing.FdThing;
 using AlreNo.Thing;
 using AlreNo.Collections;
 using FutureDeathArena.Thing.Sys;

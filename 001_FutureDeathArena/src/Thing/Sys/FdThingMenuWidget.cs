@@ -1,6 +1,5 @@
 using System;
 using AlreNo.Thing;
-using AlreNo.Map;
 using AlreNo.Resources;
 using AlreNo.Utils;
 using AlreNo.Collections;

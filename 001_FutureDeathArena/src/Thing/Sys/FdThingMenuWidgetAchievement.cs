@@ -1,5 +1,4 @@
 using AlreNo;
-using AlreNo.Thing2D;
 using AlreNo.Utils;
 using FutureDeathArena;
 using AlreNo.Resources;

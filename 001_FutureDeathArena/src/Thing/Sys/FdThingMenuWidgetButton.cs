@@ -1,7 +1,5 @@
 namespace FutureDeathArena.Thing.Sys
 {
-	using FutureDeathArena.Globals;
-	using FutureDeathArena.Map;
 	using Microsoft.Xna.Framework;
 	using AlreNo.Collections;
 	using AlreNo.Globals;

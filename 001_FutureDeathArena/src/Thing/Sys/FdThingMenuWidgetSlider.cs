@@ -1,6 +1,5 @@
 #region
 
-using FutureDeathArena.Custom;
 using AlreNo.Globals;
 using AlreNo.Input;
 using AlreNo.Resources;

@@ -1,8 +1,6 @@
 #region
 
-using FutureDeathArena.Custom;
 using AlreNo.Globals;
-using AlreNo.Serial;
 using AlreNo.Thing;
 using AlreNo.Utils;
 

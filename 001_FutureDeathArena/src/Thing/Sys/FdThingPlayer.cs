@@ -8,7 +8,6 @@ using AlreNo.LevelData;
 using AlreNo.Resources;
 using AlreNo.Thing;
 using AlreNo.Utils;
-using FutureDeathArena.Core;
 using FutureDeathArena.Thing.Object;
 
 namespace FutureDeathArena.Thing.Sys
