@@ -18,6 +18,7 @@ namespace FutureDeathArena
 
         public static bool NEW_HIGH_SCORE = false;
         public static bool NEW_BEST_TIME = false;
+        public const int GUN_STRONG_Y = 8;
 
         /// <summary>
         /// Submits SCORE and TIME to leaderboards keyed by player type and difficulty; debug builds

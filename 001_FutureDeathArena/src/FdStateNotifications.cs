@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using AlreNo.Collections;
+using AlreNo.Globals;
 using AlreNo.Input;
 using AlreNo.Resources;
 using AlreNo.Utils;

@@ -17,6 +17,54 @@ namespace FutureDeathArena.Thing {
 	class FdThing : OeThing {
 		public const String STR_DEFAULT_ENEMY_BULLET = "OBJECT_BULLET_MG_ENEMY";
 
+		// Collision bits: tile values of FdCollisionEngine and body types (70 hurts the player).
+		// The building faces are its one-way tiles: TOP stops travel down, BOTTOM up, LEFT
+		// leftward and RIGHT rightward.
+		public const int COLLISION_BIT_EMPTY = 0;
+		public const int COLLISION_BIT_SOLID = 1;
+		public const int COLLISION_BIT_BUILDING_TOP = 2;
+		public const int COLLISION_BIT_BUILDING_LEFT = 3;
+		public const int COLLISION_BIT_BUILDING_BOTTOM = 4;
+		public const int COLLISION_BIT_BUILDING_RIGHT = 5;
+		// No tile of FdCollisionEngine is a conveyor; 6 is the first unused tile value.
+		public const int COLLISION_BIT_CONVEYOR = 6;
+		public const int COLLISION_BIT_ENEMY_SHOOT = 70;
+
+		public const int DIRECTION_UP = THING_DIRECTION_UP;
+		public const int DIRECTION_RIGHT = THING_DIRECTION_RIGHT;
+		public const int DIRECTION_DOWN = THING_DIRECTION_DOWN;
+		public const int DIRECTION_LEFT = THING_DIRECTION_LEFT;
+
+		public const int IMAGE_NEUTRAL = STATE_DEFAULT;
+		public const int ANIMATION_STILL = PHASE_DEFAULT;
+		public const int ANIMATION_SUBSTITUTE_ONE = PHASE_STEP1;
+		public const int ANIMATION_SUBSTITUTE_TWO = PHASE_STEP2;
+
+		public const int TILE_WIDTH = 16;
+		public const int TILE_HEIGHT = 16;
+
+		// Gem values, one per score thing image.
+		public const int STR_VALUE_SCORE_1 = 1;
+		public const int STR_VALUE_SCORE_5 = 5;
+		public const int STR_VALUE_SCORE_10 = 10;
+		public const int STR_VALUE_SCORE_20 = 20;
+		public const int STR_VALUE_SCORE_50 = 50;
+		public const int STR_VALUE_SCORE_100 = 100;
+
+		// Thing, sound and particle names.
+		public const String STR_ENEMY_WALKER_EXPLODER = "ENEMY_WALKER_EXPLODER";
+		public const String STR_GEN_ENEMY_SHOT_WEAK = "genEnemyShotWeak";
+		public const String STR_GEN_EXPLOSION_MINOR = "genExplosionMinor";
+		public const String STR_OBJECT_SPIKE_EXPLODER_ALARM = "objectSpikeExploderAlarm";
+		public const String STR_PARTICLE_GENERAL_ENEMY_MGUN_FLASH = "GENENEMYMGUNFLASH";
+		public const String STR_PARTICLE_SPACE_LANDMINE_FLUID = "SPACELANDMINEFLUID";
+		public const String SOUND_ENEMY_BEETLE_AGGRO = "enemyBeetleAggro";
+		public const String SOUND_GEN_BEAMED = "genBeamed";
+		public const String SOUND_GEN_ENEMY_SHOT_WEAK = "genEnemyShotWeak";
+		public const String PARTICLE_ALERT_SWEAT_16 = "ALERTSWEAT16";
+		public const String PARTICLE_HUMAN_BEAMED_UP = "HUMANBEAMEDUP";
+		public const String PARTICLE_GEN_ENEMY_MACHINE_GUN_FLASH = "GENENEMYMGUNFLASH";
+
 		// So that when enemies shoot bullets, they automatically
 		// use the bullet collision engine
 		private bool _mUsesBulletCollisionEngine;
@@ -307,7 +355,7 @@ namespace FutureDeathArena.Thing {
 			Do_Shoot360(thingName, bullets, speed, angleOffset, 0.0f, 0.0f);
 		}
 
-		public void Do_Shoot360(int bullets, float speed, float angleOffset) {
+		public void Do_Shoot360(int bullets, float speed, float angleOffset = 0) {
 			Do_Shoot360(bullets, speed, angleOffset, 0.0f, 0.0f);
 		}
 
@@ -401,7 +449,7 @@ namespace FutureDeathArena.Thing {
 			_mKit.UpdateBasicEnemyKit();
 		}
 
-		public void Do_IdleCircle(float radius, bool useX, bool useY, int idleDegreeIncrease) {
+		public void Do_IdleCircle(float radius, bool useX = false, bool useY = true, int idleDegreeIncrease = 2) {
 			// Each call advances the circle by idleDegreeIncrease. The angle is never wrapped.
 			Do_MoveCircle(this, _mIdleDegree, 0.0f, radius, useX, useY);
 			_mIdleDegree += idleDegreeIncrease;
@@ -675,7 +723,7 @@ namespace FutureDeathArena.Thing {
 			return Do_ShootBullet(STR_DEFAULT_ENEMY_BULLET, atPlayer, angle, speed, offsetX, offsetY);
 		}
 
-		public OeThing Do_ShootBullet(String thingName, bool atPlayer, double angle, float speed, float offsetX, float offsetY) {
+		public OeThing Do_ShootBullet(String thingName, bool atPlayer, double angle, float speed, float offsetX = 0, float offsetY = 0) {
 			return Do_ShootBullet(thingName, atPlayer, angle, speed, offsetX, offsetY, 0, 0, 0);
 		}
 

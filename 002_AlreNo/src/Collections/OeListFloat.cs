@@ -73,6 +73,35 @@ namespace AlreNo.Collections {
         }
 
 
+        /// <summary>
+        /// Shifts the values from index on one slot up; index may equal Count to append.
+        /// </summary>
+        public void Insert(int index, float value) {
+            if (index != Count) {
+                TestValidity(index);
+            }
+            for (int i = Count; i > index; i--) {
+                mArray[i] = mArray[i - 1];
+            }
+            mArray[index] = value;
+            Count++;
+            CheckSize();
+        }
+
+
+        /// <summary>
+        /// Shifts later values down and zeroes the freed slot.
+        /// </summary>
+        public void RemoveAt(int index) {
+            TestValidity(index);
+            for (int i = index; i < Count - 1; i++) {
+                mArray[i] = mArray[i + 1];
+            }
+            Count--;
+            mArray[Count] = 0;
+        }
+
+
         public void AddAll(OeListFloat values) {
             for (int i = 0; i < values.Count; i++) {
                 Add(values[i]);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using AlreNo.Collections;
+using AlreNo.Utils;
 
 namespace AlreNo.Globals
 {

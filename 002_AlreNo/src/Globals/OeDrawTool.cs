@@ -38,7 +38,7 @@ namespace AlreNo.Globals
             return _mSinglePixel;
         }
         // Public API
-        public static void DrawRectangle(OeSpriteBatch spriteBatch, OeColor color, float depth, int destinationX, int destinationY, int destinationWidth, int destinationHeight, float rotation, bool isCenter)
+        public static void DrawRectangle(OeSpriteBatch spriteBatch, OeColor color, float depth, int destinationX, int destinationY, int destinationWidth, int destinationHeight, float rotation = 0f, bool isCenter = false)
         {
             spriteBatch.DrawRectangle(GetSinglePixel(), color, depth, isCenter, null, destinationX, destinationY, destinationWidth, destinationHeight, 0, 0, 1, 1, rotation);
         }
@@ -50,7 +50,7 @@ namespace AlreNo.Globals
         /// Four bars of the given thickness: top, bottom, left and right; all four lie inside the
         /// given bounds.
         /// </summary>
-        public static void DrawRectangleHollow(OeSpriteBatch spriteBatch, OeColor color, float depth, int destinationX, int destinationY, int destinationWidth, int destinationHeight, float rotation, bool isCenter, int thickness)
+        public static void DrawRectangleHollow(OeSpriteBatch spriteBatch, OeColor color, float depth, int destinationX, int destinationY, int destinationWidth, int destinationHeight, float rotation = 0f, bool isCenter = false, int thickness = 1)
         {
             spriteBatch.DrawRectangle(GetSinglePixel(), color, depth, isCenter, null, destinationX, destinationY, destinationWidth, thickness, 0, 0, 1, 1, rotation);
             spriteBatch.DrawRectangle(GetSinglePixel(), color, depth, isCenter, null, destinationX, destinationY + destinationHeight - thickness, destinationWidth, thickness, 0, 0, 1, 1, rotation);

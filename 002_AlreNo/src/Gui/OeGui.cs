@@ -674,7 +674,7 @@ namespace AlreNo.Gui
         /// <param name="setObject">To set this object</param>
         /// <param name="action">Custom action callback</param>
         /// <returns>The widget object if it's in context</returns>
-        public static OeWidgetList ComboBox<T>(string key, OeList<T> list, int x, int y, int width, int height, T defaultObject, T setObject, ListAction action) where T : class
+        public static OeWidgetList ComboBox<T>(string key, OeList<T> list, int x, int y, int width, int height, T defaultObject = null, T setObject = null, ListAction action = null) where T : class
         {
             if (IsNotValid())
             {

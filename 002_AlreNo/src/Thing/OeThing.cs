@@ -184,6 +184,10 @@ public class OeThing {
 	public const int THING_DIRECTION_DOWNRIGHT = 5;
 	public const int THING_DIRECTION_DOWNLEFT = 6;
 	public const int THING_DIRECTION_UPLEFT = 7;
+	/// <summary>
+	/// Wakes the mirror barrier at packet1's initial X. Numbered apart from the game's broadcasts.
+	/// </summary>
+	public const int BROADCAST_SPAWN_MIRROR = 9001;
 
 	public static OePoint THING_POINT_UP = new OePoint(0, -1);
 	public static OePoint THING_POINT_RIGHT = new OePoint(1, 0);
@@ -997,7 +1001,7 @@ public class OeThing {
 		Get_Drawer().SetOffset(x, y);
 	}
 
-	public void Do_DrawLineOfSight(OeSpriteBatch spriteBatch, float offsetX, float offsetY, bool limit, int limitAngle) {
+	public void Do_DrawLineOfSight(OeSpriteBatch spriteBatch, float offsetX = 0, float offsetY = 0, bool limit = false, int limitAngle = 0) {
 		if (!OeGlobals.INGAME_SHOW_COLLISION) {
 			return;
 		}

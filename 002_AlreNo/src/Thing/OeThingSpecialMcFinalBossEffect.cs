@@ -89,7 +89,7 @@ namespace AlreNo.Thing
                 {
                     for (int i = 0; i < 50; i++)
                     {
-                        OeThing thingParticle =
+                        LevelData.OeParticleInstance thingParticle =
                             _mThingAi.Do_AddParticle("FINALBLOODSPLOSION", _mX - 50,
                                 _mY -
                                 220);

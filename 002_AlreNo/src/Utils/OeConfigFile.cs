@@ -47,6 +47,21 @@ namespace AlreNo.Utils{
         public static string ENGINE_PAUSE_MENU_ANCHOR = "DEFAULT_PAUSE";
         public static bool ENGINE_DISABLE_SERVICE_ACHIEVEMENTS = true;
         public static bool ENGINE_DISABLE_NETWORKING = true;
+        public const int ENGINE_NUM3 = 3;
+        public const int DIRECTION_UP = Thing.OeThing.THING_DIRECTION_UP;
+        public const int DIRECTION_RIGHT = Thing.OeThing.THING_DIRECTION_RIGHT;
+        public const int DIRECTION_DOWN = Thing.OeThing.THING_DIRECTION_DOWN;
+        public const int DIRECTION_LEFT = Thing.OeThing.THING_DIRECTION_LEFT;
+
+        /// <summary>
+        /// Values of OeConfigFileUser.USER_DRAW_MODE.
+        /// </summary>
+        public enum DrawMode
+        {
+            Retro = OeConfigFileUser.DISPLAY_ASPECT_RATIO,
+            Perfect = OeConfigFileUser.DISPLAY_PERFECT,
+            Stretch = OeConfigFileUser.DISPLAY_STRETCH
+        }
         
         /// <summary>
         /// The editor names are private and reached only through the index getters below. Their

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using System;
 
 namespace AlreNo.Utils
@@ -12,6 +13,12 @@ namespace AlreNo.Utils
 		public OeContentManager(IServiceProvider serviceProvider) : base(serviceProvider) {}
 		public override T Load<T>(String assetName)
 		{
+			// MonoGame reads only .xnb files; a raw PNG is read directly, as FNA does.
+			if (typeof(T) == typeof(Texture2D) && assetName.EndsWith(".png", StringComparison.OrdinalIgnoreCase))
+			{
+				IGraphicsDeviceService service = (IGraphicsDeviceService)ServiceProvider.GetService(typeof(IGraphicsDeviceService));
+				return (T)(object)Texture2D.FromFile(service.GraphicsDevice, assetName);
+			}
 			return ReadAsset<T>(assetName, IgnoreDisposableAsset);
 		}
 		void IgnoreDisposableAsset(IDisposable disposable)

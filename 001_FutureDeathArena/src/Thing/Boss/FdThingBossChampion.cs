@@ -817,7 +817,7 @@ namespace FutureDeathArena.Thing.Boss
                     // offset.
                     int shotDirection = -Get_DirectionFromCameraSideX();
                     Do_PlaySound("genEnemyShotGreater");
-                    Do_ShootBullet("OBJECT_BULLET_BIG", shotDirection, 0, 3, shotDirection * 16).Get_Body().mIgnoreBakedCollision = true;
+                    Do_ShootBullet("OBJECT_BULLET_BIG", shotDirection, 0, 3, shotDirection * 16, 0).Get_Body().mIgnoreBakedCollision = true;
                 }
             }
             else
@@ -1238,7 +1238,7 @@ namespace FutureDeathArena.Thing.Boss
                                 && Get_TuningAsInt("MOVE_DASH_SHOOTS_WHILE_DASHING") == 1)
                             {
                                 if (Get_TuningAsInt("MOVE_DASH_DASHING_BULLET_IS_SHOTGUN") == 1)
-                                    Do_ShotgunShot("OBJECT_BULLET_ORBITER", 5, mMoveDashCurrentVel + Get_TuningAsFloat("MOVE_DASH_DASHING_BULLET_BASE_SPEED"));
+                                    Do_ShotgunShot("OBJECT_BULLET_ORBITER", 5, mMoveDashCurrentVel + Get_TuningAsFloat("MOVE_DASH_DASHING_BULLET_BASE_SPEED"), 0, 0);
                                 else
                                     Do_ShootBullet("OBJECT_BULLET_ORBITER", true, 0, mMoveDashCurrentVel + Get_TuningAsFloat("MOVE_DASH_DASHING_BULLET_BASE_SPEED"));
                             }

@@ -395,10 +395,10 @@ namespace FutureDeathArena.Thing.Boss
         public override void Do_JustReset()
         {
             base.Do_JustReset();
-            Do_SetImage(0);
+            Do_SetImage(0, 0);
             Get_Kit().SetupIntro();
-            Do_SetImage(8);
-            Do_SetImage(9);
+            Do_SetImage(8, 0);
+            Do_SetImage(9, 0);
             mBounds.Reset();
             OeRectangle room = Get_RoomRectangle();
             if (room != null)
@@ -543,7 +543,7 @@ namespace FutureDeathArena.Thing.Boss
             {
                 return;
             }
-            Get_Kit().DrawBossBar(spriteBatch);
+            Get_Kit().DrawBossBar(spriteBatch, "");
         }
 
         /**
@@ -570,7 +570,7 @@ namespace FutureDeathArena.Thing.Boss
             // fight is skipped.
             if (OeTuningManager.DIFFICULTY < 1)
             {
-                Get_Kit().TakeDamage(999999, -125);
+                Get_Kit().TakeDamage(999999, -125, false);
                 return;
             }
             mMoveGetter.Update();
@@ -765,7 +765,7 @@ namespace FutureDeathArena.Thing.Boss
                     summon.mTarget = mSlave;
                 }
                 Do_AddSummon(summon);
-                Do_SetImage(8);
+                Do_SetImage(8, 0);
                 // Invincibility and shield state are cleared here, and the shield sound is
                 // re-armed, so the receiving half can play it again.
                 Get_Kit().mIsInvincible = false;
@@ -860,7 +860,7 @@ namespace FutureDeathArena.Thing.Boss
                 case STEP_PUNCH_ACTION:
                     // While in ACTION the hand follows the player until the prep timer ends. It
                     // shakes in the last 30% of prep as a warning.
-                    Do_MoveSomewhere(this, Get_PlayerX(), Get_PlayerY(), Get_TuningAsFloat("MOVE_PUNCH_RELOCATE_SPEED"), false, 0, true);
+                    Do_MoveSomewhere(this, Get_PlayerX(), Get_PlayerY(), Get_TuningAsFloat("MOVE_PUNCH_RELOCATE_SPEED"), false, 0, true, false);
                     if (mTimerMovePunchPrep.GetPercentage() > 0.7f)
                     {
                         Do_RandomShake(1);
@@ -886,7 +886,7 @@ namespace FutureDeathArena.Thing.Boss
                     // bounds' left edge. The velocity starts from 0 on each punch.
                     if (Get_X() <= mBounds.GetLeft() + 60)
                     {
-                        Do_AddCameraShake(30, 2, 8);
+                        Do_AddCameraShake(30, 2, 8, 2, 8);
                         Do_PlaySound("bossDefensePunchSlam");
                         mMovePunchVelocity = 0;
                         mStep = STEP_PUNCH_WAIT;
@@ -911,7 +911,7 @@ namespace FutureDeathArena.Thing.Boss
                     if (Get_Kit().HasTouchedCollisionX())
                     {
                         Do_PlaySound("genThudBig");
-                        Do_AddCameraShake(10, 2, 2);
+                        Do_AddCameraShake(10, 2, 2, 2, 2);
                         mStep = STEP_PUNCH_ACTION;
                         mMovePunchVelocity = 0;
                     }
@@ -1265,7 +1265,7 @@ namespace FutureDeathArena.Thing.Boss
                         {
                             Do_SetImage(0, 6);
                         }
-                        Do_AddCameraShake(10, 2, 2);
+                        Do_AddCameraShake(10, 2, 2, 2, 2);
                     }
                     if (mMoveRollerWaiter > 0)
                     {

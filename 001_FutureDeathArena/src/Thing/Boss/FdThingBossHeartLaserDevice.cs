@@ -25,7 +25,7 @@ namespace FutureDeathArena.Thing.Boss
 
 		public FdThingBossHeartLaserDevice() : base()
 		{
-			OeBody body = _Do_ExtraBodyAdd(1, 1);
+			OeBody body = Do_ExtraBodyAdd(1, 1);
             body.mType = 70;
             body.mCannotBePushed = true;
             body.mIgnoreBakedCollision = true;

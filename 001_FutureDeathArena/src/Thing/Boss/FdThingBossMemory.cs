@@ -342,7 +342,7 @@ namespace FutureDeathArena.Thing.Boss
 								this.mMoveCrabSidewinderCounter = 0;
 							}
 							sidewinder.Setup(speed);
-							sidewinder.mDirectionY = (float)this.mMoveCrabSidewinderSide;
+							sidewinder.mDirectionY = this.mMoveCrabSidewinderSide;
 							// Sidewinders alternate vertical direction each shot; this only
 							// alternates because the startup step sets the side to -1 and not 0.
 							this.mMoveCrabSidewinderSide = -this.mMoveCrabSidewinderSide;

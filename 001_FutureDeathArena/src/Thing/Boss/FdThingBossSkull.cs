@@ -598,8 +598,8 @@ namespace FutureDeathArena.Thing.Boss
 				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, (float)(oeRectangle.GetCenterX() - 232), (float)oeRectangle.GetCenterY());
 				for (int i = 0; i < 2; i++)
 				{
-					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1f;
-					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1f;
+					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
 				}
 			}
 		}
@@ -615,8 +615,8 @@ namespace FutureDeathArena.Thing.Boss
 				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, (float)(oeRectangle.GetCenterX() + 30), (float)oeRectangle.GetCenterY());
 				for (int i = 0; i < 2; i++)
 				{
-					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1f;
-					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1f;
+					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
 				}
 			}
 		}

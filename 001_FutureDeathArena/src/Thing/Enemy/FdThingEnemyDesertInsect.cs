@@ -8,6 +8,7 @@ using AlreNo.ThingKit;
 using AlreNo.Input;
 using AlreNo.Collections;
 using AlreNo.LevelData;
+using FdParticle = AlreNo.LevelData.OeParticleInstance;
 
 namespace FutureDeathArena.Thing.Enemy
 { 

@@ -5,6 +5,7 @@ using AlreNo.Utils;
 using FutureDeathArena.Thing.Object;
 using FutureDeathArena.Thing.Sys;
 using System;
+using FdThingParticleAlert = AlreNo.LevelData.OeParticleInstance;
 
 namespace FutureDeathArena.Thing.Enemy
 {
@@ -106,7 +107,7 @@ namespace FutureDeathArena.Thing.Enemy
 
         public void AddScoreInstead()
         {
-            SpawnScore(false);
+            SpawnScore(false, 0, 0, 0, 0, 0, 0, 0, 0, 1);
         }
 
         public override void Do_JustStarted()
@@ -229,7 +230,7 @@ namespace FutureDeathArena.Thing.Enemy
                         Do_IdleCircle(0.1f, false, true, 2);
                         // Only switches to fleeing once the idle routine reports activation and
                         // the player is within 160 units.
-                        if (Do_DefaultIdleRoutine(mStep, STEP_FLEE) != STEP_IDLE)
+                        if (Do_DefaultIdleRoutine(mStep, STEP_FLEE, Get_Kit()) != STEP_IDLE)
                         {
                             if (Get_DistanceToPlayer() < 160)
                             {
@@ -245,7 +246,7 @@ namespace FutureDeathArena.Thing.Enemy
                         int offsetY = -8;
                         Do_FacePlayer();
                         Do_SetImage(0, 1);
-                        if (Is_LevelFrameCountModulo(40))
+                        if (Is_LevelFrameCountModulo(40, 0))
                         {
                             FdThingParticleAlert item = (FdThingParticleAlert)Do_AddParticle(PARTICLE_ALERT_SWEAT_16,
                             Get_X() + Get_DirectionToPlayerX() * (-1) * offsetX, Get_Y() + offsetY);

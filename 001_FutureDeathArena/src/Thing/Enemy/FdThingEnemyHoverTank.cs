@@ -109,7 +109,7 @@ namespace FutureDeathArena.Thing.Enemy
 
                     // Every 6th level frame fires one bullet left and one right, offset 24 units
                     // from the centre.
-                    if (Is_LevelFrameCountModulo(6))
+                    if (Is_LevelFrameCountModulo(6, 0))
                     {
                         Do_ShootBullet("OBJECT_BULLET_OVAL", -1, 0, Get_TuningAsFloat("BULLET_SPEED"), -24, 0);
                         Do_ShootBullet("OBJECT_BULLET_OVAL", 1, 0, Get_TuningAsFloat("BULLET_SPEED"), 24, 0);
@@ -163,7 +163,7 @@ namespace FutureDeathArena.Thing.Enemy
                     {
                         mAccel = 0;
                         Do_PlaySound("genThudBig");
-                        Do_AddCameraShakeWhileOnScreen(10, 1, 1, 1, 1);
+                        Do_AddCameraShakeWhileOnScreen(10, 1, 1, 1, 1, 1f);
                         mStep = STEP_WAIT_AFTER_GROUND;
                     }
                     else

@@ -183,7 +183,7 @@ namespace FutureDeathArena.Thing.Enemy
                         if (mCurrentSpeed > mMaxSpeed / 2)
                         {
                             Do_PlaySound("genThudBig");
-                            Do_AddCameraShakeWhileOnScreen(10, 1, 1, 1, 1);
+                            Do_AddCameraShakeWhileOnScreen(10, 1, 1, 1, 1, 1f);
                             mStep = STEP_HIT_WALL;
                             Do_SetImage(0, 1);
                         }

@@ -151,7 +151,7 @@ namespace FutureDeathArena.Thing.Enemy
                     }
                     break;
                 case STEP_UP:
-                    if (Is_LevelFrameCountModulo(25))
+                    if (Is_LevelFrameCountModulo(25, 0))
                     {
                         Do_AddParticle("BUBBLESIXENEMY");
                     }

@@ -172,7 +172,7 @@ namespace FutureDeathArena.Thing.Enemy
             // at least MIN_DISTANCE_TO_CURRENT_SPOT from the current position.
             Get_RandomValidSpot(mSpot, false, false, true, Get_PlayerX(), Get_PlayerY(),
             Get_TuningAsInt("MIN_DISTANCE_TO_ANCHOR"), Get_TuningAsInt("MAX_DISTANCE_TO_ANCHOR"),
-            Get_TuningAsInt("MIN_DISTANCE_TO_CURRENT_SPOT"));
+            Get_TuningAsInt("MIN_DISTANCE_TO_CURRENT_SPOT"), -1);
         }
     }
 }

@@ -110,7 +110,7 @@ namespace FutureDeathArena.Thing.Enemy
 
                 Do_MoveAtRadianAngle(mCurrentAngle, mSpeed);
             }
-            Do_MissileRotate(mCurrentAngle);
+            Do_MissileRotate(mCurrentAngle, 0, false);
             Do_UpdateKit();
         }
 

@@ -153,7 +153,7 @@ namespace FutureDeathArena.Thing.Enemy
                         
                         Do_SetImage(0, 1);
 
-                        if (Is_LevelFrameCountModulo(15))
+                        if (Is_LevelFrameCountModulo(15, 0))
                         {
                             Do_AddParticle("BUBBLESIXENEMY");
                         }

@@ -130,7 +130,7 @@ namespace FutureDeathArena.Thing.Enemy
         {
             // Modulo 1 holds every frame, so puffs spawn continuously from two mirrored points
             // rotated with the ship.
-            if (Is_LevelFrameCountModulo(1))
+            if (Is_LevelFrameCountModulo(1, 0))
             {
                 float x = 2.5f;
                 float y = 7.5f;
@@ -190,7 +190,7 @@ namespace FutureDeathArena.Thing.Enemy
 
                     // The extra body sits 8 pixels ahead in the facing direction and is
                     // repositioned only while moving.
-                    Do_ExtraBodiesForceToMyPosition(Get_FacingDirection() * 8, 0);
+                    Do_ExtraBodiesForceToMyPosition(Get_FacingDirection() * 8, 0, true);
                     Do_ExtraBodiesUpdate();
 
                     break;
@@ -281,7 +281,7 @@ namespace FutureDeathArena.Thing.Enemy
 
         public void UpdateNode()
         {
-            Get_CollisionEngine().GetBestPathNodePosition(mDestination, false, Get_X(), Get_Y(), Get_PlayerX(), Get_PlayerY());
+            Get_CollisionEngine().GetBestPathNodePosition(mDestination, false, Get_X(), Get_Y(), Get_PlayerX(), Get_PlayerY(), 100);
         }
     } // End of class
 }

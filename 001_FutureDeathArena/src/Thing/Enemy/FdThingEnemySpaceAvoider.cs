@@ -1,5 +1,6 @@
 using AlreNo.Utils;
 using AlreNo.Collections;
+using AlreNo.Collision;
 using AlreNo.Thing;
 
 namespace FutureDeathArena.Thing.Enemy

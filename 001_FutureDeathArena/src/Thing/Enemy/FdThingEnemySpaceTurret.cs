@@ -49,7 +49,7 @@ namespace FutureDeathArena.Thing.Enemy
 
 		public void Callback(object caller)
 		{
-			this.Do_ImprintTile();
+			this.Do_ImprintTile(0);
 		}
 
 		public override void Do_JustReset()

@@ -79,7 +79,7 @@ namespace FutureDeathArena.Thing.Enemy
 
 			Do_ResetFrameTimer(this.mTimerSpawn, 36);
 
-			Do_SetIgnoringTransitionsJustDraw();
+			Do_SetIgnoringTransitionsJustDraw(true);
 		}
 
 		public override void Do_JustStarted()

@@ -3,6 +3,7 @@ using AlreNo.Collision;
 using AlreNo.LevelData;
 using AlreNo.Thing;
 using AlreNo.Utils;
+using static AlreNo.ThingKit.OeThingKitBase;
 namespace FutureDeathArena.Thing.Mini
 {
     /// <summary>

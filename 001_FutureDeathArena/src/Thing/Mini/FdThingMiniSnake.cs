@@ -342,7 +342,7 @@ namespace FutureDeathArena.Thing.Mini
 			}
 			mTempNodes.Clear();
 			string boulderFile = Get_Map().GetLevelData().GetFileName().Equals("1") ? "OBJECT_BOULDER_ALT" : "OBJECT_BOULDER_ALT_BOSS_RUSH";
-			OePoint p = Get_ClosestNodeToPlayerX();
+			OePoint p = Get_ClosestNodeToPlayerX(0, 0);
 			if (p != null)
 			{
 				OeThing boulder = Do_BuildSummon(p.x, p.y, true, null, boulderFile);

@@ -112,7 +112,7 @@ namespace FutureDeathArena.Thing.Object {
         public void Detonate() {
             Do_PlaySound("genExplosionMinor");
 
-            Do_AddCameraShakeWhileOnScreen(5, 1, 1, 1, 1);
+            Do_AddCameraShakeWhileOnScreen(5, 1, 1, 1, 1, 1f);
             Do_Shoot360(Get_TuningAsInt("NUMBER_OF_SHOTS"),
                 Get_TuningAsFloat("SPEED_BULLET"),
                 0);

@@ -84,7 +84,7 @@ namespace FutureDeathArena.Thing.Object {
                         // no master.
                         if (Get_Master() != null && !Get_Master().Get_Name().Equals("BOSS_BEETLE")) {
                             Do_PlaySound("genThud");
-                            Do_AddCameraShakeWhileOnScreen(5, 1, 1, 1, 1);
+                            Do_AddCameraShakeWhileOnScreen(5, 1, 1, 1, 1, 1f);
                         }                    
 
                         mCurrentSpeed = 0;

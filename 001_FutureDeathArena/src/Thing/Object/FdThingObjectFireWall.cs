@@ -1,5 +1,6 @@
 using System;
 using AlreNo.Collision;
+using AlreNo.LevelData;
 using AlreNo.Utils;
 
 namespace FutureDeathArena.Thing.Object
@@ -68,7 +69,7 @@ namespace FutureDeathArena.Thing.Object
 			{
 				for (int c = 0; c < 2; c++)
 				{
-					OeParticle particle;
+					OeParticleInstance particle;
 					particle = Do_AddParticle("MEDFIREEXPLOSION", Get_X() + 16f + ((Get_Width() / 2) - Get_SeededRandom().NextInt(32)), Get_Y() + (Get_Height() / 2) - Get_SeededRandom().NextInt(272));
 					particle.mConstant.x = Get_FdExtension().GetScrollingSpeed() + Get_SeededRandom().NextInt(12);
 				}

@@ -8,7 +8,6 @@ using FutureDeathArena.Thing.Sys;
 using AlreNo.ThingKit;
 using System.Linq.Expressions;
 using AlreNo.Utils;
-using static FutureDeathArena.Thing.Sys.FdThingEnemy;
 using FutureDeathArena.Thing.Enemy;
 
 namespace FutureDeathArena.Thing.Object

@@ -68,11 +68,11 @@ namespace FutureDeathArena.Thing.Sys
             
             if (OeGlobals.INGAME_SHOW_COLLISION)
             {
-                OeDrawTool.DrawRectangle(spriteBatch, OeColor.RED, 1f, GetTouchRectangle());
+                OeDrawTool.DrawRectangle(spriteBatch, OeColor.RED, 1f, GetTouchRectangle(), 0f, false);
             }
             
             // the cell
-            OeSheetManager.Instance().GetSheet("audioSliderCell").DrawDestinationRect(spriteBatch, OeColor.WHITE, 1f, false, null, (int)xx - 50, (int)yy - 2, w, 4, 1f, 1f, 0f);
+            OeSheetManager.Instance().GetSheet("audioSliderCell").DrawDestinationRect(spriteBatch, OeColor.WHITE, 1f, false, null, (int)xx - 50, (int)yy - 2, w, 4, 1f, 1f, 0f, false, false, 0f, 0f);
             // the container
             OeSheetManager.Instance().GetSheet("audioSliderContainer").Draw(spriteBatch, OeColor.WHITE, 1f, true, true, null, xx, yy);
             // the knob

@@ -467,7 +467,7 @@ namespace FutureDeathArena.Thing.Sys
 			//
 			if (OeGlobals.INGAME_SHOW_COLLISION)
 			{
-				OeDrawTool.DrawRectangle(spriteBatch, OeColor.BLUE, float.MaxValue, mBulletHitbox);
+				OeDrawTool.DrawRectangle(spriteBatch, OeColor.BLUE, float.MaxValue, mBulletHitbox, 0f, false);
 			}
 
 			// A value of 2 hides both the shield and the boost pips, and a value of 1 hides only

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using AlreNo;
+using AlreNo.Globals;
+using AlreNo.Resources;
+using AlreNo.Utils;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("cwd")]
+    public class AssetManagerTests
+    {
+        // MonoGame accepts graphics calls only on the thread that made the device, so the game,
+        // its device and every texture call here run on one thread of their own.
+        private static readonly BlockingCollection<Action> GPU_QUEUE = new BlockingCollection<Action>();
+        private static Thread _mGpuThread;
+
+        private static void OnGpuThread(Action action)
+        {
+            lock (GPU_QUEUE)
+            {
+                if (_mGpuThread == null)
+                {
+                    _mGpuThread = new Thread(() =>
+                    {
+                        foreach (Action queued in GPU_QUEUE.GetConsumingEnumerable())
+                        {
+                            queued();
+                        }
+                    });
+                    _mGpuThread.IsBackground = true;
+                    _mGpuThread.Start();
+                    GPU_QUEUE.Add(() =>
+                    {
+                        OeGame game = new OeGame(null, null);
+                        ((IGraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).CreateDevice();
+                    });
+                }
+            }
+            ExceptionDispatchInfo error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                GPU_QUEUE.Add(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        error = ExceptionDispatchInfo.Capture(e);
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                error.Throw();
+            }
+        }
+
+        private static void InTempFolder(Action action)
+        {
+            string old = Directory.GetCurrentDirectory();
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                action();
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(old);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static void WritePng(string path, int width, int height)
+        {
+            OnGpuThread(() =>
+            {
+                using (Texture2D texture = OeGame.CreateTexture(width, height))
+                using (FileStream stream = File.Create(path))
+                {
+                    texture.SaveAsPng(stream, width, height);
+                }
+            });
+        }
+
+        [Fact]
+        public void SheetsComeFromTheFolderWithAnimationsAndUnknownNamesGiveTheDebugSheet()
+        {
+            InTempFolder(() =>
+            {
+                Directory.CreateDirectory("data/gfx/game");
+                WritePng("data/gfx/game/run_00.png", 3, 2);
+                WritePng("data/gfx/game/run_01.png", 3, 2);
+                WritePng("data/gfx/game/run_02.png", 3, 2);
+                WritePng("data/gfx/game/panel.png", 5, 4);
+                OeSheetManager sheets = OeSheetManager.Instance();
+                sheets.Setup(true);
+                while (!sheets.ProcessAsync())
+                {
+                }
+
+                // The size comes from the file before any texture is read.
+                Assert.Equal(5, sheets.GetSheet("panel").GetRectangle().width);
+                Assert.Equal(4, sheets.GetSheet("panel").GetRectangle().height);
+                OeSheet[] frames = new OeAnimation("run_00", 4).GetSheetArray();
+                Assert.Equal(3, frames.Length);
+                Assert.Same(sheets.GetSheet("run_02"), frames[2]);
+
+                OnGpuThread(() =>
+                {
+                    OeSheet unknown = sheets.GetSheet("noSuchSheet");
+                    Assert.Same(sheets.GetDebugSheet(), unknown);
+                    Assert.NotNull(unknown.GetTextureWrapper().GetTexture());
+                    Assert.Equal(5, sheets.GetSheet("panel").GetTextureWrapper().GetTexture().Width);
+                });
+            });
+        }
+
+        [Fact]
+        public void FontsMeasureTextFromTheirIni()
+        {
+            InTempFolder(() =>
+            {
+                Directory.CreateDirectory("data/fonts");
+                File.WriteAllText("data/fonts/small.ini", "glyph_width=6\nglyph_height=6\nline_height=8\ncharacters=AB\n");
+                OeFontManager.Instance().Setup(false);
+
+                Assert.Equal(new Rectangle(0, 0, 12, 16), OeDrawTool.GetBounds("AB\nA", "small"));
+                Assert.Equal(8, OeFontManager.Instance().GetFont("small").GetLineHeight());
+            });
+        }
+    }
+}
