@@ -126,6 +126,7 @@ namespace AlreNo.Core
             // update, and false is returned.
             if (OeGame.PlatformService.IsInLobby() && !mIgnoreOnlineGameInput)
             {
+                SetupServer();
                 if (mNetworkGameStartCounter < NETWORK_ROUND_START_TIME)
                 {
                     mNetworkGameStartCounter++;
@@ -194,6 +195,7 @@ namespace AlreNo.Core
             GetCurrentMap().DrawHud(spriteBatch);
 
             DrawDebugStuff(spriteBatch);
+            DrawDebugNetworkStuff(spriteBatch);
         }
 
         public void DrawDebugNetworkStuff(OeSpriteBatch spriteBatch)

@@ -86,7 +86,7 @@ namespace AlreNo.Editor
             _mEditorParts[PART_PROP] = new OeEditorPartProp(this);
             _mEditorParts[PART_ANIM_TILE] = new OeEditorPartAnimTile(this);
             _mEditorParts[PART_CAMERA] = new OeEditorPartCamera(this);
-            _mEditorParts[PART_DRAW] = new OeEditorPartCollision(this);
+            _mEditorParts[PART_DRAW] = new OeEditorPartDraw(this);
             _mCurrentPart = PART_COLLISION;
             // The autosave timer fires after 60 * 60 * 5 = 18000 of its updates. It is updated
             // only while EDITOR_AUTO_SAVE is on and Update runs that far.

@@ -171,7 +171,7 @@ namespace AlreNo.Globals
         /// Lists file names without extension in the folder, sorted; a missing folder leaves an
         /// empty list.
         /// </summary>
-        private static void CreateArrayString(string directory, string extension, OeList<string> array)
+        public static void CreateArrayString(string directory, string extension, OeList<string> array)
         {
             if (array != null)
             {

@@ -84,13 +84,26 @@ namespace AlreNo.LevelData
         }
 
         /// <summary>
-        /// Adds a copy of every default setting whose key this instance lacks, so the editor can
-        /// show them all. Existing values are kept.
+        /// Adds a copy of every default setting whose key this instance lacks: the global ones,
+        /// then those the thing's own constructor declares with Do_InitSetting. Existing values
+        /// are kept.
         /// </summary>
         public void SetupSettings()
         {
-            OeList<OeStringPair> defaults = OeGlobalThingSettings.GetSettings();
-            for (int i = 0; i < defaults.Count; i++)
+            AddMissingSettings(OeGlobalThingSettings.GetSettings());
+            OeThingSettings settings = OeThingSettingsManager.Instance().GetSetting(mName);
+            if (settings != null && settings.mData.mHasAI)
+            {
+                AddMissingSettings(OeGame.GameHelper.SelectThing(null, settings.mData.mRoutineId).Get_InitialSettings());
+            }
+        }
+
+        /// <summary>
+        /// A null list, from a thing type that declares no settings, adds nothing.
+        /// </summary>
+        private void AddMissingSettings(OeList<OeStringPair> defaults)
+        {
+            for (int i = 0; defaults != null && i < defaults.Count; i++)
             {
                 if (GetSetting(defaults[i].mKey) == null)
                 {

@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using AlreNo.Collections;
 using AlreNo.Globals;
 using AlreNo.LevelData;
@@ -18,7 +15,7 @@ namespace AlreNo.Resources
         private static OeAnimTileManager _mInstance;
 
         private OeList<OeAnimTile> _mArray;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
 
         public static OeAnimTileManager Instance()
@@ -33,7 +30,7 @@ namespace AlreNo.Resources
         private OeAnimTileManager()
         {
             _mArray = new OeList<OeAnimTile>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -43,30 +40,17 @@ namespace AlreNo.Resources
         public void Setup(bool async)
         {
             _mArray.Clear();
-            _mNames = GetNames(OeAnimTile.DIRECTORY, ".ini");
+            OeGlobals.CreateArrayString(OeAnimTile.DIRECTORY, ".ini", _mNames);
             _mNextName = 0;
             if (!async)
             {
-                ProcessAsync(_mNames.Length);
+                OeResourceTools.LoadSavers(_mNames, ref _mNextName, _mNames.Count, _mArray);
             }
         }
 
         public bool ProcessAsync()
         {
-            return ProcessAsync(TILES_PER_PROCESS);
-        }
-
-        private bool ProcessAsync(int amount)
-        {
-            for (int i = 0; i < amount && _mNextName < _mNames.Length; i++)
-            {
-                OeAnimTile tile = new OeAnimTile();
-                tile.SetFileName(_mNames[_mNextName]);
-                tile.Load();
-                _mArray.Add(tile);
-                _mNextName++;
-            }
-            return _mNextName >= _mNames.Length;
+            return OeResourceTools.LoadSavers(_mNames, ref _mNextName, TILES_PER_PROCESS, _mArray);
         }
 
         public void Update()
@@ -82,14 +66,7 @@ namespace AlreNo.Resources
         /// </summary>
         public OeAnimTile GetAnimatedTile(string name)
         {
-            for (int i = 0; i < _mArray.Count; i++)
-            {
-                if (_mArray[i].GetFileName().Equals(name))
-                {
-                    return _mArray[i];
-                }
-            }
-            return null;
+            return OeResourceTools.GetSaver(_mArray, name);
         }
 
         public void InitTextures(string name)
@@ -107,27 +84,6 @@ namespace AlreNo.Resources
         public OeList<OeAnimTile> GetArray()
         {
             return _mArray;
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

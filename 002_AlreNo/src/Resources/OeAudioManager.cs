@@ -106,19 +106,12 @@ namespace AlreNo.Resources
             {
                 return;
             }
-            FileInfo[] music = GetFiles(DIRECTORY_MUSIC, "*.ogg");
+            FileInfo[] music = OeResourceTools.GetFiles(DIRECTORY_MUSIC, "*.ogg");
             for (int i = 0; i < music.Length; i++)
             {
                 _mMusicFiles.Add(Path.GetFileNameWithoutExtension(music[i].Name), music[i].FullName);
             }
-            if (isAsync)
-            {
-                _mTask = Task.Run(new Action(LoadSounds));
-            }
-            else
-            {
-                LoadSounds();
-            }
+            OeResourceTools.Run(isAsync, LoadSounds, ref _mTask);
         }
 
         /// <summary>
@@ -126,41 +119,18 @@ namespace AlreNo.Resources
         /// </summary>
         public bool ProcessAsync()
         {
-            if (_mTask == null)
-            {
-                return true;
-            }
-            if (!_mTask.IsCompleted)
-            {
-                return false;
-            }
-            Task task = _mTask;
-            _mTask = null;
-            task.GetAwaiter().GetResult();
-            return true;
+            return OeResourceTools.IsDone(ref _mTask);
         }
 
         private void LoadSounds()
         {
-            FileInfo[] files = GetFiles(DIRECTORY_SFX, "*.wav");
+            FileInfo[] files = OeResourceTools.GetFiles(DIRECTORY_SFX, "*.wav");
             for (int i = 0; i < files.Length; i++)
             {
                 string name = Path.GetFileNameWithoutExtension(files[i].Name);
                 _mSounds.Add(name, new OeSound(SoundEffect.FromFile(files[i].FullName)));
                 _mSoundNames.Add(name);
             }
-        }
-
-        private static FileInfo[] GetFiles(string directory, string pattern)
-        {
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (!dir.Exists)
-            {
-                return new FileInfo[0];
-            }
-            FileInfo[] files = dir.GetFiles(pattern);
-            Array.Sort(files, (a, b) => string.CompareOrdinal(a.Name, b.Name));
-            return files;
         }
 
         private void DisposeSounds()

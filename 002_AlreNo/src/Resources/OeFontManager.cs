@@ -1,6 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
+using AlreNo.Collections;
 using AlreNo.Globals;
 using AlreNo.Utils;
 
@@ -17,7 +16,7 @@ namespace AlreNo.Resources
         private static OeFontManager _mInstance;
 
         private Dictionary<string, OeBitmapFont> _mFonts;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
 
         public static OeFontManager Instance()
@@ -32,7 +31,7 @@ namespace AlreNo.Resources
         private OeFontManager()
         {
             _mFonts = new Dictionary<string, OeBitmapFont>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -42,7 +41,7 @@ namespace AlreNo.Resources
         public void Setup(bool async)
         {
             _mFonts.Clear();
-            _mNames = GetNames(DIRECTORY, ".ini");
+            OeGlobals.CreateArrayString(DIRECTORY, ".ini", _mNames);
             _mNextName = 0;
             if (!async)
             {
@@ -57,7 +56,7 @@ namespace AlreNo.Resources
         /// </summary>
         public bool ProcessAsync()
         {
-            if (_mNextName >= _mNames.Length)
+            if (_mNextName >= _mNames.Count)
             {
                 return true;
             }
@@ -66,7 +65,7 @@ namespace AlreNo.Resources
             texture.LoadTexture(true);
             _mFonts[name] = new OeBitmapFont(new OeIniReader(OeGlobals.CreateFileHandle(DIRECTORY + name + ".ini")), texture);
             _mNextName++;
-            return _mNextName >= _mNames.Length;
+            return _mNextName >= _mNames.Count;
         }
 
         /// <summary>
@@ -85,27 +84,6 @@ namespace AlreNo.Resources
             {
                 font.Dispose();
             }
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

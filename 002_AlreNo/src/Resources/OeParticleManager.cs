@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using AlreNo.Collections;
 using AlreNo.Globals;
 using AlreNo.LevelData;
@@ -21,7 +18,7 @@ namespace AlreNo.Resources
 
         private OeList<OeParticle> _mArray;
         private OeList<OeParticleInstance> _mPool;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
 
         public static OeParticleManager Instance()
@@ -37,7 +34,7 @@ namespace AlreNo.Resources
         {
             _mArray = new OeList<OeParticle>();
             _mPool = new OeList<OeParticleInstance>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -47,30 +44,17 @@ namespace AlreNo.Resources
         public void Setup(bool async)
         {
             _mArray.Clear();
-            _mNames = GetNames(DIRECTORY, ".ini");
+            OeGlobals.CreateArrayString(DIRECTORY, ".ini", _mNames);
             _mNextName = 0;
             if (!async)
             {
-                ProcessAsync(_mNames.Length);
+                OeResourceTools.LoadSavers(_mNames, ref _mNextName, _mNames.Count, _mArray);
             }
         }
 
         public bool ProcessAsync()
         {
-            return ProcessAsync(PARTICLES_PER_PROCESS);
-        }
-
-        private bool ProcessAsync(int amount)
-        {
-            for (int i = 0; i < amount && _mNextName < _mNames.Length; i++)
-            {
-                OeParticle particle = new OeParticle();
-                particle.SetFileName(_mNames[_mNextName]);
-                particle.Load();
-                _mArray.Add(particle);
-                _mNextName++;
-            }
-            return _mNextName >= _mNames.Length;
+            return OeResourceTools.LoadSavers(_mNames, ref _mNextName, PARTICLES_PER_PROCESS, _mArray);
         }
 
         /// <summary>
@@ -78,14 +62,7 @@ namespace AlreNo.Resources
         /// </summary>
         public OeParticle GetParticleData(string name)
         {
-            for (int i = 0; i < _mArray.Count; i++)
-            {
-                if (_mArray[i].GetFileName().Equals(name))
-                {
-                    return _mArray[i];
-                }
-            }
-            return null;
+            return OeResourceTools.GetSaver(_mArray, name);
         }
 
         /// <summary>
@@ -115,27 +92,6 @@ namespace AlreNo.Resources
         public OeList<OeParticle> GetArray()
         {
             return _mArray;
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

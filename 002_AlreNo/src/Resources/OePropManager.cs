@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using AlreNo.Collections;
 using AlreNo.Globals;
 using AlreNo.LevelData;
@@ -20,7 +17,7 @@ namespace AlreNo.Resources
         private static OePropManager _mInstance;
 
         private OeList<OeProp> _mArray;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
 
         public static OePropManager Instance()
@@ -35,7 +32,7 @@ namespace AlreNo.Resources
         private OePropManager()
         {
             _mArray = new OeList<OeProp>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -45,30 +42,17 @@ namespace AlreNo.Resources
         public void Setup(bool async)
         {
             _mArray.Clear();
-            _mNames = GetNames(DIRECTORY, ".ini");
+            OeGlobals.CreateArrayString(DIRECTORY, ".ini", _mNames);
             _mNextName = 0;
             if (!async)
             {
-                ProcessAsync(_mNames.Length);
+                OeResourceTools.LoadSavers(_mNames, ref _mNextName, _mNames.Count, _mArray);
             }
         }
 
         public bool ProcessAsync()
         {
-            return ProcessAsync(PROPS_PER_PROCESS);
-        }
-
-        private bool ProcessAsync(int amount)
-        {
-            for (int i = 0; i < amount && _mNextName < _mNames.Length; i++)
-            {
-                OeProp prop = new OeProp();
-                prop.SetFileName(_mNames[_mNextName]);
-                prop.Load();
-                _mArray.Add(prop);
-                _mNextName++;
-            }
-            return _mNextName >= _mNames.Length;
+            return OeResourceTools.LoadSavers(_mNames, ref _mNextName, PROPS_PER_PROCESS, _mArray);
         }
 
         public void Update()
@@ -84,14 +68,7 @@ namespace AlreNo.Resources
         /// </summary>
         public OeProp GetProp(string name)
         {
-            for (int i = 0; i < _mArray.Count; i++)
-            {
-                if (_mArray[i].GetFileName().Equals(name))
-                {
-                    return _mArray[i];
-                }
-            }
-            return null;
+            return OeResourceTools.GetSaver(_mArray, name);
         }
 
         /// <summary>
@@ -100,27 +77,6 @@ namespace AlreNo.Resources
         public OeList<OeProp> GetPropArray()
         {
             return _mArray;
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

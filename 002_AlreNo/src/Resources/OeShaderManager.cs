@@ -1,7 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Xna.Framework.Graphics;
+using AlreNo.Collections;
 using AlreNo.Globals;
 using AlreNo.Utils;
 
@@ -20,7 +20,7 @@ namespace AlreNo.Resources
         private static OeShaderManager _mInstance;
 
         private Dictionary<string, byte[]> _mEffectCode;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
         private OeShaderProgram _mShaderWhiteHitFlash;
 
@@ -36,7 +36,7 @@ namespace AlreNo.Resources
         private OeShaderManager()
         {
             _mEffectCode = new Dictionary<string, byte[]>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace AlreNo.Resources
         {
             _mEffectCode.Clear();
             _mShaderWhiteHitFlash = null;
-            _mNames = GetNames(DIRECTORY, ".mgfxo");
+            OeGlobals.CreateArrayString(DIRECTORY, ".mgfxo", _mNames);
             _mNextName = 0;
             if (!async)
             {
@@ -63,7 +63,7 @@ namespace AlreNo.Resources
         /// </summary>
         public bool ProcessAsync()
         {
-            if (_mNextName < _mNames.Length)
+            if (_mNextName < _mNames.Count)
             {
                 string name = _mNames[_mNextName];
                 _mEffectCode[name] = File.ReadAllBytes(DIRECTORY + name + ".mgfxo");
@@ -94,27 +94,6 @@ namespace AlreNo.Resources
         public OeShaderProgram GetShaderWhiteHitFlash()
         {
             return _mShaderWhiteHitFlash;
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

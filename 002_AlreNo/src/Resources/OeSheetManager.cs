@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using AlreNo.Collections;
@@ -23,7 +22,7 @@ namespace AlreNo.Resources
 
         private Dictionary<string, OeSheet> _mSheets;
         private OeList<OeSheet> _mArray;
-        private string[] _mNames;
+        private OeList<string> _mNames;
         private int _mNextName;
         private bool _mIsDone;
         private OeSheet _mDebugSheet;
@@ -41,7 +40,7 @@ namespace AlreNo.Resources
         {
             _mSheets = new Dictionary<string, OeSheet>();
             _mArray = new OeList<OeSheet>();
-            _mNames = new string[0];
+            _mNames = new OeList<string>();
         }
 
         /// <summary>
@@ -53,12 +52,12 @@ namespace AlreNo.Resources
             _mSheets.Clear();
             _mArray.Clear();
             OeAnimation.ResetAnimationMap();
-            _mNames = GetNames(DIRECTORY, ".png");
+            OeGlobals.CreateArrayString(DIRECTORY, ".png", _mNames);
             _mNextName = 0;
             _mIsDone = false;
             if (!async)
             {
-                ProcessAsync(_mNames.Length);
+                ProcessAsync(_mNames.Count);
             }
         }
 
@@ -77,7 +76,7 @@ namespace AlreNo.Resources
             {
                 return true;
             }
-            for (int i = 0; i < amount && _mNextName < _mNames.Length; i++)
+            for (int i = 0; i < amount && _mNextName < _mNames.Count; i++)
             {
                 string name = _mNames[_mNextName];
                 OeSheet sheet = new OeSheet(OeTextureManager.Instance().GetTexture(DIRECTORY + name + ".png"), name);
@@ -85,7 +84,7 @@ namespace AlreNo.Resources
                 _mArray.Add(sheet);
                 _mNextName++;
             }
-            if (_mNextName < _mNames.Length)
+            if (_mNextName < _mNames.Count)
             {
                 return false;
             }
@@ -173,27 +172,6 @@ namespace AlreNo.Resources
         public OeList<OeSheet> GetArray()
         {
             return _mArray;
-        }
-
-        /// <summary>
-        /// File names without extension, sorted; a missing folder gives none.
-        /// </summary>
-        private static string[] GetNames(string directory, string extension)
-        {
-            List<string> names = new List<string>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(directory);
-            if (dir.Exists)
-            {
-                foreach (FileInfo file in dir.GetFiles())
-                {
-                    if (file.Extension.Equals(extension))
-                    {
-                        names.Add(Path.GetFileNameWithoutExtension(file.Name));
-                    }
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names.ToArray();
         }
     }
 }

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Threading.Tasks;
 using AlreNo.Collections;
-using AlreNo.Globals;
 using AlreNo.LevelData;
 
 namespace AlreNo.Resources
@@ -40,15 +38,7 @@ namespace AlreNo.Resources
         /// </summary>
         public void Setup(bool isAsync)
         {
-            _mTask = null;
-            if (isAsync)
-            {
-                _mTask = Task.Run(new Action(Load));
-            }
-            else
-            {
-                Load();
-            }
+            OeResourceTools.Run(isAsync, Load, ref _mTask);
         }
 
         /// <summary>
@@ -56,35 +46,19 @@ namespace AlreNo.Resources
         /// </summary>
         public bool ProcessAsync()
         {
-            if (_mTask == null)
-            {
-                return true;
-            }
-            if (!_mTask.IsCompleted)
-            {
-                return false;
-            }
-            Task task = _mTask;
-            _mTask = null;
-            task.GetAwaiter().GetResult();
-            return true;
+            return OeResourceTools.IsDone(ref _mTask);
         }
 
         private void Load()
         {
             OeList<OeThingSettings> array = new OeList<OeThingSettings>();
-            DirectoryInfo dir = OeGlobals.CreateDirectoryHandle(DIRECTORY);
-            if (dir.Exists)
+            FileInfo[] files = OeResourceTools.GetFiles(DIRECTORY, "*.ini");
+            for (int i = 0; i < files.Length; i++)
             {
-                FileInfo[] files = dir.GetFiles("*.ini");
-                Array.Sort(files, (a, b) => string.CompareOrdinal(a.Name, b.Name));
-                for (int i = 0; i < files.Length; i++)
-                {
-                    OeThingSettings settings = new OeThingSettings();
-                    settings.SetFileName(Path.GetFileNameWithoutExtension(files[i].Name));
-                    settings.Load();
-                    array.Add(settings);
-                }
+                OeThingSettings settings = new OeThingSettings();
+                settings.SetFileName(Path.GetFileNameWithoutExtension(files[i].Name));
+                settings.Load();
+                array.Add(settings);
             }
             _mArray = array;
         }
@@ -94,14 +68,7 @@ namespace AlreNo.Resources
         /// </summary>
         public OeThingSettings GetSetting(string name)
         {
-            for (int i = 0; i < _mArray.Count; i++)
-            {
-                if (_mArray[i].GetFileName().Equals(name))
-                {
-                    return _mArray[i];
-                }
-            }
-            return null;
+            return OeResourceTools.GetSaver(_mArray, name);
         }
 
         public bool HasSetting(string name)
