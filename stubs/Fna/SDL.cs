@@ -12,9 +12,7 @@ namespace SDL2
         [Flags]
         public enum SDL_MessageBoxFlags : uint
         {
-            SDL_MESSAGEBOX_ERROR = 0x00000010,
-            SDL_MESSAGEBOX_WARNING = 0x00000020,
-            SDL_MESSAGEBOX_INFORMATION = 0x00000040
+            SDL_MESSAGEBOX_ERROR = 0x00000010
         }
 
         [DllImport(NATIVE_LIB, EntryPoint = "SDL_GetPlatform", CallingConvention = CallingConvention.Cdecl)]

@@ -20,11 +20,6 @@ namespace AlreNo.Utils
             return Math.Abs(value);
         }
 
-        public static double Abs(double value)
-        {
-            return Math.Abs(value);
-        }
-
         public static int Min(int a, int b)
         {
             return Math.Min(a, b);
@@ -67,11 +62,6 @@ namespace AlreNo.Utils
         /// -1, 0 or 1.
         /// </summary>
         public static int Signum(float value)
-        {
-            return Math.Sign(value);
-        }
-
-        public static int Signum(double value)
         {
             return Math.Sign(value);
         }
