@@ -66,22 +66,6 @@ namespace Tests
             }
         }
 
-        private static void InTempFolder(Action action)
-        {
-            string old = Directory.GetCurrentDirectory();
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            try
-            {
-                Directory.SetCurrentDirectory(dir);
-                action();
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(old);
-                Directory.Delete(dir, true);
-            }
-        }
-
         private static void WritePng(string path, int width, int height)
         {
             OnGpuThread(() =>
@@ -97,7 +81,7 @@ namespace Tests
         [Fact]
         public void SheetsComeFromTheFolderWithAnimationsAndUnknownNamesGiveTheDebugSheet()
         {
-            InTempFolder(() =>
+            TempFolder.Run(() =>
             {
                 Directory.CreateDirectory("data/gfx/game");
                 WritePng("data/gfx/game/run_00.png", 3, 2);
@@ -130,7 +114,7 @@ namespace Tests
         [Fact]
         public void FontsMeasureTextFromTheirIni()
         {
-            InTempFolder(() =>
+            TempFolder.Run(() =>
             {
                 Directory.CreateDirectory("data/fonts");
                 File.WriteAllText("data/fonts/small.ini", "glyph_width=6\nglyph_height=6\nline_height=8\ncharacters=AB\n");

@@ -18,22 +18,6 @@ namespace Tests
     [Collection("cwd")]
     public class ManagerTests
     {
-        private static void InTempDirectory(Action action)
-        {
-            string old = Directory.GetCurrentDirectory();
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            try
-            {
-                Directory.SetCurrentDirectory(dir);
-                action();
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(old);
-                Directory.Delete(dir, true);
-            }
-        }
-
         /// <summary>
         /// The data tree as the program creates it at start-up.
         /// </summary>
@@ -58,7 +42,7 @@ namespace Tests
         [Fact]
         public void ChangeDifficultyGivesEachDifficultyItsOwnTunings()
         {
-            InTempDirectory(() =>
+            TempFolder.Run(() =>
             {
                 Directory.CreateDirectory("data/tunings/0");
                 Directory.CreateDirectory("data/tunings/1");
@@ -82,7 +66,7 @@ namespace Tests
         [Fact]
         public void ThingSettingsSavedAndLoadedBackKeepTheirData()
         {
-            InTempDirectory(() =>
+            TempFolder.Run(() =>
             {
                 CreateDirectories();
                 OeThingSettings settings = new OeThingSettings();
@@ -148,7 +132,7 @@ namespace Tests
         [InlineData(true)]
         public void LoadingFinishesOnEmptyDataFolders(bool isAsync)
         {
-            InTempDirectory(() =>
+            TempFolder.Run(() =>
             {
                 CreateDirectories();
                 OeTuningManager.ChangeDifficulty(OeGlobals.DEFAULT_DIFFICULTY);
