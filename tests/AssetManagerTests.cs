@@ -6,6 +6,7 @@ using System.Threading;
 using AlreNo;
 using AlreNo.Globals;
 using AlreNo.Resources;
+using AlreNo.Thing;
 using AlreNo.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -107,6 +108,53 @@ namespace Tests
                     Assert.Same(sheets.GetDebugSheet(), unknown);
                     Assert.NotNull(unknown.GetTextureWrapper().GetTexture());
                     Assert.Equal(5, sheets.GetSheet("panel").GetTextureWrapper().GetTexture().Width);
+                });
+            });
+        }
+
+        [Fact]
+        public void ShippedEffectsDrawWhiteFlashAndReplaceOnlyTheTargetColours()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            TempFolder.Run(() =>
+            {
+                Directory.CreateDirectory("data/shaders");
+                foreach (string file in Directory.GetFiles(Path.Combine(root, "001_FutureDeathArena", "data", "shaders")))
+                {
+                    File.Copy(file, "data/shaders/" + Path.GetFileName(file));
+                }
+                OnGpuThread(() =>
+                {
+                    OeShaderManager shaders = OeShaderManager.Instance();
+                    shaders.Setup(false);
+                    OeShaderProgram multi = shaders.CreateShader("MULTI_COLOR_REPLACE");
+                    OeThing.Do_SetupShaderMultiColorLength(multi, 2);
+                    OeThing.Do_SetupShaderMultiColor(multi, 0, 1f, 1f, 1f, 1f, 0f, 0f);
+                    OeThing.Do_SetupShaderMultiColor(multi, 1, 0f, 0f, 0f, 0f, 0f, 1f);
+                    // Slot 2 is past ColorLength, so its target stays as it is.
+                    OeThing.Do_SetupShaderMultiColor(multi, 2, 100 / 255f, 150 / 255f, 200 / 255f, 0f, 1f, 0f);
+                    Color other = new Color(100, 150, 200);
+                    using (Texture2D texture = OeGame.CreateTexture(4, 1))
+                    using (RenderTarget2D target = OeGame.GetNewRenderTarget(4, 2))
+                    using (SpriteBatch batch = new SpriteBatch(OeGame.GameGraphicsDevice))
+                    {
+                        texture.SetData(new[] { Color.White, Color.Black, other, Color.Transparent });
+                        OeSpriteBatch sprites = new OeSpriteBatch(batch);
+                        sprites.Draw(new OeTextureWrapper(texture), OeColor.WHITE, 0.5f, false, false, multi, 0, 0);
+                        sprites.Draw(new OeTextureWrapper(texture), OeColor.WHITE, 0.5f, false, false, shaders.GetShaderWhiteHitFlash(), 0, 1);
+                        OeGame.GameGraphicsDevice.SetRenderTarget(target);
+                        OeGame.GameGraphicsDevice.Clear(Color.Transparent);
+                        sprites.Commit(Matrix.Identity);
+                        OeGame.GameGraphicsDevice.SetRenderTarget(null);
+                        Color[] pixels = new Color[8];
+                        target.GetData(pixels);
+                        Assert.Equal(new[] { new Color(255, 0, 0), new Color(0, 0, 255), other, Color.Transparent,
+                            Color.White, Color.White, Color.White, Color.Transparent }, pixels);
+                    }
                 });
             });
         }

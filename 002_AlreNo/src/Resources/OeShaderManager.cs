@@ -8,8 +8,9 @@ using AlreNo.Utils;
 namespace AlreNo.Resources
 {
     /// <summary>
-    /// Reads compiled MonoGame effects (DIRECTORY + name + ".mgfxo", built with mgfxc) and makes
-    /// programs from them. A name with no file gives a program with a null effect.
+    /// Reads compiled MonoGame effects (DIRECTORY + name + ".mgfxo", written from GLSL by
+    /// 001_FutureDeathArena/shaders/writer.cs) and makes programs from them. A name with no
+    /// file gives a program with a null effect.
     /// </summary>
     public class OeShaderManager
     {
