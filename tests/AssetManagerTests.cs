@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using AlreNo;
 using AlreNo.Globals;
 using AlreNo.Resources;
@@ -17,59 +14,9 @@ namespace Tests
     [Collection("cwd")]
     public class AssetManagerTests
     {
-        // MonoGame accepts graphics calls only on the thread that made the device, so the game,
-        // its device and every texture call here run on one thread of their own.
-        private static readonly BlockingCollection<Action> GPU_QUEUE = new BlockingCollection<Action>();
-        private static Thread _mGpuThread;
-
-        private static void OnGpuThread(Action action)
-        {
-            lock (GPU_QUEUE)
-            {
-                if (_mGpuThread == null)
-                {
-                    _mGpuThread = new Thread(() =>
-                    {
-                        foreach (Action queued in GPU_QUEUE.GetConsumingEnumerable())
-                        {
-                            queued();
-                        }
-                    });
-                    _mGpuThread.IsBackground = true;
-                    _mGpuThread.Start();
-                    GPU_QUEUE.Add(() =>
-                    {
-                        OeGame game = new OeGame(null, null);
-                        ((IGraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).CreateDevice();
-                    });
-                }
-            }
-            ExceptionDispatchInfo error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                GPU_QUEUE.Add(() =>
-                {
-                    try
-                    {
-                        action();
-                    }
-                    catch (Exception e)
-                    {
-                        error = ExceptionDispatchInfo.Capture(e);
-                    }
-                    done.Set();
-                });
-                done.Wait();
-            }
-            if (error != null)
-            {
-                error.Throw();
-            }
-        }
-
         private static void WritePng(string path, int width, int height)
         {
-            OnGpuThread(() =>
+            GpuThread.Run(() =>
             {
                 using (Texture2D texture = OeGame.CreateTexture(width, height))
                 using (FileStream stream = File.Create(path))
@@ -102,7 +49,7 @@ namespace Tests
                 Assert.Equal(3, frames.Length);
                 Assert.Same(sheets.GetSheet("run_02"), frames[2]);
 
-                OnGpuThread(() =>
+                GpuThread.Run(() =>
                 {
                     OeSheet unknown = sheets.GetSheet("noSuchSheet");
                     Assert.Same(sheets.GetDebugSheet(), unknown);
@@ -127,7 +74,7 @@ namespace Tests
                 {
                     File.Copy(file, "data/shaders/" + Path.GetFileName(file));
                 }
-                OnGpuThread(() =>
+                GpuThread.Run(() =>
                 {
                     OeShaderManager shaders = OeShaderManager.Instance();
                     shaders.Setup(false);
