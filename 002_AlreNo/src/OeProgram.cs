@@ -82,10 +82,8 @@ namespace AlreNo
             string text = fileStream.ReadToEnd();
             fileStream.Close();
 
-            char[] splitChar = { ' ' };
-            // Splitting only on single spaces means newlines stay inside tokens and repeated
-            // spaces give empty tokens, so "-fullscreen\n" will not match any flag and is ignored.
-            string[] split = text.Split(splitChar);
+            // Splits on any whitespace, so flags may sit on one line or several.
+            string[] split = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             HandleArgs(split);
         }
 
@@ -410,14 +408,10 @@ namespace AlreNo
         }
 
         /// <summary>
-        /// The whole tree is only created when ./data/ is missing; if ./data/ exists but a
-        /// subfolder is gone, nothing here creates it again.
+        /// Creates each folder of the ./data/ tree that is missing.
         /// </summary>
         private static void CreateDirectories()
         {
-            //If the data directory exists, we can skip this
-            if (Directory.Exists("./data/")) return;
-
             //Create default directories
             OeGlobals.CreateDirectory("./data/");
             OeGlobals.CreateDirectory("./data/tunings/");

@@ -98,6 +98,8 @@ namespace AlreNo.Editor
             _mThingEditor = new OeWindowThingEditor();
             _mSoundGuy = new OeWindowSoundGuy();
             _mInputBuddy = new OeWindowInputBuddy();
+            // The Draw part finds its picker here by name.
+            _mWindows.Add(new OeEditorWindowColorPicker(this));
 
         }
 

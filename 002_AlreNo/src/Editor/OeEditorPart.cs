@@ -971,8 +971,8 @@ namespace AlreNo.Editor
         }
 
         /// <summary>
-        /// A zero rectangle means no selection. A Shift press that has not yet moved still counts
-        /// as not selecting.
+        /// A zero rectangle means no selection. A Shift press that has not yet moved selects the
+        /// cell under the cursor.
         /// </summary>
         public bool IsSelecting()
         {

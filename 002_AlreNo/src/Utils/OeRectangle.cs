@@ -34,11 +34,11 @@ namespace AlreNo.Utils
         }
 
         /// <summary>
-        /// True when the rectangle has no size, whatever its position.
+        /// True when all four fields are zero, as Reset leaves them.
         /// </summary>
         public bool IsZero()
         {
-            return width == 0 && height == 0;
+            return x == 0 && y == 0 && width == 0 && height == 0;
         }
 
         public bool AreEqual(OeRectangle other)
