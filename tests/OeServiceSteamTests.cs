@@ -86,6 +86,16 @@ namespace Tests
         }
 
         [Fact]
+        public void MissingBoardEndsRetrievalWithNoEntries()
+        {
+            OeService service = StartSteam(false);
+            service.RetrieveLeaderboardEntries("NO_BOARD_" + Guid.NewGuid().ToString("N"), OeService.LEADERBOARD_SCOPE_GLOBAL, 1, 11);
+            RunFrames(service);
+            Assert.False(service.IsLeaderboardRetrievalInProgress());
+            Assert.Empty(service.GetLeaderboardEntries());
+        }
+
+        [Fact]
         public void SetAchievementReachesSteamUntilReset()
         {
             OeService service = StartSteam(false);

@@ -128,6 +128,11 @@ namespace AlreNo
                 m.Add(key, OeUtils.ToString(a));
                 return;
             }
+            // When forced debug strings are on, each value is its own key.
+            if (OeGlobals.OVERRIDE_FORCE_DEBUG_STRINGS)
+            {
+                val = key;
+            }
             m.Add(key, val);
         }
         

@@ -549,8 +549,9 @@ namespace OrangeService
                 else
                 {
                     LogMessage("Unable to find leaderboard");
-                    // Nothing clears _mIsLeaderboardRetrievalInProgress on this path, so it stays
-                    // true.
+                    // A board that does not exist holds no entries.
+                    _mLeaderboardEntries = new List<OeLeaderboardEntry>();
+                    _mIsLeaderboardRetrievalInProgress = false;
                     _mIsComplete = true;
                 }
             }

@@ -24,9 +24,17 @@ namespace AlreNo.Utils
 
 		#region Save and load
 
+		/// <summary>
+		/// Writes every string to data/misc/strings.ini as key=value lines.
+		/// </summary>
 		public static void Save()
 		{
-
+			OeIniWriter writer = new OeIniWriter(OeGlobals.CreateFileHandle("data/misc/strings.ini"));
+			for (int i = 0; i < _mMap.Count(); i++)
+			{
+				writer.WriteString(_mMap.Keys[i], _mMap.Values[i]);
+			}
+			writer.Close();
 		}
 
 		public static bool Load(string dir)

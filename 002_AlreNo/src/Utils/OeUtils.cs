@@ -335,7 +335,7 @@ namespace AlreNo.Utils
         /// <summary>
         /// Waits for the next key, mouse button, or button or stick of the player's controller,
         /// and puts it in check slot index of the player's action dataName. Returns true on the
-        /// frame the binding is taken and saved.
+        /// frame the prompt is answered.
         /// </summary>
         public static bool UpdateBinding(int player, int index, string dataName)
         {
@@ -350,10 +350,20 @@ namespace AlreNo.Utils
             {
                 return false;
             }
+            _mIsBindingWaitingForRelease = true;
+            // Escape leaves the binding as it is; Delete clears the slot.
+            KeyboardState keyboard = OeInput.Instance().GetKeyboardState();
+            if (keyboard.IsKeyDown(Keys.Escape))
+            {
+                return true;
+            }
+            if (keyboard.IsKeyDown(Keys.Delete))
+            {
+                check = new OeInputCheckDummy();
+            }
             // The action shares this check array, so the live binding changes too.
             inputPlayer.GetData(dataName).GetChecks()[index] = check;
             inputPlayer.Save();
-            _mIsBindingWaitingForRelease = true;
             return true;
         }
 
