@@ -1827,8 +1827,9 @@ namespace FutureDeathArena
 		{
 			if (this._mIsEscapeSequence)
 			{
-				// Restores the permanent things, so the escape sequence starts again whole.
-				base.GetMap().ResetAllPermanentThings(false);
+				// Restores the permanent things, so the escape sequence starts again whole. Things
+				// that ignore transitions, the player among them, are kept as they are.
+				base.GetMap().ResetAllPermanentThings(true);
 			}
 			this._mScrollingSpeed = this.MISC_ESCAPE_SEQUENCE_INITIAL_SPEED;
 			this._mHasReachedTrueFinalBoss = false;
