@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The mends of issue 14: args.txt, the binding prompt, the string flags and the shipped
+    /// Mends found by use: args.txt, the binding prompt, the string flags and the shipped
     /// sounds, each through the code that the program runs.
     /// </summary>
     [Collection("cwd")]
