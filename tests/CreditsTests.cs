@@ -1,0 +1,52 @@
+using AlreNo.Collections;
+using AlreNo.Globals;
+using AlreNo.Thing;
+using FutureDeathArena;
+using FutureDeathArena.Thing.Sys;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("cwd")]
+    public class CreditsTests
+    {
+        /// <summary>
+        /// CREDITS on the shipped data: the controller builds every line, the painting and the
+        /// cast of the roll, and once the last line has left the screen it loads its next map,
+        /// the final grading, which with no ranks goes on to the main menu. The roll is sped up
+        /// to take a couple of hundred frames.
+        /// </summary>
+        [Fact]
+        public void CreditsRollToTheMainMenu()
+        {
+            GpuThread.Run(() =>
+            {
+                GameRunner.Use();
+                // A fault in the roll fails the test instead of opening the fatal-exception box.
+                OeGlobals.IS_EXCEPTION_UNSAFE = true;
+                try
+                {
+                    FdGameStatus.Current().Reset();
+                    GameRunner.LoadMap("CREDITS");
+                    FdThingSysCreditsController controller = null;
+                    GameRunner.StepUntil(() =>
+                    {
+                        OeList<OeThing> things = GameRunner.GetMap().GetThings();
+                        for (int i = 0; i < things.Count && controller == null; i++)
+                        {
+                            controller = things[i] as FdThingSysCreditsController;
+                        }
+                        return controller != null && controller.mHasRunFirstFrame;
+                    }, 30);
+                    controller.mScrollSpeed = 40f;
+                    GameRunner.StepUntil(() => GameRunner.GetMapName() == "MAINMENU", 120);
+                }
+                finally
+                {
+                    OeGlobals.IS_EXCEPTION_UNSAFE = false;
+                    GameRunner.Done();
+                }
+            });
+        }
+    }
+}
