@@ -13,25 +13,17 @@ namespace Tests
         [Fact]
         public void IntroMoviePlaysToTheFirstInfoScreen()
         {
-            GpuThread.Run(() =>
+            GameRunner.Run(() =>
             {
-                GameRunner.Use();
-                try
-                {
-                    FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_ARCADE;
-                    FdGameStatus.CURRENT_PLAYER_TYPE = 0;
-                    FdGameStatus.IS_MOD_SKIP_INTRO = false;
-                    FdGameStatus.IS_MOD_SKIP_INFO_SCREENS = false;
-                    GameRunner.LoadMap("INTRO");
-                    Assert.Equal(400, GameRunner.GetState());
-                    GameRunner.StepUntil(() => GameRunner.GetMapName() == "INFO0", 60);
-                    GameRunner.Step(1);
-                    Assert.Equal(500, GameRunner.GetState());
-                }
-                finally
-                {
-                    GameRunner.Done();
-                }
+                FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_ARCADE;
+                FdGameStatus.CURRENT_PLAYER_TYPE = 0;
+                FdGameStatus.IS_MOD_SKIP_INTRO = false;
+                FdGameStatus.IS_MOD_SKIP_INFO_SCREENS = false;
+                GameRunner.LoadMap("INTRO");
+                Assert.Equal(400, GameRunner.GetState());
+                GameRunner.StepUntil(() => GameRunner.GetMapName() == "INFO0", 60);
+                GameRunner.Step(1);
+                Assert.Equal(500, GameRunner.GetState());
             });
         }
     }

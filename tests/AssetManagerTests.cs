@@ -62,11 +62,7 @@ namespace Tests
         [Fact]
         public void ShippedEffectsDrawWhiteFlashAndReplaceOnlyTheTargetColours()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = TempFolder.GetRepositoryRoot();
             TempFolder.Run(() =>
             {
                 Directory.CreateDirectory("data/shaders");

@@ -1,5 +1,4 @@
 using AlreNo.Collections;
-using AlreNo.Globals;
 using AlreNo.Thing;
 using FutureDeathArena;
 using FutureDeathArena.Thing.Sys;
@@ -19,33 +18,22 @@ namespace Tests
         [Fact]
         public void CreditsRollToTheMainMenu()
         {
-            GpuThread.Run(() =>
+            GameRunner.Run(() =>
             {
-                GameRunner.Use();
-                // A fault in the roll fails the test instead of opening the fatal-exception box.
-                OeGlobals.IS_EXCEPTION_UNSAFE = true;
-                try
+                FdGameStatus.Current().Reset();
+                GameRunner.LoadMap("CREDITS");
+                FdThingSysCreditsController controller = null;
+                GameRunner.StepUntil(() =>
                 {
-                    FdGameStatus.Current().Reset();
-                    GameRunner.LoadMap("CREDITS");
-                    FdThingSysCreditsController controller = null;
-                    GameRunner.StepUntil(() =>
+                    OeList<OeThing> things = GameRunner.GetMap().GetThings();
+                    for (int i = 0; i < things.Count && controller == null; i++)
                     {
-                        OeList<OeThing> things = GameRunner.GetMap().GetThings();
-                        for (int i = 0; i < things.Count && controller == null; i++)
-                        {
-                            controller = things[i] as FdThingSysCreditsController;
-                        }
-                        return controller != null && controller.mHasRunFirstFrame;
-                    }, 30);
-                    controller.mScrollSpeed = 40f;
-                    GameRunner.StepUntil(() => GameRunner.GetMapName() == "MAINMENU", 120);
-                }
-                finally
-                {
-                    OeGlobals.IS_EXCEPTION_UNSAFE = false;
-                    GameRunner.Done();
-                }
+                        controller = things[i] as FdThingSysCreditsController;
+                    }
+                    return controller != null && controller.mHasRunFirstFrame;
+                }, 30);
+                controller.mScrollSpeed = 40f;
+                GameRunner.StepUntil(() => GameRunner.GetMapName() == "MAINMENU", 120);
             });
         }
     }

@@ -38,20 +38,12 @@ namespace Tests
 
         private static void OnLevelZero(Action<OeEditor> action)
         {
-            GpuThread.Run(() =>
+            GameRunner.Run(() =>
             {
-                GameRunner.Use();
-                try
-                {
-                    GameRunner.LoadMap("0");
-                    OeEditor editor = new OeEditor(GameRunner.mGame.GetMapManager());
-                    action(editor);
-                    OeInput.Instance().Update(new KeyboardState(), new MouseState());
-                }
-                finally
-                {
-                    GameRunner.Done();
-                }
+                GameRunner.LoadMap("0");
+                OeEditor editor = new OeEditor(GameRunner.mGame.GetMapManager());
+                action(editor);
+                OeInput.Instance().Update(new KeyboardState(), new MouseState());
             });
         }
 
@@ -144,11 +136,7 @@ namespace Tests
         [Fact]
         public void GenTilesetsWritesTheGeneratedTilesetThatALevelReadsWithoutDebug()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = TempFolder.GetRepositoryRoot();
             int oldTileSize = OeConfigFile.ENGINE_TILE_SIZE;
             TempFolder.Run(() =>
             {

@@ -18,11 +18,7 @@ namespace Tests
         [Fact]
         public void TitleLeadsToMainMenuAndExitEndsTheGame()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = TempFolder.GetRepositoryRoot();
             string dir = Directory.CreateTempSubdirectory().FullName;
             CopyFolder(Path.Combine(root, "001_FutureDeathArena", "data"), Path.Combine(dir, "data"));
 

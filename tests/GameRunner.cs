@@ -15,8 +15,7 @@ namespace Tests
 {
     /// <summary>
     /// The program's own game (OeGame with FdGameHelper and the dummy service) on a copy of the
-    /// shipped data, stepped frame by frame. GpuThread starts it; tests use it inside
-    /// GpuThread.Run, between Use and Done.
+    /// shipped data, stepped frame by frame. GpuThread starts it; tests use it through Run.
     /// </summary>
     static class GameRunner
     {
@@ -32,11 +31,7 @@ namespace Tests
         /// </summary>
         public static void Start()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = TempFolder.GetRepositoryRoot();
             string data = Path.Combine(root, "001_FutureDeathArena", "data");
             _mDirectory = Directory.CreateTempSubdirectory().FullName;
             foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
@@ -66,10 +61,32 @@ namespace Tests
         }
 
         /// <summary>
+        /// Runs the action on the GPU thread in the game's data folder. A fault in the game fails
+        /// the test instead of opening the fatal-exception box.
+        /// </summary>
+        public static void Run(Action action)
+        {
+            GpuThread.Run(() =>
+            {
+                Use();
+                OeGlobals.IS_EXCEPTION_UNSAFE = true;
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    OeGlobals.IS_EXCEPTION_UNSAFE = false;
+                    Directory.SetCurrentDirectory(_mOldDirectory);
+                }
+            });
+        }
+
+        /// <summary>
         /// Goes back to the game's data folder and sets the resource managers up again from it,
         /// as the loader does, since other tests set them up on their own folders.
         /// </summary>
-        public static void Use()
+        private static void Use()
         {
             _mOldDirectory = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(_mDirectory);
@@ -84,11 +101,6 @@ namespace Tests
             OeParticleManager.Instance().Setup(false);
             OePropManager.Instance().Setup(false);
             OeShaderManager.Instance().Setup(false);
-        }
-
-        public static void Done()
-        {
-            Directory.SetCurrentDirectory(_mOldDirectory);
         }
 
         public static OeMap GetMap()

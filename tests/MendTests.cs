@@ -142,11 +142,7 @@ namespace Tests
         public void SoundTestFindsEveryEffectAndPlaysAndStopsEveryTrack()
         {
             string old = Directory.GetCurrentDirectory();
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "FutureDeathArena.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = TempFolder.GetRepositoryRoot();
             OeList<OeStringPair> music = new OeList<OeStringPair>();
             OeList<OeStringPair> sfx = new OeList<OeStringPair>();
             new FdGameHelper().SetupMusicAndSfxList(music, sfx);
