@@ -124,12 +124,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// Loads a map through the map manager and steps until it is the current one.
+        /// Loads a map through the map manager and steps until the new map is the current one,
+        /// also when it has the same name as the map before.
         /// </summary>
         public static void LoadMap(string name)
         {
+            OeMap old = GetMap();
             mGame.GetMapManager().SetupLoadMap(name);
-            StepUntil(() => GetMapName() == name, 30);
+            StepUntil(() => GetMap() != old && GetMapName() == name, 30);
         }
 
         public static void Step(int frames)

@@ -1,7 +1,11 @@
+using System.IO;
+using System.Reflection;
 using AlreNo.Collections;
+using AlreNo.Utils;
 using AlreNo.Resources;
 using AlreNo.Thing;
 using FutureDeathArena;
+using FutureDeathArena.Thing.Sys;
 using Xunit;
 
 namespace Tests
@@ -49,6 +53,41 @@ namespace Tests
                 GameRunner.StepUntil(() => GameRunner.GetState() == 800, 30);
                 FdScoreSaveData best = GameRunner.GetExtension().GetFdSaveData().GetScoreData("0", 0, FdGameStatus.GAME_MODE_SINGLE_PLANET, OeTuningManager.DIFFICULTY);
                 Assert.True(best.TIME > 0);
+            });
+        }
+
+        /// <summary>
+        /// A walker's touch costs one health; then the ship is safe for its invincibility frames
+        /// while the walker stays on it, and the lost HUD cell plays back to its empty frame, a
+        /// different image from a full cell.
+        /// </summary>
+        [Fact]
+        public void WalkerTouchCostsOneHealthThenTheShipIsSafe()
+        {
+            GameRunner.Run(() =>
+            {
+                FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_SINGLE_PLANET;
+                FdGameStatus.CURRENT_PLAYER_TYPE = 0;
+                GameRunner.LoadMap("0");
+                GameRunner.StepUntil(() => GameRunner.GetState() == 0, 30);
+                FdThingPlayer player = GameRunner.GetExtension().GetFdPlayer();
+                OeThing walker = FindThing("ENEMY_WALKER");
+                player.Get_Body().ForcePosition(walker.Get_X(), walker.Get_Y());
+                GameRunner.StepUntil(() => player.mHealth < player.mMaxHealth, 10);
+                int health = player.mHealth;
+                Assert.Equal(player.mMaxHealth - 1, health);
+                int safeFrames = player.Get_GlobalTuningAsInt("FRAMES_INVINCIBLE_LENGTH");
+                for (int i = 0; i < safeFrames; i++)
+                {
+                    player.Get_Body().ForcePosition(walker.Get_X(), walker.Get_Y());
+                    GameRunner.Step(1);
+                }
+                Assert.Equal(health, player.mHealth);
+
+                OeAnimation[] cells = (OeAnimation[])typeof(FdThingPlayer).GetField("_mHealthCells", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.Equal(0, cells[health].GetCurrentFrame());
+                Assert.Equal(cells[0].GetFrameLimit(), cells[0].GetCurrentFrame());
+                Assert.NotEqual(File.ReadAllBytes("data/gfx/game/hudHealthCell_00.png"), File.ReadAllBytes("data/gfx/game/hudHealthCell_02.png"));
             });
         }
     }
