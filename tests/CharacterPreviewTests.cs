@@ -1,4 +1,4 @@
-using AlreNo.Collections;
+using System.Linq;
 using AlreNo.Thing;
 using FutureDeathArena;
 using FutureDeathArena.Thing.Sys;
@@ -29,21 +29,12 @@ namespace Tests
                 save.mIsStuffUnlockedEarly = true;
                 try
                 {
-                    OeList<OeThing> things = GameRunner.GetMap().GetThings();
-                    FdThingMenuWidgetButton page = null;
-                    for (int i = 0; i < things.Count && page == null; i++)
-                    {
-                        page = things[i] as FdThingMenuWidgetButton;
-                    }
+                    FdThingMenuWidgetButton page = (FdThingMenuWidgetButton)GameRunner.GetThings(thing => thing is FdThingMenuWidgetButton).First();
                     page.ActionGoToAnchor("CHARACTER");
                     GameRunner.Step(5);
-                    things = GameRunner.GetMap().GetThings();
-                    for (int i = 0; i < things.Count; i++)
+                    foreach (OeThing thing in GameRunner.GetThings(candidate => candidate is FdThingMenuWidgetButton button && button.mButtonAction == FdThingMenuWidget.FDA_SELECT_CHARACTER && button.mDataOne == character))
                     {
-                        if (things[i] is FdThingMenuWidgetButton button && button.mButtonAction == FdThingMenuWidget.FDA_SELECT_CHARACTER && button.mDataOne == character)
-                        {
-                            button.Select();
-                        }
+                        ((FdThingMenuWidgetButton)thing).Select();
                     }
                     string shipName = FdGameStatus.GetPlayerThingName(int.Parse(character));
                     GameRunner.StepUntil(() => Count(shipName) == 1, 30);
@@ -51,14 +42,13 @@ namespace Tests
 
                     GameRunner.Step(400);
                     Assert.Equal(0, Count("ENEMY_WALKER"));
-                    things = GameRunner.GetMap().GetThings();
-                    for (int i = 0; i < things.Count; i++)
+                    foreach (OeThing thing in GameRunner.GetThings(candidate => true))
                     {
-                        if (things[i] is FdThingPlayer ship)
+                        if (thing is FdThingPlayer ship)
                         {
                             Assert.Equal(ship.mMaxHealth, ship.mHealth);
                         }
-                        if (things[i] is FdThingPlayerNinjaMelee melee)
+                        if (thing is FdThingPlayerNinjaMelee melee)
                         {
                             Assert.False(melee.mIsActive);
                         }
@@ -73,16 +63,7 @@ namespace Tests
 
         private static int Count(string name)
         {
-            int count = 0;
-            OeList<OeThing> things = GameRunner.GetMap().GetThings();
-            for (int i = 0; i < things.Count; i++)
-            {
-                if (things[i].Get_Name() == name)
-                {
-                    count++;
-                }
-            }
-            return count;
+            return GameRunner.GetThings(thing => thing.Get_Name() == name).Count;
         }
     }
 }

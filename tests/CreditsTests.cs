@@ -1,5 +1,4 @@
-using AlreNo.Collections;
-using AlreNo.Thing;
+using System.Linq;
 using FutureDeathArena;
 using FutureDeathArena.Thing.Sys;
 using Xunit;
@@ -25,11 +24,7 @@ namespace Tests
                 FdThingSysCreditsController controller = null;
                 GameRunner.StepUntil(() =>
                 {
-                    OeList<OeThing> things = GameRunner.GetMap().GetThings();
-                    for (int i = 0; i < things.Count && controller == null; i++)
-                    {
-                        controller = things[i] as FdThingSysCreditsController;
-                    }
+                    controller = (FdThingSysCreditsController)GameRunner.GetThings(thing => thing is FdThingSysCreditsController).FirstOrDefault();
                     return controller != null && controller.mHasRunFirstFrame;
                 }, 30);
                 controller.mScrollSpeed = 40f;

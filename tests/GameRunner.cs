@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using AlreNo;
+using AlreNo.Collections;
 using AlreNo.Core;
 using AlreNo.Globals;
 using AlreNo.Resources;
+using AlreNo.Thing;
 using AlreNo.Utils;
 using FutureDeathArena;
 using OrangeService;
@@ -106,6 +109,23 @@ namespace Tests
         public static OeMap GetMap()
         {
             return mGame.GetMapManager() == null ? null : mGame.GetMapManager().GetCurrentMap();
+        }
+
+        /// <summary>
+        /// The current map's things that the test wants, in the map's order.
+        /// </summary>
+        public static List<OeThing> GetThings(Func<OeThing, bool> isWanted)
+        {
+            List<OeThing> found = new List<OeThing>();
+            OeList<OeThing> things = GetMap().GetThings();
+            for (int i = 0; i < things.Count; i++)
+            {
+                if (isWanted(things[i]))
+                {
+                    found.Add(things[i]);
+                }
+            }
+            return found;
         }
 
         public static FdMapExtension GetExtension()

@@ -1,6 +1,6 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
-using AlreNo.Collections;
 using AlreNo.Utils;
 using AlreNo.Resources;
 using AlreNo.Thing;
@@ -15,15 +15,20 @@ namespace Tests
     {
         private static OeThing FindThing(string name)
         {
-            OeList<OeThing> things = GameRunner.GetMap().GetThings();
-            for (int i = 0; i < things.Count; i++)
-            {
-                if (things[i].Get_Name() == name)
-                {
-                    return things[i];
-                }
-            }
-            return null;
+            return GameRunner.GetThings(thing => thing.Get_Name() == name).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Starts level 0 in single planet mode with LT. STRIKER and steps until the player is
+        /// in play.
+        /// </summary>
+        private static FdThingPlayer StartLevelZero()
+        {
+            FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_SINGLE_PLANET;
+            FdGameStatus.CURRENT_PLAYER_TYPE = 0;
+            GameRunner.LoadMap("0");
+            GameRunner.StepUntil(() => GameRunner.GetState() == 0, 30);
+            return GameRunner.GetExtension().GetFdPlayer();
         }
 
         /// <summary>
@@ -36,11 +41,7 @@ namespace Tests
         {
             GameRunner.Run(() =>
             {
-                FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_SINGLE_PLANET;
-                FdGameStatus.CURRENT_PLAYER_TYPE = 0;
-                GameRunner.LoadMap("0");
-                GameRunner.StepUntil(() => GameRunner.GetState() == 0, 30);
-                OeThing player = GameRunner.GetExtension().GetFdPlayer();
+                OeThing player = StartLevelZero();
                 Assert.NotNull(player);
 
                 // The core is a permanent thing of the second room, so it exists once the
@@ -66,11 +67,7 @@ namespace Tests
         {
             GameRunner.Run(() =>
             {
-                FdGameStatus.CURRENT_GAME_MODE = FdGameStatus.GAME_MODE_SINGLE_PLANET;
-                FdGameStatus.CURRENT_PLAYER_TYPE = 0;
-                GameRunner.LoadMap("0");
-                GameRunner.StepUntil(() => GameRunner.GetState() == 0, 30);
-                FdThingPlayer player = GameRunner.GetExtension().GetFdPlayer();
+                FdThingPlayer player = StartLevelZero();
                 OeThing walker = FindThing("ENEMY_WALKER");
                 player.Get_Body().ForcePosition(walker.Get_X(), walker.Get_Y());
                 GameRunner.StepUntil(() => player.mHealth < player.mMaxHealth, 10);
