@@ -241,7 +241,7 @@ namespace FutureDeathArena
 			AddAchievement("Brawler Boneman", "Beat Miniboss Rush Very Hard\nWith Cpt. Bone.", null, "achSkeletonMiniBossRushVeryHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_77_MINIBOSS_RUSH_VERY_HARD_CPT_BONE); });
 			AddAchievement("Battle Criminal", "Beat Miniboss Rush Hard\nWith Mini Champ.", null, "achChampMiniBossRushHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_78_MINIBOSS_RUSH_HARD_MINI_CHAMP); });
 			AddAchievement("Brawler Criminal", "Beat Miniboss Rush Very Hard\nWith Mini Champ.", null, "achChampMiniBossRushVeryHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_79_MINIBOSS_RUSH_VERY_HARD_MINI_CHAMP); });
-			AddAchievement("Battle Robotics", "Beat Miniboss Rush Hard\nWith Parasite.", null, "achShibaBossRushHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_80_MINIBOSS_RUSH_HARD_PARASITE); });
+			AddAchievement("Battle Robotics", "Beat Miniboss Rush Hard\nWith Parasite.", null, "achParasiteMiniBossRushHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_80_MINIBOSS_RUSH_HARD_PARASITE); });
 			AddAchievement("Brawler Robotics", "Beat Miniboss Rush Very Hard\nWith Parasite.", null, "achParasiteMiniBossRushVeryHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_81_MINIBOSS_RUSH_VERY_HARD_PARASITE); });
 			AddAchievement(true, "Battle Shiba", "Beat Miniboss Rush Hard\nWith No Armor.", null, "achShibaMiniBossRushHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_82_MINIBOSS_RUSH_HARD_NO_ARMOR); });
 			AddAchievement(true, "Brawler Shiba", "Beat Miniboss Rush Very Hard\nWith No Armor.", null, "achShibaMiniBossRushVeryHard", delegate { return _mSaveData.GetAchievement(ACHIEVEMENT_83_MINIBOSS_RUSH_VERY_HARD_NO_ARMOR); });
