@@ -87,7 +87,7 @@ namespace FutureDeathArena
             int offset = totalWidth / 2;
             if (drawBorder)
             {
-                DrawBorder(spriteBatch, 1, (int)x, (int)y, totalWidth, 20);
+                DrawBorder(spriteBatch, 1, (int)x - offset, (int)y, totalWidth, 20);
             }
 
             spriteBatch.DrawString(font, string1, colorText, 1, x - offset, y, OeAlign.LEFT, OeAlign.CENTER, false);
