@@ -384,6 +384,10 @@ namespace FutureDeathArena.Thing.Boss
             Do_DestroySummonsByName("BOSS_MEMORY_SIDEWINDER");
             Do_DestroySummonsByName("BOSS_MEMORY_SPHEROID");
             Do_DestroySummonsByName("BOSS_CHAMPION_FIRE");
+            Do_DestroySummonsByName("BOSS_DEFENSE_BOUNCER");
+            Do_DestroySummonsByName("BOSS_DEFENSE_ROLLER");
+            Do_DestroySummonsByName("BOSS_DEFENSE_BOMB");
+            Do_DestroySummonsByName("BOSS_DEFENSE_CIRCLE");
             Do_DestroySummonsByName(STR_DEFAULT_ENEMY_BULLET);
             Do_SummonCore();
         }
