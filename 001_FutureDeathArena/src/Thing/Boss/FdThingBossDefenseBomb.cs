@@ -47,6 +47,7 @@ namespace FutureDeathArena.Thing.Boss {
             // speed never grows past ACCEL.
             mBombCurrentVel = OeMath.Min((mBombCurrentVel * ROLLING_ACCEL), ROLLING_MAX_SPEED);
 
+            mTimerDepthFlip.mCurrentFrame++;
             // flipping depth so top half of graphics appear behind opponent spikebumpers (which are at .82depth)
             if (mTimerDepthFlip.mCurrentFrame == 30) {
                 // Each later step shortens the frame limit for layer 0 (8, 6, 4, 2), so the
