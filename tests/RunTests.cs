@@ -5,6 +5,7 @@ using AlreNo.Utils;
 using AlreNo.Resources;
 using AlreNo.Thing;
 using FutureDeathArena;
+using FutureDeathArena.Thing;
 using FutureDeathArena.Thing.Sys;
 using Xunit;
 
@@ -85,6 +86,24 @@ namespace Tests
                 Assert.Equal(0, cells[health].GetCurrentFrame());
                 Assert.Equal(cells[0].GetFrameLimit(), cells[0].GetCurrentFrame());
                 Assert.NotEqual(File.ReadAllBytes("data/gfx/game/hudHealthCell_00.png"), File.ReadAllBytes("data/gfx/game/hudHealthCell_02.png"));
+            });
+        }
+
+        /// <summary>
+        /// On Easy the heart boss, once its intro is over, keeps its health until the player
+        /// hits it, so the fight is played.
+        /// </summary>
+        [Fact]
+        public void HeartBossOnEasyKeepsItsHealth()
+        {
+            GameRunner.Run(() =>
+            {
+                FdThingPlayer player = StartLevelZero();
+                OeTuningManager.ChangeDifficulty(0);
+                FdThing boss = (FdThing)player.Do_BuildSummon(player.Get_X() + 64, player.Get_Y() - 64, true, null, "BOSS_HEART");
+                player.Do_AddSummon(boss);
+                GameRunner.Step(300);
+                Assert.Equal(1f, boss.Get_Kit().GetHealthPercentage());
             });
         }
     }

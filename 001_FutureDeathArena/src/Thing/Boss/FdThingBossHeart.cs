@@ -4,6 +4,7 @@ using FutureDeathArena.Thing.Sys;
 using AlreNo;
 using AlreNo.Collections;
 using AlreNo.Collision;
+using AlreNo.Globals;
 using AlreNo.LevelData;
 using AlreNo.Resources;
 using AlreNo.Thing;
@@ -229,8 +230,8 @@ namespace FutureDeathArena.Thing.Boss {
                 return;
             }
 
-            // hack to insta kill boss
-            if (OeTuningManager.DIFFICULTY < 2) {
+            // hack to insta kill boss, for debug runs only
+            if (OeGlobals.IS_DEBUG && OeTuningManager.DIFFICULTY < 2) {
                 Get_Kit().mIsInvincible = false;
                 Get_Kit().TakeDamage(999999, -125, false);
                 return;
