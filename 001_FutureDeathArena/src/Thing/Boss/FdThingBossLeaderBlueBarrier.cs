@@ -100,6 +100,7 @@ namespace FutureDeathArena.Thing.Boss
                     Do_PlaySound("bossLeaderBlueBarrierSpawn");
 
                     Do_SetImage(IMAGE_NEUTRAL, ANIMATION_SUBSTITUTE_ONE);
+                    mHasToBroadcast = true;
                     mIsDone = true;
                 }
             }
