@@ -162,9 +162,9 @@ namespace FutureDeathArena.Thing.Enemy
                     // SPHEROIDS_RADIUS_MAX at RADIUS_SPEED per frame.
                     mRadiusCounter += Get_TuningAsFloat("RADIUS_SPEED");
 
-                    if (mRadiusCounter > GetRadiusMax())
+                    if (mRadiusCounter > GetRadiusMax() - GetRadius())
                     {
-                        mRadiusCounter = GetRadiusMax();
+                        mRadiusCounter = GetRadiusMax() - GetRadius();
                         mIsGoingUp = false;
                     }
                 }
@@ -172,9 +172,9 @@ namespace FutureDeathArena.Thing.Enemy
                 {
                     mRadiusCounter -= Get_TuningAsFloat("RADIUS_SPEED");
 
-                    if (mRadiusCounter < GetRadius())
+                    if (mRadiusCounter < 0)
                     {
-                        mRadiusCounter = GetRadius();
+                        mRadiusCounter = 0;
                         mIsGoingUp = true;
                     }
                 }
