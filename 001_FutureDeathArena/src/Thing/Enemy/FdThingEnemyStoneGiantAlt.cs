@@ -189,9 +189,9 @@ namespace FutureDeathArena.Thing.Enemy
 
                                     if (chosenNode.IsEqualTo(playerNode))
                                     {
-                                        // The loop relies on some other node existing. If the
-                                        // random pick can only return the player's node, this loop
-                                        // never exits.
+                                        // With no other node to draw, the search ends with no
+                                        // decoy.
+                                        isFound = Get_Nodes().Count < 2;
                                         continue;
                                     }
 
