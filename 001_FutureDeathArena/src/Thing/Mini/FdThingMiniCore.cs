@@ -482,7 +482,7 @@ namespace FutureDeathArena.Thing.Mini
 							mMoveCircleFirstRotationsB++;
 							mMoveCircleFirstDegreeB = 0;
 						}
-						if (mMoveCircleSecondDegreeB < 180)
+						if (mMoveCircleSecondDegreeB > 180)
 						{
 							mMoveCircleSecondRotationsB++;
 							mMoveCircleSecondDegreeB = 0;
