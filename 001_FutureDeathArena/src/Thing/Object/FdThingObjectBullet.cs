@@ -357,7 +357,7 @@ namespace FutureDeathArena.Thing.Object {
 
             // Any bullet leaving the screen is removed immediately, with no completion animation.
             if (!Is_OnScreen()) {
-                Destroy(false, true);
+                Destroy(true, true);
                 return;
             }
 
