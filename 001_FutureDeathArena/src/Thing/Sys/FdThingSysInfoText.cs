@@ -220,6 +220,11 @@ namespace FutureDeathArena.Thing.Sys
 						break;
 				}
 			}
+
+			if (this.Get_SettingToInt(SETTINGS_INT_TEXT_SPEED) < 1)
+			{
+				this.mCurrentString = this.mTargetString;
+			}
 		}
 
 		public override void Do_Action()
