@@ -1511,9 +1511,9 @@ namespace AlreNo.Collision
         public bool IsRectIntersectsCollision(int x, int y, int width, int height)
         {
             // A window of cells around the rectangle's top-left cell is scanned, sized from the
-            // rectangle measured in tiles plus one cell on each side.
-            int collisionHeightOffset = height / _mGridTileSize + 1;
-            int collisionWidthOffset = width / _mGridTileSize + 1;
+            // rectangle measured in cells plus one cell on each side.
+            int collisionHeightOffset = height / (_mGridTileSize / _mCollisionSizeY) + 1;
+            int collisionWidthOffset = width / (_mGridTileSize / _mCollisionSizeX) + 1;
 
             for (int ww = 0; ww < 1 + collisionWidthOffset * 2; ww++)
             {
@@ -1530,11 +1530,11 @@ namespace AlreNo.Collision
                     {
                         if (_mCollisionGrid[currentCx, currentCy] != OeCollisionBit.EMPTY)
                         {
-                            currentCx *= _mGridTileSize;
-                            currentCy *= _mGridTileSize;
+                            currentCx *= _mGridTileSize / _mCollisionSizeX;
+                            currentCy *= _mGridTileSize / _mCollisionSizeY;
 
                             if (OeRectangle.Intersects(x, y, width, height,
-                                                    currentCx, currentCy, _mGridTileSize, _mGridTileSize))
+                                                    currentCx, currentCy, _mGridTileSize / _mCollisionSizeX, _mGridTileSize / _mCollisionSizeY))
                             {
                                 return true;
                             }
@@ -1565,22 +1565,22 @@ namespace AlreNo.Collision
             int bottomRight = GetCollisionGridPositionX(phyRect.GetRight() - offset);
             int brCy = GetCollisionGridPositionY(phyRect.GetBottom() + 1);
 
-            // The bounds test covers only the left sample. The right sample shares the row and is
-            // assumed to be inside the grid too.
+            // The bounds test covers the left sample. The right sample shares the row, and its
+            // column is checked against the grid width before it is read.
             if (bottomLeft >= 0 && blCy >= 0 && bottomLeft < _mCollisionGrid.GetLength(0) && blCy < _mCollisionGrid.GetLength(1))
             {
                 if (collisionBit == OeCollisionBit.ANY)
                 {
                     if (checkLeft && _mCollisionGrid[bottomLeft, blCy] != OeCollisionBit.EMPTY)
                         return true;
-                    if (checkRight && _mCollisionGrid[bottomRight, brCy] != OeCollisionBit.EMPTY)
+                    if (checkRight && bottomRight < _mCollisionGrid.GetLength(0) && _mCollisionGrid[bottomRight, brCy] != OeCollisionBit.EMPTY)
                         return true;
                 }
                 else
                 {
                     if (checkLeft && _mCollisionGrid[bottomLeft, blCy] == collisionBit)
                         return true;
-                    if (checkRight && _mCollisionGrid[bottomRight, brCy] == collisionBit)
+                    if (checkRight && bottomRight < _mCollisionGrid.GetLength(0) && _mCollisionGrid[bottomRight, brCy] == collisionBit)
                         return true;
                 }
             }
