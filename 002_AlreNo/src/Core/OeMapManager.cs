@@ -506,6 +506,12 @@ namespace AlreNo.Core
 
         public void SendInputFrame(int player, int frame)
         {
+            int packetSize = 3 + ((1 + this.mInputDelay) * NETWORK_INPUT_DATA_SIZE);
+            if (mPacketNetworkInput == null || mPacketNetworkInput.Length != packetSize)
+            {
+                mPacketNetworkInput = new byte[packetSize];
+            }
+
             for (int i = 0; i < mPacketNetworkInput.Length; i++)
             {
                 mPacketNetworkInput[i] = 0;
@@ -835,7 +841,7 @@ namespace AlreNo.Core
             }
 
             // The packet size follows the current delay: a 3-byte header plus delay+1 entries. A
-            // delay changed by console takes effect only after the next load.
+            // delay changed by console resizes it in SendInputFrame.
             mPacketNetworkInput = new byte[3 + ((1 + this.mInputDelay) * NETWORK_INPUT_DATA_SIZE)];
 
             _mIsPaused = false;
