@@ -1221,6 +1221,9 @@ namespace AlreNo.Editor
                 // single full image
                 OeCamera camera = new OeCamera(false);
                 camera.Resize(mapTotalWidth, mapTotalHeight);
+                camera.SetPosition(mapTotalWidth / 2, mapTotalHeight / 2);
+                camera.Update();
+                camera.UpdateLastRenderPosition();
 
                 RenderTarget2D target2d = OeGame.GetNewRenderTarget(mapTotalWidth, mapTotalHeight);
 
