@@ -86,13 +86,15 @@ namespace AlreNo.Editor
             {
                 if (OeInput.KEY_C.IsTapped())
                 {
-                    // Unlike the add branch above, the collision grid is not reset after a delete.
+                    // As in the add branch above, the collision grid is reset after a delete.
                     GetLevelData().DeleteColumn(GetCurrentGridX());
+                    _mEditor.GetManager().GetLoadedMap().ResetCollisionGrid();
                     _mArrayPatches.Clear();
                 }
                 if (OeInput.KEY_R.IsTapped())
                 {
                     GetLevelData().DeleteRow(GetCurrentGridY());
+                    _mEditor.GetManager().GetLoadedMap().ResetCollisionGrid();
                     _mArrayPatches.Clear();
                 }
             }
@@ -1122,6 +1124,8 @@ namespace AlreNo.Editor
                     float num1 = y;
                     float num2 = GetLevelData().mData.mPlayerPosition.y;
                 }
+                GetLevelData().mData.mPlayerPosition.x = x;
+                GetLevelData().mData.mPlayerPosition.y = y;
             }
         }
 
