@@ -315,18 +315,22 @@ namespace AlreNo.Editor
 						mSelectModeState = SELECTION_PRESSING;
 						mSelectModeRectangle.x = mouseX;
 						mSelectModeRectangle.y = mouseY;
+						mSelectModeAnchor.x = mouseX;
+						mSelectModeAnchor.y = mouseY;
 					}
 					break;
 				case SELECTION_PRESSING:
 					if (!leftMousePressed) {
 						// A click without dragging (release on the press point) cancels instead of
 						// making an empty selection.
-						if (mSelectModeRectangle.x == mouseX && mSelectModeRectangle.y == mouseY) {
+						if ((int)mSelectModeAnchor.x == mouseX && (int)mSelectModeAnchor.y == mouseY) {
 							mSelectModeState = SELECTION_BEGIN;
 						} else {
 							mSelectModeState = SELECTION_SELECTED;
 						}
 					} else {
+						mSelectModeRectangle.x = (int)mSelectModeAnchor.x;
+						mSelectModeRectangle.y = (int)mSelectModeAnchor.y;
 						mSelectModeRectangle.width = mouseX - mSelectModeRectangle.x;
 						mSelectModeRectangle.height = mouseY - mSelectModeRectangle.y;
 						// Dragging up or left gives a negative size. The corner is moved and the
