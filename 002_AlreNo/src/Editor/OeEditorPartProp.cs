@@ -81,9 +81,14 @@ namespace AlreNo.Editor
 
             // MAKE SURE WE HAVE A PROP
             if (!_mCurrentPropInstance.IsPropValid()) {
-                // An invalid brush is advanced one prop; when the index is already at the end,
-                // NextProp leaves it and the brush stays invalid.
-                NextProp(1);
+                // An invalid brush first takes the current prop; if still invalid it is advanced
+                // one prop, and when the index is already at the end NextProp leaves it.
+                if (_mCurrentProp < OePropManager.Instance().GetPropArray().Count) {
+                    RefreshPropInstanceName();
+                }
+                if (!_mCurrentPropInstance.IsPropValid()) {
+                    NextProp(1);
+                }
             }
 
             /* Call base class */
@@ -198,10 +203,10 @@ namespace AlreNo.Editor
                             OePropInstance instance = array[i];
                             if (OeRectangle.Contains(instance.GetRectangleLeft(x * tileSize), instance.GetRectangleTop(y * tileSize), instance.GetWidth(), instance.GetHeight(), (int)GetRestrainedMouseX(), (int)GetRestrainedMouseY()))
                             {
-                                // Picking up a prop removes it from its tile and returns at once,
-                                // so _mPatch2 is not taken and CheckPatch is skipped here; the
-                                // patch is completed when the held prop is dropped back through
-                                // FillTile.
+                                // Picking up a prop records its tile as an undo step before
+                                // RemoveAt and returns at once; dropping the held prop through
+                                // FillTile records a second step.
+                                AddPatch(GetPatch(x, x + 1, y, y + 1, x, y));
                                 _mSelectedPropInstance = array.RemoveAt(i);
                                 return;
                             }
