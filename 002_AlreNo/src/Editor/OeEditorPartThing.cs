@@ -648,9 +648,10 @@ namespace AlreNo.Editor
 							{
 								if (deleteAction.IsPressed())
 								{
-									// RemoveAt shrinks the list while the index still moves on, so
-									// the entry after a removed one is not checked this frame.
+									// RemoveAt shrinks the list, so the index steps back to check
+									// the entry that moved into the removed one's place.
 									array.RemoveAt(a);
+									a--;
 								}
 							}
 							if (selectAction != null)
