@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Collections.Generic;
 using AlreNo.Utils;
 using AlreNo.Input;
 using AlreNo.Collections;
@@ -60,59 +61,78 @@ namespace AlreNo.Editor
         }
 
         /// <summary>
-        /// Recursive flood fill over the four neighbours. It paints cells whose current-layer tile
-        /// equals givenDraw. A large region can recurse very deep, since every call adds a stack
-        /// frame.
+        /// Flood fill over the four neighbours, driven by an explicit stack of pending cells. It
+        /// paints cells whose current-layer tile equals givenDraw.
         /// </summary>
         public void BucketFill(OeDrawTile givenDraw, int x, int y)
         {
-            OeTile currentTile = GetGridTile(x, y);
+            Stack<int> pending = new Stack<int>();
+            pending.Push(y);
+            pending.Push(x);
+            while (pending.Count > 0)
+            {
+                x = pending.Pop();
+                y = pending.Pop();
+
+                OeTile currentTile = GetGridTile(x, y);
             
-            //Outside of the level. It is null.
-            if(currentTile == null)
-            {
-                return;
-            }
-
-            // Only cells matching the original tile continue the fill. After a cell is painted it
-            // normally no longer matches, and that stops the fill from coming back to it.
-            if (!currentTile.mArrayDrawTiles[mCurrentLayer].IsEqualTo(givenDraw))
-            {
-                return;
-            }
-
-            int x1 = x;
-            int y1 = y;
-            int x2 = x+1;
-            int y2 = y+1;
-
-            // Every filled cell becomes its own 1x1 patch pair, so each painted cell is recorded
-            // one at a time.
-            _mPatch1 = GetPatch(x1, x2, y1, y2, x1, y1);
-
-            Operation(x1, x2, y1, y2, false, false, false);
-
-            _mPatch2 = GetPatch(x1, x2, y1, y2, x1, y1);
-
-            CheckPatch();
-            // mBucketPoints holds the cells already visited during this fill. It stops endless
-            // recursion when the painted tile still equals givenDraw, for example when painting a
-            // tile over itself. The lookup is linear, so a fill of n cells costs O(n²)
-            // comparisons.
-            OePoint point = new OePoint(x, y);
-            for (int i = 0; i < mBucketPoints.Count; i++)
-            {
-                if (mBucketPoints[i].IsEqualTo(point))
+                //Outside of the level. It is null.
+                if(currentTile == null)
                 {
-                    return;
+                    continue;
                 }
-            }
-            mBucketPoints.Add(point);
 
-            BucketFill(givenDraw, x+1, y);
-            BucketFill(givenDraw, x-1, y);
-            BucketFill(givenDraw, x, y+1);
-            BucketFill(givenDraw, x, y-1);
+                // Only cells matching the original tile continue the fill. After a cell is painted it
+                // normally no longer matches, and that stops the fill from coming back to it.
+                if (!currentTile.mArrayDrawTiles[mCurrentLayer].IsEqualTo(givenDraw))
+                {
+                    continue;
+                }
+
+                int x1 = x;
+                int y1 = y;
+                int x2 = x+1;
+                int y2 = y+1;
+
+                // Every filled cell becomes its own 1x1 patch pair, so each painted cell is recorded
+                // one at a time.
+                _mPatch1 = GetPatch(x1, x2, y1, y2, x1, y1);
+
+                Operation(x1, x2, y1, y2, false, false, false);
+
+                _mPatch2 = GetPatch(x1, x2, y1, y2, x1, y1);
+
+                CheckPatch();
+                // mBucketPoints holds the cells already visited during this fill. It stops endless
+                // looping when the painted tile still equals givenDraw, for example when painting a
+                // tile over itself. The lookup is linear, so a fill of n cells costs O(n²)
+                // comparisons.
+                OePoint point = new OePoint(x, y);
+                bool visited = false;
+                for (int i = 0; i < mBucketPoints.Count; i++)
+                {
+                    if (mBucketPoints[i].IsEqualTo(point))
+                    {
+                        visited = true;
+                        break;
+                    }
+                }
+                if (visited)
+                {
+                    continue;
+                }
+                mBucketPoints.Add(point);
+
+                // Pushed in reverse so the neighbours are visited in the order x+1, x-1, y+1, y-1.
+                pending.Push(y-1);
+                pending.Push(x);
+                pending.Push(y+1);
+                pending.Push(x);
+                pending.Push(y);
+                pending.Push(x-1);
+                pending.Push(y);
+                pending.Push(x+1);
+            }
         }
 
         public override void Update()
