@@ -19,6 +19,7 @@ namespace AlreNo.Editor
 
         private StringBuilder _mString;
         private bool _mIsPreUpdateSuppressed;
+        private bool _mIsTabSkipped;
 
         public OeEditorWindowComponentTextBox(OeEditorWindow parent)
             : base(parent)
@@ -98,6 +99,7 @@ namespace AlreNo.Editor
                     if (box.mNumber == goal)
                     {
                         box.StartText();
+                        box._mIsTabSkipped = true;
                         return true;
                     }
                 }
@@ -113,7 +115,9 @@ namespace AlreNo.Editor
         public override void Update()
         {
             // Switch control to next control?
-            if (OeInput.KEY_TAB.IsTapped())
+            bool isTabSkipped = _mIsTabSkipped;
+            _mIsTabSkipped = false;
+            if (OeInput.KEY_TAB.IsTapped() && !isTabSkipped)
             {
                 if (_mHasHardFocus)
                 {
