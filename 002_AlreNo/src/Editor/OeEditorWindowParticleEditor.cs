@@ -31,6 +31,11 @@ namespace AlreNo.Editor
 		/// </summary>
         private OeEditorWindowComponentPreviewParticles _mPreview;
 
+		/// <summary>
+		/// Whether Ctrl was held during the previous update
+		/// </summary>
+        private bool _mWasCtrlPressed;
+
 		//--------------------------Methods--------------------
 		public OeEditorWindowParticleEditor(OeEditor editor)
 			:base("PARTICLE_ED", editor, 1600, 800)
@@ -63,13 +68,15 @@ namespace AlreNo.Editor
 
         public override void Update()
         {
-            // While Ctrl is held the whole window is rebuilt every update, so all components are
+            // When Ctrl is first pressed the whole window is rebuilt once, so all components are
             // recreated from the current data.
-            if (OeInput.Instance().IsCtrlPressed())
+            bool ctrlPressed = OeInput.Instance().IsCtrlPressed();
+            if (ctrlPressed && !_mWasCtrlPressed)
             {
                 _mComponents.Clear();
                 Setup();
             }
+            _mWasCtrlPressed = ctrlPressed;
 
             // Ctrl-S saves; Save itself checks focus, so the shortcut does nothing while another
             // window has focus.
