@@ -811,6 +811,10 @@ namespace AlreNo.Editor
             {
                 OeCamera cam = new OeCamera( false );
                 cam.Resize( mapWidth, mapHeight );
+                cam.SetPosition( mapWidth / 2, mapHeight / 2 );
+
+                cam.Update();
+                cam.UpdateLastRenderPosition();
 
                 // The full map needs a single texture of mapWidth by mapHeight. Maps larger than
                 // the device's maximum texture size will fail here.
