@@ -141,7 +141,7 @@ namespace AlreNo.Globals
         public const int MOVE_ATTACK_AIR_S2_A = 118;
         public const int MOVE_ATTACK_AIR_S2_B = 119;
         public const int MOVE_ATTACK_AIR_S2_C = 120;
-        public const int MOVE_ATTACK_UP = 120;
+        public const int MOVE_ATTACK_UP = 123;
         public const int MOVE_ATTACK_SIDE = 121;
         public const int MOVE_ATTACK_DOWN = 122;
         public const int MOVE_ATTACK_AIR_UP = 124;

@@ -135,7 +135,7 @@ public class OeThing {
 	public const int PHASE_MOVE_ATTACK_AIR_S2_A = 118; // loop
 	public const int PHASE_MOVE_ATTACK_AIR_S2_B = 119; // start
 	public const int PHASE_MOVE_ATTACK_AIR_S2_C = 120; // end
-	public const int PHASE_MOVE_ATTACK_UP = 120;
+	public const int PHASE_MOVE_ATTACK_UP = 123;
 	public const int PHASE_MOVE_ATTACK_SIDE = 121;
 	public const int PHASE_MOVE_ATTACK_DOWN = 122;
 	public const int PHASE_MOVE_ATTACK_AIR_UP = 124;
