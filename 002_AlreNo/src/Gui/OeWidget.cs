@@ -151,8 +151,12 @@ namespace AlreNo.Gui
         /// </summary>
         public void AddHighlight()
         {
-            // This call assumes a window, unlike the other helpers. The highlight is added to the
-            // window's per-frame draws, so it disappears after the next Tick.
+            // Without a window there are no per-frame draws, so nothing is added. The highlight is
+            // added to the window's per-frame draws, so it disappears after the next Tick.
+            if (_mWindow == null)
+            {
+                return;
+            }
             _mWindow.AddDraw(new OeConstructHighlight(GetX(), GetY(), mWidth, mHeight));
         }
 
