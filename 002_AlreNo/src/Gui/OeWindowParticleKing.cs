@@ -282,6 +282,7 @@ namespace AlreNo.Gui{
 				ParticleKingSave();
 			}
 			if(OeGui.Button("Create New", 350, 140, 100, 25)){
+				OeGui.GetCurrentWindow().ClearUnusedWidgets();
 				mParticleData = new OeParticle();
 			}
 
