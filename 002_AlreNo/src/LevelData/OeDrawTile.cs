@@ -166,6 +166,13 @@ namespace AlreNo.LevelData
 				return;
 			}
 
+			if (_mMapDrawTileOriginal.ContainsKey(tilesetName) == false)
+			{
+				Utils.OeConsole.LogMessage("Offset point map not found for tileset (original size not found)");
+				LoadDefaultOffsetPoint();
+				return;
+			}
+
 			int size = Utils.OeConfigFile.ENGINE_TILE_SIZE;
 			int sheetWidth = _mMapDrawTileOriginal[tilesetName].x / size;
 			// Row-major tile index. With tile size 16 and an original width of 256, sheetWidth is
