@@ -115,14 +115,14 @@ namespace AlreNo.LevelData
                 if (_mOriginSet == false)
                 {
                     ins = currentSheet.Draw(spriteBatch,
-                        color, workDepth, true, true,
+                        color, workDepth, isCenter, isCenter,
                         program, renderPositionX, renderPositionY,
                         renderScaleX, renderScaleY, workRotation, flipX, flipY);
                 }
                 else
                 {
                     ins = currentSheet.Draw(spriteBatch,
-                        color, workDepth, true, true,
+                        color, workDepth, isCenter, isCenter,
                         program, renderPositionX, renderPositionY,
                         renderScaleX, renderScaleY, workRotation, flipX, flipY,
                         mData.mOriginX, mData.mOriginY);
