@@ -50,11 +50,12 @@ namespace AlreNo.LevelData
         
 			// The draw position is shifted to account for integer scaling around the sprite
 			// centre. For example, with a width of 16 and a scaler of 2, x + 16 - 8 = x + 8.
-			int extraPaddingX = mData.mScaler * rec.width;
-			int extraPaddingY = mData.mScaler * rec.height;
+			float finalScale = mData.mScaler * scale;
+			int extraPaddingX = (int)(finalScale * rec.width);
+			int extraPaddingY = (int)(finalScale * rec.height);
         
 			OeDrawInstance a = sheet.Draw(spriteBatch,OeColor.WHITE, depth, false, false, null
-				, positionX + (extraPaddingX / 2) - rec.width / 2f, positionY + (extraPaddingY / 2) - rec.height / 2f, mData.mScaler, mData.mScaler
+				, positionX + (extraPaddingX / 2) - rec.width / 2f, positionY + (extraPaddingY / 2) - rec.height / 2f, finalScale, finalScale
 				, rotation, flipX, flipY, rec.width / 2f, rec.height / 2f);
 			if (mData.mIsAdditive)
 			{
