@@ -486,6 +486,10 @@ namespace AlreNo.Menu
             bool down = OeInput.Instance().GetPlayerAction("GAME_LS_DOWN").IsTapped();
             bool left = OeInput.Instance().GetPlayerAction("GAME_LS_LEFT").IsTapped();
 
+            if (GetCurrentSelection() == -1)
+            {
+                return;
+            }
             OeMenuObject currentMenuObj = GetCurrentMenuObject();
             if (currentMenuObj != null)
             {
