@@ -2146,7 +2146,7 @@ public class OeThing {
 
 	/// <summary>
 	/// Builds tuning keys such as "[INT][speed]" and caches them in a static table keyed by
-	/// instance name and then data name, so each string is built only once. The type tag keeps an
+	/// instance name and then type and data name, so each string is built only once. The type tag keeps an
 	/// int tuning and a float tuning with the same name apart.
 	/// </summary>
 	private string Get_TuningName(string dataType, string dataName) {
@@ -2155,10 +2155,11 @@ public class OeThing {
 			_mMapTunings.Add(name, new OeDictionaryStringObject<string>());
 		}
 		OeDictionaryStringObject<string> map = _mMapTunings[name];
-		if (!map.ContainsKey(dataName)) {
-			map.Add(dataName, "[" + dataType + "][" + dataName + "]");
+		string key = dataType + dataName;
+		if (!map.ContainsKey(key)) {
+			map.Add(key, "[" + dataType + "][" + dataName + "]");
 		}
-		return map[dataName];
+		return map[key];
 	}
 	public string Get_TuningNameAsFloat(string dataName) {
 		return Get_TuningName("FLT", dataName);
