@@ -398,12 +398,12 @@ namespace AlreNo.Thing
                 carryAnimationState = false;
             }
 
-            if (carryAnimationState)
+            if (carryAnimationState && states.ContainsKey(newPhase) && states[newPhase][0].mAnimation != null)
             {
                 var anim = states[newPhase][0].mAnimation;
                 anim.SetCurrentFrame(frame);
                 var newTimeLimit = anim.GetTimeLimit();
-                if (timeLimit == newTimeLimit) anim.SetCurrentTime(time);
+                if (timeLimit == newTimeLimit || timeLimit == 0) anim.SetCurrentTime(time);
                 else
                 {
                     // Time is scaled to the new limit: time 6 of limit 12, new limit 24, gives
