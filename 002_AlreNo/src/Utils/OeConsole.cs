@@ -250,8 +250,8 @@ namespace AlreNo.Utils
 				OeDrawTool.DrawRectangle(spriteBatch, OeColor.BLACK, 1f, 0, 0, width, height, 0f, false);
 				var len = _mDisplayLog.Count - 1;
 				// Newest visible line: len plus the negative scroll offset, clamped into 0..len;
-				// with an empty log start is 0 and the loop still reads index 0.
-				var start = OeMath.Max(OeMath.Min((len + _mPosition), len), 0);
+				// with an empty log start is -1 and the loop draws nothing.
+				var start = OeMath.Min(OeMath.Max((len + _mPosition), 0), len);
 				// Draws at most 31 lines, from start back towards the oldest.
 				var limit = OeMath.Max((start - 30), 0);
 				var index = 0;
