@@ -265,7 +265,7 @@ namespace AlreNo.Utils
             else
             {
                 spriteBatch.Draw(texture, mDestinationRectangle, mSourceRectangle,
-                    mColor, mRotation, Vector2.Zero, effect, mDepth);
+                    mColor, OeMath.ToRadians(mRotation), Vector2.Zero, effect, mDepth);
             }
         }
 
