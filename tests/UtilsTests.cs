@@ -54,6 +54,18 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A key is read from its own line, not from the end of a longer key written before it,
+        /// as the engine config holds camera_data_name_0 and data_name_0.
+        /// </summary>
+        [Fact]
+        public void KeyIsNotReadFromTheEndOfALongerKey()
+        {
+            OeIniReader reader = new OeIniReader("camera_data_name_0=CAMERA\ndata_name_0=DATA\n");
+            Assert.Equal("DATA", reader.ReadString("data_name_0"));
+            Assert.Equal("CAMERA", reader.ReadString("camera_data_name_0"));
+        }
+
         [Fact]
         public void LevelPiecesWrittenAndReadBackInOneStreamAreUnchanged()
         {

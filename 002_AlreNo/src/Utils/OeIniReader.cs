@@ -19,8 +19,8 @@ namespace AlreNo.Utils
 		}
 
 		/// <summary>
-		/// If opening or reading fails with an IOException, the error is logged and the text stays
-		/// null.
+		/// If opening or reading fails with an IOException, the error is logged and the text is
+		/// left empty.
 		/// </summary>
 		public OeIniReader(FileInfo file)
 		{
@@ -33,6 +33,7 @@ namespace AlreNo.Utils
 			catch (IOException e)
 			{
 				OeConsole.Log(e);
+				_mString = string.Empty;
 			}
 		}
 
@@ -224,11 +225,15 @@ namespace AlreNo.Utils
 		private string GetValue(string tag)
 		{
 			// The search text includes the equals sign, so "a" never matches a line "ab=1"; the
-			// first occurrence anywhere in the text wins.
+			// first occurrence not preceded by other key text wins.
 			string searchString = tag + "=";
-			if (_mString.Contains(searchString))
+			int startTag = _mString.IndexOf(searchString);
+			while (startTag > 0 && !char.IsWhiteSpace(_mString[startTag - 1]))
 			{
-				int startTag = _mString.IndexOf(searchString);
+				startTag = _mString.IndexOf(searchString, startTag + 1);
+			}
+			if (startTag != -1)
+			{
 				// endTag is the index just past the equals sign; for "a=5\r\n", startTag 0 gives
 				// endTag 2.
 				int endTag = _mString.IndexOf('=', startTag) + 1;
