@@ -352,10 +352,14 @@ namespace FutureDeathArena.Thing.Mini
 			amount--;
 			for (int a = 0; a < amount; a++)
 			{
+				// Once every node holds a boulder, the rest are not dropped.
+				if (mTempNodes.Count + 1 >= Get_Nodes().Count)
+				{
+					break;
+				}
 				bool b = true;
 				OePoint node = null;
-				// This retries until a free node comes up, so it never ends if amount exceeds the
-				// number of distinct nodes.
+				// This retries until a free node comes up.
 				do
 				{
 					b = true;
