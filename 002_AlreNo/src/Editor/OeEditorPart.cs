@@ -1117,13 +1117,8 @@ namespace AlreNo.Editor
                 int size = OeConfigFile.ENGINE_TILE_SIZE;
                 // Places the point at the centre of the cell under the cursor. For example, cell 3
                 // with a tile size of 32 gives 112.
-                int x = ((this.GetCurrentGridX() * 1) * size) + (size / 2);
-                int y = ((this.GetCurrentGridY() * 1) * size) + (size / 2);
-                if (x == GetLevelData().mData.mPlayerPosition.x)
-                {
-                    float num1 = y;
-                    float num2 = GetLevelData().mData.mPlayerPosition.y;
-                }
+                int x = (this.GetCurrentGridX() * size) + (size / 2);
+                int y = (this.GetCurrentGridY() * size) + (size / 2);
                 GetLevelData().mData.mPlayerPosition.x = x;
                 GetLevelData().mData.mPlayerPosition.y = y;
             }
