@@ -366,11 +366,11 @@ namespace AlreNo.Collision
 
                 for (int y = yy1; y < yy2; y++)
                 {
-                    int num = _mCollisionGrid[x, y];
-                    if (num != 0)
+                    int collisionBit = _mCollisionGrid[x, y];
+                    if (collisionBit != 0)
                     {
 
-                        OeColor col = OeGlobals.GetCollisionColor(num);
+                        OeColor col = OeGlobals.GetCollisionColor(collisionBit);
 
 
                         // Cell pixel size is tile size divided by collision size. Example: tile 32
@@ -385,10 +385,10 @@ namespace AlreNo.Collision
 
                         // Up and down one-way platforms are drawn at half height. The down one is
                         // moved by half a tile so it sits on the lower side.
-                        if (num == GetPlatformUp() || num == GetPlatformDown())
+                        if (collisionBit == GetPlatformUp() || collisionBit == GetPlatformDown())
                         {
                             eh /= 2;
-                            if (num == GetPlatformDown())
+                            if (collisionBit == GetPlatformDown())
                             {
                                 edy += hgd;
                             }
@@ -396,10 +396,10 @@ namespace AlreNo.Collision
 
                         // Left and right one-way platforms are drawn at half width. The right one
                         // is moved by half a tile.
-                        if (num == GetPlatformLeft() || num == GetPlatformRight())
+                        if (collisionBit == GetPlatformLeft() || collisionBit == GetPlatformRight())
                         {
                             ew /= 2;
-                            if (num == GetPlatformRight())
+                            if (collisionBit == GetPlatformRight())
                             {
                                 edx += hgd;
                             }

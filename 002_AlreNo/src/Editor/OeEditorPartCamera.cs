@@ -599,13 +599,13 @@ namespace AlreNo.Editor
 
         public override string GetStatus()
         {
-            string str = "|No Camera";
-            string str2 = "";
+            string cameraStatus = "|No Camera";
+            string sizeStatus = "";
             OeLevelCameraData data = GetCameraData();
             if (data != null)
             {
-                string str3 = data.mVolumeBounds.IsNegativeOne() ? "|No Bounds" : "|Has Bounds";
-                str = "|Camera=" + GetCameraData().mId + str3;
+                string boundsStatus = data.mVolumeBounds.IsNegativeOne() ? "|No Bounds" : "|Has Bounds";
+                cameraStatus = "|Camera=" + GetCameraData().mId + boundsStatus;
 
                 int tileSize = OeConfigFile.ENGINE_TILE_SIZE;
 
@@ -617,9 +617,9 @@ namespace AlreNo.Editor
                 int boundsX = OeMath.Abs(data.mVolumeBounds.mPointOne.x - data.mVolumeBounds.mPointTwo.x) / tileSize;
                 int boundsY = OeMath.Abs(data.mVolumeBounds.mPointOne.y - data.mVolumeBounds.mPointTwo.y) / tileSize;
 
-                str2 = "|Trigger Size X: " + trigX + " Y: " + trigY + "|Bounds Size X: " + boundsX + " Y: " + boundsY;
+                sizeStatus = "|Trigger Size X: " + trigX + " Y: " + trigY + "|Bounds Size X: " + boundsX + " Y: " + boundsY;
             }
-            return "|Camera" + str + str2;
+            return "|Camera" + cameraStatus + sizeStatus;
         }
 
         public override void JustChangedToThisPart()

@@ -405,27 +405,27 @@ namespace AlreNo.Editor
 			});
 			AddComponent(select);
 
-			// list (1..10) feeds Move Speed and list2 (1..23) feeds Brush Size.
-			OeList<OeInt> list = new OeList<OeInt>();
+			// Move speeds run 1..10 and brush sizes 1..23.
+			OeList<OeInt> moveSpeeds = new OeList<OeInt>();
 			for (int i = 1; i < 11; i++)
 			{
-				list.Add(new OeInt(i));
+				moveSpeeds.Add(new OeInt(i));
 			}
 
-			OeList<OeInt> list2 = new OeList<OeInt>();
+			OeList<OeInt> brushSizes = new OeList<OeInt>();
 			for (int i = 1; i < 24; i++)
 			{
-				list2.Add(new OeInt(i));
+				brushSizes.Add(new OeInt(i));
 			}
 
 			AddComponent(new OeEditorWindowComponentLabel(this, "Brush Size", 10, 550));
-			mComboBrushSize = new OeEditorWindowComponentComboBox<OeInt>(this, list2, 10, 570, 150, 25);
+			mComboBrushSize = new OeEditorWindowComponentComboBox<OeInt>(this, brushSizes, 10, 570, 150, 25);
 			// The selection is a new OeInt, so the combo must match entries by value.
 			mComboBrushSize.SetSelectedObject(new OeInt(1));
 			AddComponent(mComboBrushSize);
 
 			AddComponent(new OeEditorWindowComponentLabel(this, "Move Speed", 10, 600));
-			mComboSpeed = new OeEditorWindowComponentComboBox<OeInt>(this, list, 10, 620, 150, 25);
+			mComboSpeed = new OeEditorWindowComponentComboBox<OeInt>(this, moveSpeeds, 10, 620, 150, 25);
 			mComboSpeed.SetSelectedObject(new OeInt(10));
 			AddComponent(mComboSpeed);
 		}
@@ -453,7 +453,7 @@ namespace AlreNo.Editor
 			if (OeInput.KEY_RIGHT_BRACKET.IsTapped())
 			{
 				brushSize++;
-				// This lets the combo be asked for 24, which is outside list2 (1..23).
+				// This lets the combo be asked for 24, which is outside brushSizes (1..23).
 				if (brushSize < 25)
 				{
 					// Re-reads the selected value and adds 1, which equals brushSize here.

@@ -59,17 +59,17 @@ namespace AlreNo.Thing {
 			string nameOverride = OeGame.GameHelper.ReturnInputDisplayMask(name);
 			if (nameOverride != null) name = nameOverride;
 
-			string str = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_1") + " '" + name + "'";
-			string str2 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_2");
-			string str3 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_3");
-			string str4 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_4");
+			string line1 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_1") + " '" + name + "'";
+			string line2 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_2");
+			string line3 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_3");
+			string line4 = AlreNo.Utils.OeStrings.Get("GEN_BIND_PROMPT_4");
 
 			// The four lines are stacked one textbox height apart, centred on the screen, with the
 			// first two lines above the centre.
-			spriteBatch.DrawString("game", str, OeColor.WHITE, 1, textboxCenterX, textboxCenterY - textboxHeight * 2, OeAlign.CENTER, OeAlign.CENTER);
-			spriteBatch.DrawString("game", str2, OeColor.WHITE, 1, textboxCenterX, textboxCenterY - textboxHeight, OeAlign.CENTER, OeAlign.CENTER);
-			spriteBatch.DrawString("game", str3, OeColor.WHITE, 1, textboxCenterX, textboxCenterY, OeAlign.CENTER, OeAlign.CENTER);
-			spriteBatch.DrawString("game", str4, OeColor.WHITE, 1, textboxCenterX, textboxCenterY + textboxHeight, OeAlign.CENTER, OeAlign.CENTER);
+			spriteBatch.DrawString("game", line1, OeColor.WHITE, 1, textboxCenterX, textboxCenterY - textboxHeight * 2, OeAlign.CENTER, OeAlign.CENTER);
+			spriteBatch.DrawString("game", line2, OeColor.WHITE, 1, textboxCenterX, textboxCenterY - textboxHeight, OeAlign.CENTER, OeAlign.CENTER);
+			spriteBatch.DrawString("game", line3, OeColor.WHITE, 1, textboxCenterX, textboxCenterY, OeAlign.CENTER, OeAlign.CENTER);
+			spriteBatch.DrawString("game", line4, OeColor.WHITE, 1, textboxCenterX, textboxCenterY + textboxHeight, OeAlign.CENTER, OeAlign.CENTER);
 		}
 	}
 }
