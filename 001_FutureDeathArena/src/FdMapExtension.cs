@@ -147,7 +147,7 @@ namespace FutureDeathArena
 			this._mStateContinue = new FdStateContinue(this);
 			this._mStateGradingFinal = new FdStateGradingFinal(this);
 			this._mLastPositions = new OeList<FdLastPosition>();
-			this._mEscapeSequenceShakeMul = (float)this.MISC_ESCAPE_SEQUENCE_SHAKE_MUL;
+			this._mEscapeSequenceShakeMul = this.MISC_ESCAPE_SEQUENCE_SHAKE_MUL;
 			this._mEscapeSequenceShakeAmount = this.MISC_ESCAPE_SEQUENCE_SHAKE_AMOUNT;
 			this._mScrollingSpeed = this.MISC_ESCAPE_SEQUENCE_INITIAL_SPEED;
 			this._mIsEscapeSequence = false;
@@ -157,28 +157,28 @@ namespace FutureDeathArena
 			// and screen-tall.
 			for (int i = 0; i < 4; i++)
 			{
-				int num = 0;
-				int num2 = 0;
-				if (i == 0 || i == 1)
+				int width = 0;
+				int height = 0;
+				if (i == BARRIER_UP || i == BARRIER_DOWN)
 				{
-					num = OeConfigFile.ENGINE_INTERNAL_WIDTH;
-					num2 = OeConfigFile.ENGINE_TILE_SIZE;
+					width = OeConfigFile.ENGINE_INTERNAL_WIDTH;
+					height = OeConfigFile.ENGINE_TILE_SIZE;
 				}
-				if (i == 2 || i == 3)
+				if (i == BARRIER_RIGHT || i == BARRIER_LEFT)
 				{
-					num = OeConfigFile.ENGINE_TILE_SIZE;
-					num2 = OeConfigFile.ENGINE_INTERNAL_HEIGHT;
+					width = OeConfigFile.ENGINE_TILE_SIZE;
+					height = OeConfigFile.ENGINE_INTERNAL_HEIGHT;
 				}
 				// Barriers push other bodies but cannot be pushed, and ignore baked collision.
 				// This lets them sit on room edges whatever tiles lie there.
-				OeBody value = new OeBody(null, num, num2)
+				OeBody barrier = new OeBody(null, width, height)
 				{
 					mPushes = true,
 					mType = 1,
 					mCannotBePushed = true,
 					mIgnoreBakedCollision = true
 				};
-				this._mBarriers[i] = value;
+				this._mBarriers[i] = barrier;
 			}
 			this._mRoomName = "NOT_SET";
 			this._mLastRoomName = "NOT_SET";
@@ -217,8 +217,8 @@ namespace FutureDeathArena
 				// A new auto-speed low is recorded only if it drops more than 0.1 below the
 				// current low. For example, with a low of 1.0, a reading of 0.95 is ignored and
 				// 0.85 is stored.
-				float num = this._mDebugAutoSpeedLowest - 0.1f;
-				if (autoSpeedUpdateSpeed < num)
+				float recordThreshold = this._mDebugAutoSpeedLowest - 0.1f;
+				if (autoSpeedUpdateSpeed < recordThreshold)
 				{
 					this._mDebugAutoSpeedLowest = autoSpeedUpdateSpeed;
 					return;
@@ -259,12 +259,12 @@ namespace FutureDeathArena
 			this.HandleTimeTool();
 			OeControllerUtils.DoDefaultControllerChange(0, true, true);
 			// Tells the input layer whether the menu state is active this frame.
-			OeInput.HACK_IS_ON_MENU = (this._mGameState == 200);
+			OeInput.HACK_IS_ON_MENU = (this._mGameState == GAME_STATE_MENU);
 			this.AchievementStuff();
 			FdMapExtension._mAchievementHandler.Update();
 			// Pausing is only allowed in normal play outside the credits. The early return skips
 			// the state machine, so the run timer does not count that frame.
-			if (this._mGameState == 0 && !this._mIsCreditsSequence && (OeInput.Instance().GetPlayerAction("GAME_START").IsTapped() || OeInput.KEY_ESCAPE.IsTapped()))
+			if (this._mGameState == GAME_STATE_NORMAL && !this._mIsCreditsSequence && (OeInput.Instance().GetPlayerAction("GAME_START").IsTapped() || OeInput.KEY_ESCAPE.IsTapped()))
 			{
 				this.GetMapManager().SetPauseStatus(true);
 				OeAudioManager.Instance().PauseAllSounds(1);
@@ -275,42 +275,42 @@ namespace FutureDeathArena
 			{
 			// A true result from the normal state means the player died, so the map-reset sequence
 			// starts.
-			case 0:
+			case GAME_STATE_NORMAL:
 				if (this._mStateNormal.Update(false))
 				{
 					this._mStateResetMap.Setup();
-					this._mGameState = 1300;
+					this._mGameState = GAME_STATE_RESET_MAP;
 				}
 				break;
-			case 100:
+			case GAME_STATE_PRESS_START_MENU:
 				if (this._mStatePressStart.Update())
 				{
 					this.SetupLoadLevelWithFade("MAINMENU");
 				}
 				break;
-			case 200:
+			case GAME_STATE_MENU:
 				this._mStateMenu.Update();
 				break;
-			case 300:
+			case GAME_STATE_GAME_OVER:
 				if (this._mStateGameOver.Update())
 				{
 					this.SetupLoadMap("MAINMENU");
 				}
 				break;
-			case 400:
+			case GAME_STATE_MOVIE:
 				if (this._mStateMovie.Update())
 				{
 					this.LoadNextLevel();
 				}
 				break;
-			case 500:
+			case GAME_STATE_INFO_SCREEN:
 				if (this._mStateInfoScreen.Update())
 				{
 					OeAudioManager.Instance().FadeOutMusic(45);
 					this.LoadNextLevel();
 				}
 				break;
-			case 700:
+			case GAME_STATE_LOAD_LEVEL:
 				// When loading from the pause menu, the loader is rearmed and the state goes back
 				// to the menu before the map switch is queued.
 				if (this._mStateLoadLevel.Update())
@@ -318,7 +318,7 @@ namespace FutureDeathArena
 					if (base.GetMap().IsPauseMenu())
 					{
 						this._mStateLoadLevel.Reset();
-						this._mGameState = 200;
+						this._mGameState = GAME_STATE_MENU;
 					}
 					this.SetupLoadMap(this._mLevelToLoad);
 					// The run status is cleared only after the first map of the session is queued,
@@ -331,37 +331,37 @@ namespace FutureDeathArena
 					return;
 				}
 				break;
-			case 800:
+			case GAME_STATE_GRADING:
 				if (this._mStateGrading.Update())
 				{
-					this._mGameState = 1400;
+					this._mGameState = GAME_STATE_CLEAR;
 				}
 				break;
-			case 900:
+			case GAME_STATE_CONTINUE:
 				if (this._mStateContinue.Update())
 				{
-					this._mGameState = 0;
+					this._mGameState = GAME_STATE_NORMAL;
 				}
 				break;
-			case 1000:
+			case GAME_STATE_RESET_WIPE:
 				if (this._mStateResetWipe.Update())
 				{
-					this._mGameState = 0;
+					this._mGameState = GAME_STATE_NORMAL;
 				}
 				break;
-			case 1100:
+			case GAME_STATE_SPAWN:
 				if (this._mStateSpawn.Update())
 				{
-					this._mGameState = 0;
+					this._mGameState = GAME_STATE_NORMAL;
 				}
 				break;
-			case 1200:
+			case GAME_STATE_TRANSITION:
 				if (this._mStateTransition.Update())
 				{
-					this._mGameState = 0;
+					this._mGameState = GAME_STATE_NORMAL;
 				}
 				break;
-			case 1300:
+			case GAME_STATE_RESET_MAP:
 				if (this._mStateResetMap.Update())
 				{
 					OeAudioManager.Instance().StopAllSounds();
@@ -374,7 +374,7 @@ namespace FutureDeathArena
 					{
 						if (fdGameStatus.GetCredits() > 0 || FdGameStatus.IsAnyBossRushMode())
 						{
-							this._mGameState = 900;
+							this._mGameState = GAME_STATE_CONTINUE;
 							// With this mod, using a continue sends the run back to the first map
 							// of the session.
 							if (FdGameStatus.IS_MOD_RESTART_ON_CONTINUE)
@@ -393,7 +393,7 @@ namespace FutureDeathArena
 					}
 				}
 				break;
-			case 1400:
+			case GAME_STATE_CLEAR:
 				if (this._mStateClear.Update())
 				{
 					// Music fades out only when leaving the escape sequence. Other levels keep
@@ -405,37 +405,37 @@ namespace FutureDeathArena
 					this.LoadNextLevel();
 				}
 				break;
-			case 1500:
+			case GAME_STATE_INITIAL:
 				if (this._mStateInitial.Update())
 				{
 					// The credits go straight to normal play. Other levels play the spawn
 					// animation first.
 					if (this._mIsCreditsSequence)
 					{
-						this._mGameState = 0;
+						this._mGameState = GAME_STATE_NORMAL;
 					}
 					else
 					{
-						this._mGameState = 1100;
+						this._mGameState = GAME_STATE_SPAWN;
 					}
 				}
 				break;
-			case 1600:
+			case GAME_STATE_NOTIFICATIONS:
 				if (this._mStateNotifications.Update())
 				{
-					this._mGameState = 200;
+					this._mGameState = GAME_STATE_MENU;
 				}
 				break;
-			case 1700:
+			case GAME_STATE_INITIAL_MENU:
 				if (this._mStateInitial.Update())
 				{
-					this._mGameState = 200;
+					this._mGameState = GAME_STATE_MENU;
 					// HandleNotifications may change the state back to notifications right after
 					// it is set to the menu here. That is why the assignment comes first.
 					this.HandleNotifications();
 				}
 				break;
-			case 1800:
+			case GAME_STATE_GRADING_FINAL:
 				if (this._mStateGradingFinal.Update())
 				{
 					OeAudioManager.Instance().FadeOutMusic(50);
@@ -445,7 +445,7 @@ namespace FutureDeathArena
 			}
 			// Run time counts only during play, transitions, map resets and reset wipes. Menus,
 			// movies, grading, continue and loading do not count.
-			if (!this.IsCreditsSequence() && (this._mGameState == 0 || this._mGameState == 1200 || this._mGameState == 1300 || this._mGameState == 1000))
+			if (!this.IsCreditsSequence() && (this._mGameState == GAME_STATE_NORMAL || this._mGameState == GAME_STATE_TRANSITION || this._mGameState == GAME_STATE_RESET_MAP || this._mGameState == GAME_STATE_RESET_WIPE))
 			{
 				FdGameStatus.Current().IncrementRunTime();
 			}
@@ -459,54 +459,53 @@ namespace FutureDeathArena
 		/// </summary>
 		private void HandleNotifications()
 		{
-			OeListInt mNotifications = this.GetFdSaveData().mNotifications;
-			int[] notifications = FdStateNotifications.NOTIFICATIONS;
-			for (int i = 0; i < notifications.Length; i++)
+			OeListInt shownNotifications = this.GetFdSaveData().mNotifications;
+			for (int i = 0; i < FdStateNotifications.NOTIFICATIONS.Length; i++)
 			{
-				bool flag = false;
+				bool isUnlocked = false;
 				switch (i)
 				{
 				case 0:
-					flag = this.HasBeatenArcadeModeEasy();
+					isUnlocked = this.HasBeatenArcadeModeEasy();
 					break;
 				case 1:
-					flag = this.HasBeatenArcadeModeNormal();
+					isUnlocked = this.HasBeatenArcadeModeNormal();
 					break;
 				case 2:
-					flag = this.HasBeatenArcadeModeHard();
+					isUnlocked = this.HasBeatenArcadeModeHard();
 					break;
 				case 3:
-					flag = this.HasBeatenArcadeModeVeryHard();
+					isUnlocked = this.HasBeatenArcadeModeVeryHard();
 					break;
 				case 4:
-					flag = this.HasBeatenLeaderWithStriker();
+					isUnlocked = this.HasBeatenLeaderWithStriker();
 					break;
 				case 5:
-					flag = this.HasBeatenCrab();
+					isUnlocked = this.HasBeatenCrab();
 					break;
 				case 6:
-					flag = this.HasBeatenArcadeModeEasy();
+					isUnlocked = this.HasBeatenArcadeModeEasy();
 					break;
 				case 7:
-					flag = this.HasBeatenArcadeModeHard();
+					isUnlocked = this.HasBeatenArcadeModeHard();
 					break;
 				case 8:
-					flag = this.HasBeatenLeaderWithAnyone();
+					isUnlocked = this.HasBeatenLeaderWithAnyone();
 					break;
 				case 9:
-					flag = this.HasBeatenArcadeModeVeryHard();
+					isUnlocked = this.HasBeatenArcadeModeVeryHard();
 					break;
 				case 10:
-					flag = this.HasBeatenArcadeModeEasy();
+					isUnlocked = this.HasBeatenArcadeModeEasy();
 					break;
 				}
 				// Queues every newly met notification in one pass. The state moves to
 				// notifications only if at least one was added.
-				if (flag && !mNotifications.Contains(i))
+				if (isUnlocked && !shownNotifications.Contains(i))
 				{
-					this._mGameState = 1600;
+					this._mGameState = GAME_STATE_NOTIFICATIONS;
 					this._mStateNotifications.AddNotification(i);
-					mNotifications.Add(i);
+					shownNotifications.Add(i);
 				}
 			}
 		}
@@ -519,14 +518,14 @@ namespace FutureDeathArena
 			}
 			// During a room transition the tiles are drawn with a factor of 1.333. Only things
 			// that ignore the transition are drawn then.
-			float num = 1f;
-			if (this._mGameState == 1200)
+			float tileMul = 1f;
+			if (this._mGameState == GAME_STATE_TRANSITION)
 			{
-				num = 1.333f;
+				tileMul = 1.333f;
 			}
-            this._mMap.GetLevelData().DrawTiles(spriteBatch, base.GetCamera(), -1, num);
+            this._mMap.GetLevelData().DrawTiles(spriteBatch, base.GetCamera(), -1, tileMul);
 			this._mMap.GetLevelData().DrawProps(spriteBatch, base.GetCamera());
-			if (this._mGameState != 1200)
+			if (this._mGameState != GAME_STATE_TRANSITION)
 			{
 				this._mMap.DrawThings(spriteBatch, delta);
 			}
@@ -547,150 +546,145 @@ namespace FutureDeathArena
 			}
 			switch (this._mGameState)
 			{
-			case 0:
+			case GAME_STATE_NORMAL:
 				this._mStateNormal.DrawHud(spriteBatch);
 				break;
-			case 100:
+			case GAME_STATE_PRESS_START_MENU:
 				this._mStatePressStart.DrawHud(spriteBatch);
 				break;
-			case 200:
+			case GAME_STATE_MENU:
 				this._mStateMenu.DrawHud(spriteBatch);
 				break;
-			case 300:
+			case GAME_STATE_GAME_OVER:
 				this._mStateGameOver.DrawHud(spriteBatch);
 				break;
-			case 400:
+			case GAME_STATE_MOVIE:
 				this._mStateMovie.DrawHud(spriteBatch);
 				break;
-			case 500:
+			case GAME_STATE_INFO_SCREEN:
 				this._mStateInfoScreen.DrawHud(spriteBatch);
 				break;
-			case 700:
+			case GAME_STATE_LOAD_LEVEL:
 				this._mStateLoadLevel.DrawHud(spriteBatch);
 				break;
-			case 800:
+			case GAME_STATE_GRADING:
 				this._mStateGrading.DrawHud(spriteBatch);
 				break;
-			case 900:
+			case GAME_STATE_CONTINUE:
 				this._mStateContinue.DrawHud(spriteBatch);
 				break;
-			case 1000:
+			case GAME_STATE_RESET_WIPE:
 				this._mStateResetWipe.DrawHud(spriteBatch);
 				break;
-			case 1100:
+			case GAME_STATE_SPAWN:
 				this._mStateSpawn.DrawHud(spriteBatch);
 				break;
-			case 1200:
+			case GAME_STATE_TRANSITION:
 				this._mStateTransition.DrawHud(spriteBatch);
 				break;
-			case 1300:
+			case GAME_STATE_RESET_MAP:
 				this._mStateResetMap.DrawHud(spriteBatch);
 				break;
-			case 1400:
+			case GAME_STATE_CLEAR:
 				this._mStateClear.DrawHud(spriteBatch);
 				break;
-			case 1500:
+			case GAME_STATE_INITIAL:
 				this._mStateInitial.DrawHud(spriteBatch);
 				break;
-			case 1600:
+			case GAME_STATE_NOTIFICATIONS:
 				this._mStateNotifications.DrawHud(spriteBatch);
 				break;
-			case 1700:
+			case GAME_STATE_INITIAL_MENU:
 				this._mStateInitial.DrawHud(spriteBatch);
 				break;
-			case 1800:
+			case GAME_STATE_GRADING_FINAL:
 				this._mStateGradingFinal.DrawHud(spriteBatch);
 				break;
 			}
 			string gameFont = "6x6";
 			if (OeConfigFileUser.USER_IS_SHOWING_FPS)
 			{
-				float num = 1f;
-				float num2 = (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7);
+				float fpsX = 1f;
+				float fpsY = OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7;
 				string fpsString = OeGame.GetFpsString();
-				spriteBatch.DrawString(gameFont, fpsString, OeColor.BLACK, 1f, num + 1f, num2 + 1f);
-				spriteBatch.DrawString(gameFont, fpsString, OeColor.WHITE, 1f, num, num2);
+				spriteBatch.DrawString(gameFont, fpsString, OeColor.BLACK, 1f, fpsX + 1f, fpsY + 1f);
+				spriteBatch.DrawString(gameFont, fpsString, OeColor.WHITE, 1f, fpsX, fpsY);
 			}
 			// The timer is shown only in play-related states. It is hidden in menus, movies, info
 			// screens, loading, press-start, continue, notifications, game over, and the credits.
-			if (OeConfigFileUser.USER_IS_SHOWING_IN_GAME_TIMER && !this.IsCreditsSequence() && this._mGameState != 1500 && this._mGameState != 200 && this._mGameState != 400 && this._mGameState != 500 && this._mGameState != 700 && this._mGameState != 100 && this._mGameState != 900 && this._mGameState != 1600 && this._mGameState != 300)
+			if (OeConfigFileUser.USER_IS_SHOWING_IN_GAME_TIMER && !this.IsCreditsSequence() && this._mGameState != GAME_STATE_INITIAL && this._mGameState != GAME_STATE_MENU && this._mGameState != GAME_STATE_MOVIE && this._mGameState != GAME_STATE_INFO_SCREEN && this._mGameState != GAME_STATE_LOAD_LEVEL && this._mGameState != GAME_STATE_PRESS_START_MENU && this._mGameState != GAME_STATE_CONTINUE && this._mGameState != GAME_STATE_NOTIFICATIONS && this._mGameState != GAME_STATE_GAME_OVER)
 			{
 				// Right-aligned, with 60 pixels kept for the timer text and a 2-pixel inset. Each
 				// string is drawn twice: a black copy offset by 1 pixel as a shadow, then white on
 				// top.
-				float num3 = (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - 60 + 2);
-				float num4 = (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7);
+				float timerX = OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - 60 + 2;
+				float timerY = OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7;
 				string timerString = FdGameStatus.Current().GetTimerString();
-				spriteBatch.DrawString(gameFont, timerString, OeColor.BLACK, 1f, num3 + 1f, num4 + 1f);
-				spriteBatch.DrawString(gameFont, timerString, OeColor.WHITE, 1f, num3, num4);
+				spriteBatch.DrawString(gameFont, timerString, OeColor.BLACK, 1f, timerX + 1f, timerY + 1f);
+				spriteBatch.DrawString(gameFont, timerString, OeColor.WHITE, 1f, timerX, timerY);
 			}
 			if (FdGlobals.DEBUG_IS_BETA)
 			{
-				spriteBatch.DrawString(gameFont, "WORK IN PROGRESS", OeColor.WHITE, 1f, (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - 90), (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7));
+				spriteBatch.DrawString(gameFont, "WORK IN PROGRESS", OeColor.WHITE, 1f, OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - 90, OeConfigFile.ENGINE_INTERNAL_RENDER_HEIGHT - 7);
 			}
 			if (OeGlobals.CheckSave(false))
 			{
 				OeSheet currentSheet = FdMapExtension._mSaveAnimation.GetCurrentSheet();
-				currentSheet.Draw(spriteBatch, OeColor.WHITE, 1f, false, false, null, (float)(OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - currentSheet.GetRectangle().width), 0f);
+				currentSheet.Draw(spriteBatch, OeColor.WHITE, 1f, false, false, null, OeConfigFile.ENGINE_INTERNAL_RENDER_WIDTH - currentSheet.GetRectangle().width, 0f);
 			}
 			// -1 means there is no send status to show. 0 is sending, 1 is sent, and any other
 			// value is reported as failed.
-			int num5 = OeGame.PlatformService.CheckLeaderboardSendStatus(false);
-			if (num5 != -1)
+			int sendStatus = OeGame.PlatformService.CheckLeaderboardSendStatus(false);
+			if (sendStatus != -1)
 			{
-				string text = null;
-				switch (num5)
+				string statusText = null;
+				switch (sendStatus)
 				{
 				case 0:
-					text = "SENDING SCORE...";
+					statusText = "SENDING SCORE...";
 					break;
 				case 1:
-					text = "SCORE SENT";
+					statusText = "SCORE SENT";
 					break;
 				default:
-					text = "SENDING FAILED";
+					statusText = "SENDING FAILED";
 					break;
 				}
-				spriteBatch.DrawString("6x6", text, OeColor.WHITE, 1f, 0f, 0f);
+				spriteBatch.DrawString("6x6", statusText, OeColor.WHITE, 1f, 0f, 0f);
 			}
-			if (OeGlobals.IS_DEBUG && this._mGameState != 0 && this._mGameState != 1200)
+			if (OeGlobals.IS_DEBUG && this._mGameState != GAME_STATE_NORMAL && this._mGameState != GAME_STATE_TRANSITION)
 			{
 				// First pass draws a black shadow at (1,1), second pass draws yellow at (0,0).
 				for (int i = 0; i < 2; i++)
 				{
-					OeSpriteBatch oeSpriteBatch = spriteBatch;
-					string pFile = "game";
-					string pText = "DEBUG";
-					OeColor pColor;
+					OeColor color;
 					if (i == 0)
 					{
-						pColor = OeColor.BLACK;
+						color = OeColor.BLACK;
 					}
 					else
 					{
-						pColor = OeColor.YELLOW;
+						color = OeColor.YELLOW;
 					}
-					float pScale = 1f;
-					int num6;
+					int offsetX;
 					if (i == 0)
 					{
-						num6 = 1;
+						offsetX = 1;
 					}
 					else
 					{
-						num6 = 0;
+						offsetX = 0;
 					}
-					float pX = (float)num6;
-					int num7;
+					int offsetY;
 					if (i == 0)
 					{
-						num7 = 1;
+						offsetY = 1;
 					}
 					else
 					{
-						num7 = 0;
+						offsetY = 0;
 					}
-					oeSpriteBatch.DrawString(pFile, pText, pColor, pScale, pX, (float)num7);
+					spriteBatch.DrawString("game", "DEBUG", color, 1f, offsetX, offsetY);
 				}
 			}
 		}
@@ -706,12 +700,12 @@ namespace FutureDeathArena
 			// Kept so SaveScore can tell levels that started in normal play from menus, movies and
 			// similar levels.
 			this._mInitialGameState = this._mGameState;
-			if (this._mGameState == 1800 && FdGameStatus.Current().AmountOfRanks() == 0)
+			if (this._mGameState == GAME_STATE_GRADING_FINAL && FdGameStatus.Current().AmountOfRanks() == 0)
 			{
 				this._mIsDummy = true;
 				return;
 			}
-			if (this._mGameState == 400)
+			if (this._mGameState == GAME_STATE_MOVIE)
 			{
 				if ((FdGameStatus.IS_MOD_SKIP_INTRO && base.GetMap().GetLevelData().GetFileName().Equals("INTRO")) || FdGameStatus.CURRENT_PLAYER_TYPE != 0)
 				{
@@ -719,13 +713,12 @@ namespace FutureDeathArena
 					return;
 				}
 			}
-			else if (this._mGameState == 500 && FdGameStatus.IS_MOD_SKIP_INFO_SCREENS)
+			else if (this._mGameState == GAME_STATE_INFO_SCREEN && FdGameStatus.IS_MOD_SKIP_INFO_SCREENS)
 			{
 				this._mIsDummy = true;
 				return;
 			}
-			FdGameSaveData fdSaveData = this.GetFdSaveData();
-            FdMapExtension._mAchievementHandler.SetSaveData(fdSaveData);
+            FdMapExtension._mAchievementHandler.SetSaveData(this.GetFdSaveData());
             FdMapExtension._mAchievementHandler.Update();
 			FdThingObjectTeleporter.ResetTeleporter();
 			string fileName = base.GetMap().GetLevelData().GetFileName();
@@ -734,29 +727,29 @@ namespace FutureDeathArena
 			// rooms with no par value.
 			if (!FdMapExtension._mDictionaryTimes.ContainsKey(fileName))
 			{
-				OeDictionaryStringInt oeDictionaryStringInt = new OeDictionaryStringInt();
-				FdMapExtension._mDictionaryTimes.Add(fileName, oeDictionaryStringInt);
-				OeList<OeLevelCameraData> mCameraData = base.GetMap().GetLevelData().mData.mCameraData;
-				for (int i = 0; i < mCameraData.Count; i++)
+				OeDictionaryStringInt roomTimes = new OeDictionaryStringInt();
+				FdMapExtension._mDictionaryTimes.Add(fileName, roomTimes);
+				OeList<OeLevelCameraData> cameraData = base.GetMap().GetLevelData().mData.mCameraData;
+				for (int i = 0; i < cameraData.Count; i++)
 				{
-					OeLevelCameraData oeLevelCameraData = mCameraData[i];
-					if (oeLevelCameraData.IsDataSet(0))
+					OeLevelCameraData roomData = cameraData[i];
+					if (roomData.IsDataSet(DATA_TYPE_SECTION_NAME))
 					{
-						string text = oeLevelCameraData.mStringData[0];
+						string roomName = roomData.mStringData[DATA_TYPE_SECTION_NAME];
 						// A room name that appears twice keeps its first entry and logs the
 						// duplicate.
-						if (!oeDictionaryStringInt.ContainsKey(text))
+						if (!roomTimes.ContainsKey(roomName))
 						{
-							int pValue = 99;
-							if (oeLevelCameraData.IsDataSet(1))
+							int roomTime = 99;
+							if (roomData.IsDataSet(DATA_TYPE_PAR_TIME))
 							{
-								pValue = OeUtils.TryParseInt(oeLevelCameraData.mStringData[1], 99);
+								roomTime = OeUtils.TryParseInt(roomData.mStringData[DATA_TYPE_PAR_TIME], 99);
 							}
-							oeDictionaryStringInt.Add(text, pValue);
+							roomTimes.Add(roomName, roomTime);
 						}
 						else
 						{
-							OeConsole.LogMessage("Duplicate Room Name: " + text);
+							OeConsole.LogMessage("Duplicate Room Name: " + roomName);
 						}
 					}
 				}
@@ -784,7 +777,7 @@ namespace FutureDeathArena
 				}
 				OeCamera.EXTENDED_CAMERA = 1f;
 				// Entering the menu sets difficulty 3 and clears the game status.
-				if (this._mGameState == 200)
+				if (this._mGameState == GAME_STATE_MENU)
 				{
 					OeTuningManager.ChangeDifficulty(3);
 					FdGameStatus.Current().Reset();
@@ -826,24 +819,24 @@ namespace FutureDeathArena
 				}
 			}
 			// Normal levels open with the initial state, except on a debug load or in the credits.
-			if (this._mGameState == 0 && !isDebugLoad && !this._mIsCreditsSequence)
+			if (this._mGameState == GAME_STATE_NORMAL && !isDebugLoad && !this._mIsCreditsSequence)
 			{
-				this._mGameState = 1500;
+				this._mGameState = GAME_STATE_INITIAL;
 			}
-			if (this._mGameState == 100)
+			if (this._mGameState == GAME_STATE_PRESS_START_MENU)
 			{
 				this._mStatePressStart = new FdStatePressStart(this);
 			}
-			if (this._mGameState == 300)
+			if (this._mGameState == GAME_STATE_GAME_OVER)
 			{
 				this._mStateGameOver = new FdStateGameOver(this);
 			}
-			if (this._mGameState == 200)
+			if (this._mGameState == GAME_STATE_MENU)
 			{
 				base.GetMap().StartMenuThings();
 				base.GetMap().ResetMenuToDefaultView();
 			}
-			if (this._mGameState == 400)
+			if (this._mGameState == GAME_STATE_MOVIE)
 			{
 				// A movie level needs a matching script in data/movies. Without it the level plays
 				// as normal.
@@ -854,11 +847,11 @@ namespace FutureDeathArena
 				}
 				else
 				{
-					this._mGameState = 0;
+					this._mGameState = GAME_STATE_NORMAL;
 				}
 			}
 			this._mStateResetWipe.Setup();
-			if (!base.GetMap().IsPauseMenu() && this._mGameState == 200)
+			if (!base.GetMap().IsPauseMenu() && this._mGameState == GAME_STATE_MENU)
 			{
 				this.HandleNotifications();
 			}
@@ -938,17 +931,17 @@ namespace FutureDeathArena
 			}
 			if (!fdSaveData.GetAchievement(99))
 			{
-				int num = 0;
+				int unlockedCount = 0;
 				for (int i = 0; i < fdSaveData.mAchievements.Length; i++)
 				{
 					if (fdSaveData.mAchievements[i])
 					{
-						num++;
+						unlockedCount++;
 					}
 				}
 				// The 99 counted achievements may include the ones granted above in this same
 				// frame.
-				if (num >= 99)
+				if (unlockedCount >= 99)
 				{
 					fdSaveData.SetAchievement(99);
 				}
@@ -963,7 +956,7 @@ namespace FutureDeathArena
 		{
 			this._mIsRestartingRun = true;
 			this._mLevelToLoad = FdGlobals.FIRST_MAP_IN_SESSION;
-			this._mGameState = 700;
+			this._mGameState = GAME_STATE_LOAD_LEVEL;
 		}
 
 		public FdAchievementHandler GetAchievementHandler()
@@ -1011,13 +1004,13 @@ namespace FutureDeathArena
 		{
 			if (data.mIsTransition)
 			{
-				this._mGameState = 1200;
+				this._mGameState = GAME_STATE_TRANSITION;
 				this._mStateTransition.Setup(data);
 				return;
 			}
 			// Arriving from a transition, the time spent in the previous room replaces its stored
 			// time if it is lower.
-			if (this._mGameState == 1200)
+			if (this._mGameState == GAME_STATE_TRANSITION)
 			{
 				OeDictionaryStringInt currentLevelTimeDictionary = this.GetCurrentLevelTimeDictionary();
 				if (currentLevelTimeDictionary != null && currentLevelTimeDictionary.ContainsKey(this._mRoomName))
@@ -1033,12 +1026,11 @@ namespace FutureDeathArena
 			this._mLostPar = false;
 			// Reads the previous room's leftover par in seconds before it is replaced. A room with
 			// no par resets this to 0, so the player earns no bonus there.
-			int num = this.GetParTimeSeconds();
-			this._mTimeBonusScoreToAdd = num;
-			if (data.IsDataSet(0))
+			this._mTimeBonusScoreToAdd = this.GetParTimeSeconds();
+			if (data.IsDataSet(DATA_TYPE_SECTION_NAME))
 			{
 				this._mLastRoomName = this._mRoomName;
-				this._mRoomName = data.mStringData[0];
+				this._mRoomName = data.mStringData[DATA_TYPE_SECTION_NAME];
 				// Set once and never cleared here. After that, PlayLevelMusicTrack always picks
 				// the hallway theme, even after a reset.
 				if (this._mRoomName.Equals("Parting Gift") && !this._mPlayFinalHallwayMusic)
@@ -1049,20 +1041,20 @@ namespace FutureDeathArena
 			}
 			this._mIsScoreGoing = false;
 			this._mParTime = 0;
-			if (data.IsDataSet(1))
+			if (data.IsDataSet(DATA_TYPE_PAR_TIME))
 			{
 				// Par is given in seconds but counted in 60 frames per second. For example, "12"
 				// becomes 720 frames.
-				this._mParTime = OeUtils.TryParseInt(data.mStringData[1]) * 60;
+				this._mParTime = OeUtils.TryParseInt(data.mStringData[DATA_TYPE_PAR_TIME]) * 60;
 			}
 			if (this._mParTime > 0)
 			{
 				this._mIsScoreGoing = true;
 			}
-			this._mRoomType = 0;
-			if (data.IsDataSet(2))
+			this._mRoomType = ROOM_TYPE_NORMAL;
+			if (data.IsDataSet(DATA_TYPE_ROOM_TYPE))
 			{
-				this._mRoomType = OeUtils.TryParseInt(data.mStringData[2]);
+				this._mRoomType = OeUtils.TryParseInt(data.mStringData[DATA_TYPE_ROOM_TYPE]);
 			}
 			this._mLastRoomData = data;
 			OePointRectangle activeBoundsPointRectangle = data.GetActiveBoundsPointRectangle();
@@ -1072,19 +1064,19 @@ namespace FutureDeathArena
 			// The barriers sit half a tile outside the room bounds and are centred on each edge.
 			// For example, with a 16-pixel tile, a room spanning x 0..320 puts the left bar at x
 			// -8 and the right bar at x 328.
-			int num2 = OeConfigFile.ENGINE_TILE_SIZE / 2;
-			float num3 = (float)cameraTarget.x - (float)num2;
-			float num4 = (float)cameraTarget.y - (float)num2;
-			float num5 = cameraTarget.GetRight() + (float)num2;
-			float num6 = cameraTarget.GetBottom() + (float)num2;
-			float num7 = (num5 - num3) / 2f;
-			float num8 = (num6 - num4) / 2f;
-			float x = num3 + num7;
-			float num9 = num4 + num8;
-			this._mBarriers[0].ForcePosition(x, num4);
-			this._mBarriers[1].ForcePosition(x, num6);
-			this._mBarriers[2].ForcePosition(num5, num9);
-			this._mBarriers[3].ForcePosition(num3, num9);
+			int halfTile = OeConfigFile.ENGINE_TILE_SIZE / 2;
+			float left = (float)cameraTarget.x - halfTile;
+			float top = (float)cameraTarget.y - halfTile;
+			float right = cameraTarget.GetRight() + (float)halfTile;
+			float bottom = cameraTarget.GetBottom() + (float)halfTile;
+			float halfWidth = (right - left) / 2f;
+			float halfHeight = (bottom - top) / 2f;
+			float centerX = left + halfWidth;
+			float centerY = top + halfHeight;
+			this._mBarriers[BARRIER_UP].ForcePosition(centerX, top);
+			this._mBarriers[BARRIER_DOWN].ForcePosition(centerX, bottom);
+			this._mBarriers[BARRIER_RIGHT].ForcePosition(right, centerY);
+			this._mBarriers[BARRIER_LEFT].ForcePosition(left, centerY);
 			// Clears things from the room being left before spawning those that fall inside the
 			// new bounds.
 			this._mMap.RemoveCompleteParticles(true);
@@ -1116,13 +1108,13 @@ namespace FutureDeathArena
 
 		public void GoToClearState()
 		{
-			this._mGameState = 1400;
+			this._mGameState = GAME_STATE_CLEAR;
 		}
 
 		public void GoToGradingState()
 		{
 			this._mWasGraded = true;
-			this._mGameState = 800;
+			this._mGameState = GAME_STATE_GRADING;
 			this._mStateGrading.Setup();
 		}
 
@@ -1154,21 +1146,21 @@ namespace FutureDeathArena
 
 		public void DebugLoadTheDumbSpecialPaintingThings()
 		{
-			OeTile[,] mTileData = base.GetMap().GetLevelData().mTileData;
-			for (int i = 0; i < mTileData.GetLength(0); i++)
+			OeTile[,] tileData = base.GetMap().GetLevelData().mTileData;
+			for (int i = 0; i < tileData.GetLength(0); i++)
 			{
-				for (int j = 0; j < mTileData.GetLength(1); j++)
+				for (int j = 0; j < tileData.GetLength(1); j++)
 				{
-					OeList<OeThingInstance> mArrayInstanceData = mTileData[i, j].mArrayInstanceData;
-					for (int k = 0; k < mArrayInstanceData.Count; k++)
+					OeList<OeThingInstance> instances = tileData[i, j].mArrayInstanceData;
+					for (int k = 0; k < instances.Count; k++)
 					{
-						OeThingInstance oeThingInstance = mArrayInstanceData[k];
-						if (oeThingInstance.GetName().Equals("SYS_PAINTING"))
+						OeThingInstance instance = instances[k];
+						if (instance.GetName().Equals("SYS_PAINTING"))
 						{
-							OeStringPair setting = oeThingInstance.GetSetting("BLN_IS_SPECIAL");
+							OeStringPair setting = instance.GetSetting("BLN_IS_SPECIAL");
 							if (setting != null && setting.mValue.Equals("T"))
 							{
-								base.GetMap().BuildThingFromData(i, j, oeThingInstance, true);
+								base.GetMap().BuildThingFromData(i, j, instance, true);
 							}
 						}
 					}
@@ -1185,40 +1177,40 @@ namespace FutureDeathArena
 		{
 			string fileName = base.GetMap().GetLevelData().GetFileName();
 			FdGameStatus.Current().LogStatus(fileName);
-			bool flag = this.IsBadEnding();
-			string pLevelName = null;
+			bool isBadEnding = this.IsBadEnding();
+			string nextLevel = null;
 			if (!FdGameStatus.IsArcadeMode())
 			{
-				pLevelName = "MAINMENU";
+				nextLevel = "MAINMENU";
 			}
 			else if (fileName.Equals("ESCAPE") && this._mHasReachedTrueFinalBoss)
 			{
-				pLevelName = "5";
+				nextLevel = "5";
 			}
 			else
 			{
-				if (flag)
+				if (isBadEnding)
 				{
 					if (OeTuningManager.DIFFICULTY == 0)
 					{
-						pLevelName = "OUTROEASY";
+						nextLevel = "OUTROEASY";
 					}
 					else if (OeTuningManager.DIFFICULTY == 1)
 					{
-						pLevelName = "OUTRONORMAL";
+						nextLevel = "OUTRONORMAL";
 					}
 				}
-				if (!flag)
+				if (!isBadEnding)
 				{
-					pLevelName = this.GetCustomDataNextLevel();
+					nextLevel = this.GetCustomDataNextLevel();
 				}
 			}
-			if (flag)
+			if (isBadEnding)
 			{
-				this.SetupLoadMap(pLevelName);
+				this.SetupLoadMap(nextLevel);
 				return;
 			}
-			this.SetupLoadLevelWithFade(pLevelName);
+			this.SetupLoadLevelWithFade(nextLevel);
 		}
 
 		/// <summary>
@@ -1229,10 +1221,10 @@ namespace FutureDeathArena
 		{
 			if (FdThingPlayer.DEBUG_IS_ROBOT && FdThingPlayer.DEBUG_IS_ROBOT_CYCLE)
 			{
-				int num = OeGlobals.SHARED_RANDOM.NextInt(10);
+				int randomLevel = OeGlobals.SHARED_RANDOM.NextInt(10);
 				OeTuningManager.ChangeDifficulty(OeGlobals.SHARED_RANDOM.NextInt(4));
 				FdGameStatus.CURRENT_PLAYER_TYPE = OeGlobals.SHARED_RANDOM.NextInt(6);
-				switch (num)
+				switch (randomLevel)
 				{
 				case 0:
 					map = "0";
@@ -1284,20 +1276,20 @@ namespace FutureDeathArena
 		/// </summary>
 		public bool IsBadEnding()
 		{
-			bool flag = base.GetMap().GetLevelData().GetFileName().Equals("4");
-			bool flag2 = false;
-			if (flag)
+			bool isLevelFour = base.GetMap().GetLevelData().GetFileName().Equals("4");
+			bool isBadEnding = false;
+			if (isLevelFour)
 			{
 				if (OeTuningManager.DIFFICULTY == 0)
 				{
-					flag2 = true;
+					isBadEnding = true;
 				}
 				else if (OeTuningManager.DIFFICULTY == 1)
 				{
-					flag2 = true;
+					isBadEnding = true;
 				}
 			}
-			return flag2;
+			return isBadEnding;
 		}
 
 		public override OeCollisionEngine CreateCollisionEngine()
@@ -1323,100 +1315,94 @@ namespace FutureDeathArena
 				return;
 			}
 			OeGui.Label("Section Name", 0, 0);
-			int num = 350;
-			OeGui.Label("Current", num, 0);
-			int num2 = num + 150;
-			OeGui.Label("New", num2, 0);
-			int num3 = 100;
-			int num4 = 20;
-			bool flag = false;
-			if (OeGui.Button("+", num2 + num3, 0, num4, num4))
+			int currentX = 350;
+			OeGui.Label("Current", currentX, 0);
+			int newX = currentX + 150;
+			OeGui.Label("New", newX, 0);
+			int textBoxWidth = 100;
+			int buttonSize = 20;
+			bool isPlusTapped = false;
+			if (OeGui.Button("+", newX + textBoxWidth, 0, buttonSize, buttonSize))
 			{
-				flag = true;
+				isPlusTapped = true;
 			}
-			bool flag2 = false;
-			if (OeGui.Button("-", num2 + num3 + num4, 0, num4, num4))
+			bool isMinusTapped = false;
+			if (OeGui.Button("-", newX + textBoxWidth + buttonSize, 0, buttonSize, buttonSize))
 			{
-				flag2 = true;
+				isMinusTapped = true;
 			}
-			bool flag3 = false;
+			bool isCopyTapped = false;
 			// The header buttons apply their action to every row in the same frame.
-			if (OeGui.Button("Copy", num2 + num3 + num4 + num4, 0, num4 * 3, num4))
+			if (OeGui.Button("Copy", newX + textBoxWidth + buttonSize + buttonSize, 0, buttonSize * 3, buttonSize))
 			{
-				flag3 = true;
+				isCopyTapped = true;
 			}
-			bool flag4 = false;
-			if (OeGui.Button("Reset", num2 + num3 + num4 + num4 + num4 * 3, 0, num4 * 3, num4))
+			bool isResetTapped = false;
+			if (OeGui.Button("Reset", newX + textBoxWidth + buttonSize + buttonSize + buttonSize * 3, 0, buttonSize * 3, buttonSize))
 			{
-				flag4 = true;
+				isResetTapped = true;
 			}
-			int i = num4;
-			int num5 = 0;
-			OeList<OeLevelCameraData> mCameraData = base.GetMap().GetLevelData().mData.mCameraData;
+			int rowY = buttonSize;
+			int rowCount = 0;
+			OeList<OeLevelCameraData> cameraData = base.GetMap().GetLevelData().mData.mCameraData;
 			for (int j = 0; j < currentLevelTimeDictionary.Count(); j++)
 			{
-				string text = currentLevelTimeDictionary.Keys[j];
-				OeLevelCameraData oeLevelCameraData = null;
-				if (mCameraData != null)
+				string roomName = currentLevelTimeDictionary.Keys[j];
+				OeLevelCameraData roomData = null;
+				if (cameraData != null)
 				{
-					for (int k = 0; k < mCameraData.Count; k++)
+					for (int k = 0; k < cameraData.Count; k++)
 					{
-						OeLevelCameraData oeLevelCameraData2 = mCameraData[k];
-						if (oeLevelCameraData2.IsDataSet(0) && oeLevelCameraData2.mStringData[0].Equals(text))
+						OeLevelCameraData candidate = cameraData[k];
+						if (candidate.IsDataSet(DATA_TYPE_SECTION_NAME) && candidate.mStringData[DATA_TYPE_SECTION_NAME].Equals(roomName))
 						{
-							oeLevelCameraData = oeLevelCameraData2;
+							roomData = candidate;
 							break;
 						}
 					}
 				}
-				if (oeLevelCameraData != null)
+				if (roomData != null)
 				{
-					int num6 = 0;
-					int num7 = 40;
-					if (num5 == num7)
+					int columnX = 0;
+					int rowsPerColumn = 40;
+					if (rowCount == rowsPerColumn)
 					{
-						i = num4;
+						rowY = buttonSize;
 					}
 					// After 40 rows the list wraps into a second column at x 800, starting again
 					// from the top.
-					if (num5 >= num7)
+					if (rowCount >= rowsPerColumn)
 					{
-						num6 = 800;
-						num = num6 + 350;
-						num2 = num + 150;
+						columnX = 800;
+						currentX = columnX + 350;
+						newX = currentX + 150;
 					}
-					OeGui.Label(text, num6, i);
-					OeGui.TextBox(num2, i, num3, num4, currentLevelTimeDictionary.Values[j].ToString(), delegate(string value)
+					OeGui.Label(roomName, columnX, rowY);
+					OeGui.TextBox(newX, rowY, textBoxWidth, buttonSize, currentLevelTimeDictionary.Values[j].ToString(), delegate(string value)
 					{
 						currentLevelTimeDictionary.Values[j] = OeUtils.TryParseInt(value, 99);
 					});
-					OeGui.Label(oeLevelCameraData.mStringData[1], num, i);
-					if (flag4)
+					OeGui.Label(roomData.mStringData[DATA_TYPE_PAR_TIME], currentX, rowY);
+					if (isResetTapped)
 					{
 						currentLevelTimeDictionary.Values[j] = 99;
 					}
-					if (OeGui.Button("+", num2 + num3, i, num4, num4) || flag)
+					if (OeGui.Button("+", newX + textBoxWidth, rowY, buttonSize, buttonSize) || isPlusTapped)
 					{
-						OeListInt values = currentLevelTimeDictionary.Values;
-						int num8 = j;
-						int num9 = values[num8];
-						values[num8] = num9 + 1;
+						currentLevelTimeDictionary.Values[j]++;
 					}
-					if (OeGui.Button("-", num2 + num3 + num4, i, num4, num4) || flag2)
+					if (OeGui.Button("-", newX + textBoxWidth + buttonSize, rowY, buttonSize, buttonSize) || isMinusTapped)
 					{
-						OeListInt values2 = currentLevelTimeDictionary.Values;
-						int num8 = j;
-						int num9 = values2[num8];
-						values2[num8] = num9 - 1;
+						currentLevelTimeDictionary.Values[j]--;
 					}
-					if (OeGui.Button("Copy", num2 + num3 + num4 + num4, i, num4 * 3, num4) || flag3)
+					if (OeGui.Button("Copy", newX + textBoxWidth + buttonSize + buttonSize, rowY, buttonSize * 3, buttonSize) || isCopyTapped)
 					{
 						// Copy writes the edited time back into the camera data's par string,
 						// which is the value shown in the Current column.
-						oeLevelCameraData.mStringData[1] = currentLevelTimeDictionary.Values[j].ToString();
+						roomData.mStringData[DATA_TYPE_PAR_TIME] = currentLevelTimeDictionary.Values[j].ToString();
 					}
-					i += num4;
-					num5++;
+					rowY += buttonSize;
+					rowCount++;
 				}
 			}
 			OeGui.EndWindow();
@@ -1433,11 +1419,11 @@ namespace FutureDeathArena
 				return;
 			}
 			OeGui.Label("Character", 0, 0);
-			int num2 = 30;
+			int rowHeight = 30;
 			for (int i = 0; i < 6; i++)
 			{
 				bool isSelected = FdGameStatus.CURRENT_PLAYER_TYPE == i;
-				if (OeGui.CheckBox(FdGameStatus.GetPlayerThingName(i), 0, num2 * (i + 1), ref isSelected))
+				if (OeGui.CheckBox(FdGameStatus.GetPlayerThingName(i), 0, rowHeight * (i + 1), ref isSelected))
 				{
 					FdGameStatus.CURRENT_PLAYER_TYPE = i;
 				}
@@ -1448,7 +1434,7 @@ namespace FutureDeathArena
 		public void SetupLoadLevelWithFade(string level)
 		{
 			this._mLevelToLoad = level;
-			this._mGameState = 700;
+			this._mGameState = GAME_STATE_LOAD_LEVEL;
 		}
 
 		/// <summary>
@@ -1466,10 +1452,10 @@ namespace FutureDeathArena
 				FdThingPlayer fdPlayer = this.GetFdPlayer();
 				if (FdGameStatus.IS_MOD_DOOM_TIMER_ON)
 				{
-					// num is the frame within the current second. 0 is the frame a new second
+					// frameInSecond is the frame within the current second. 0 is the frame a new second
 					// begins, so the clock ticks once per second during the last 6 seconds.
-					int num = this._mParTime % 60;
-					if (parTimeSeconds <= 6 && num == 0)
+					int frameInSecond = this._mParTime % 60;
+					if (parTimeSeconds <= 6 && frameInSecond == 0)
 					{
 						fdPlayer.Do_PlaySound("genClockTick");
 					}
@@ -1477,11 +1463,11 @@ namespace FutureDeathArena
 					{
 						// In the last 3 seconds, blood shows during frames 51-59 of each second
 						// and the camera shakes during frames 46-59.
-						if (num > 50)
+						if (frameInSecond > 50)
 						{
 							fdPlayer.Do_AddParticles("BLOODSPLOSION", 3);
 						}
-						if (num > 45)
+						if (frameInSecond > 45)
 						{
 							base.GetCamera().ShakeCamera(1, 2, 1, 2);
 						}
@@ -1514,19 +1500,19 @@ namespace FutureDeathArena
                 OeList<OeThing> things = this._mMap.GetThings();
 				for (int i = 0; i < things.Count; i++)
 				{
-					OeThing oeThing = things[i];
-					if (oeThing.Is_Player())
+					OeThing thing = things[i];
+					if (thing.Is_Player())
 					{
-						oeThing.Do_Move((float)this._mScrollingSpeed, 0f);
+						thing.Do_Move(this._mScrollingSpeed, 0f);
 					}
-					if (oeThing.Is_BodyPresent())
+					if (thing.Is_BodyPresent())
 					{
-						float num = 0f;
-						if (oeThing.Is_Summon() && oeThing.Get_Body().mIsBullet && oeThing.Get_Body().mType == -125)
+						float moveX = 0f;
+						if (thing.Is_Summon() && thing.Get_Body().mIsBullet && thing.Get_Body().mType == -125)
 						{
-							num = (float)this._mScrollingSpeed;
+							moveX = this._mScrollingSpeed;
 						}
-						oeThing.Do_Move(num, 0f);
+						thing.Do_Move(moveX, 0f);
 					}
 				}
 			}
@@ -1544,12 +1530,12 @@ namespace FutureDeathArena
                 OeList<OeThing> things = base.GetMap().GetThings();
 				for (int i = 0; i < things.Count; i++)
 				{
-					OeThing oeThing = things[i];
+					OeThing thing = things[i];
 					// Things that have scrolled more than 544 pixels above the origin are marked
 					// complete.
-					if (oeThing.Get_Y() < -544f)
+					if (thing.Get_Y() < -544f)
 					{
-						oeThing.Do_SetComplete();
+						thing.Do_SetComplete();
 					}
 				}
 			}
@@ -1562,14 +1548,14 @@ namespace FutureDeathArena
                 OeList<OeThing> things = base.GetMap().GetThings();
 				for (int i = 0; i < things.Count; i++)
 				{
-					OeThing oeThing = things[i];
-					if (oeThing.Is_BodyPresent())
+					OeThing thing = things[i];
+					if (thing.Is_BodyPresent())
 					{
-                        OeBody oeBody = oeThing.Get_Body();
+                        OeBody body = thing.Get_Body();
 						// Body type -125 is left out of the forced upward credits scroll.
-						if (oeBody.mType != -125)
+						if (body.mType != -125)
 						{
-							oeBody.ForceVelocity(0f, -this._mCreditsSequenceScrollSpeed);
+							body.ForceVelocity(0f, -this._mCreditsSequenceScrollSpeed);
 						}
 					}
 				}
@@ -1590,10 +1576,10 @@ namespace FutureDeathArena
 				}
 				return;
 			}
-            OeBody oeBody = this._mBarriers[2];
-			oeBody.mIgnoreEverythingExceptPlayer = true;
-			oeBody.ForcePosition((float)(base.GetCamera().GetRight() + 8 + this.GetScrollingSpeed()), (float)base.GetCamera().GetCenterY());
-			this._mMap.GetCollision().AddBody(oeBody);
+            OeBody rightBarrier = this._mBarriers[BARRIER_RIGHT];
+			rightBarrier.mIgnoreEverythingExceptPlayer = true;
+			rightBarrier.ForcePosition(base.GetCamera().GetRight() + 8 + this.GetScrollingSpeed(), base.GetCamera().GetCenterY());
+			this._mMap.GetCollision().AddBody(rightBarrier);
 		}
 
 		private void DebugToggles()
@@ -1608,7 +1594,7 @@ namespace FutureDeathArena
 			}
 			// W is checked here for normal play. The modifier branches below reuse W to make
 			// random grades.
-			if (this._mGameState == 0 && OeInput.KEY_W.IsTapped())
+			if (this._mGameState == GAME_STATE_NORMAL && OeInput.KEY_W.IsTapped())
 			{
 				this.GoToClearState();
 			}
@@ -1635,27 +1621,27 @@ namespace FutureDeathArena
 			}
 			else if (OeInput.Instance().IsShiftPressed())
 			{
-				bool flag = false;
-				int num = 0;
+				bool isDifficultyChosen = false;
+				int difficulty = 0;
 				if (OeInput.KEY_ONE.IsTapped())
 				{
-					num = 0;
-					flag = true;
+					difficulty = 0;
+					isDifficultyChosen = true;
 				}
 				if (OeInput.KEY_TWO.IsTapped())
 				{
-					num = 1;
-					flag = true;
+					difficulty = 1;
+					isDifficultyChosen = true;
 				}
 				if (OeInput.KEY_THREE.IsTapped())
 				{
-					num = 2;
-					flag = true;
+					difficulty = 2;
+					isDifficultyChosen = true;
 				}
 				if (OeInput.KEY_FOUR.IsTapped())
 				{
-					num = 3;
-					flag = true;
+					difficulty = 3;
+					isDifficultyChosen = true;
 				}
 				if (OeInput.KEY_SIX.IsTapped())
 				{
@@ -1682,9 +1668,9 @@ namespace FutureDeathArena
 					this.CreateRandomRanks(7);
 					level = "GRADINGFINAL";
 				}
-				if (flag)
+				if (isDifficultyChosen)
 				{
-					OeTuningManager.ChangeDifficulty(num);
+					OeTuningManager.ChangeDifficulty(difficulty);
 					this.ResetMap(false);
 				}
 			}
@@ -1846,30 +1832,30 @@ namespace FutureDeathArena
 			this._mMap.RemoveAllSummonedThings();
 			if (this._mLastPositions.Count > 0)
 			{
-				FdLastPosition fdLastPosition = this._mLastPositions[this._mLastPositions.Count - 1];
-				if (fdLastPosition.mRoomData != null)
+				FdLastPosition lastPosition = this._mLastPositions[this._mLastPositions.Count - 1];
+				if (lastPosition.mRoomData != null)
 				{
-					base.GetMap().LoadCamera(true, true, fdLastPosition.mRoomData);
+					base.GetMap().LoadCamera(true, true, lastPosition.mRoomData);
 				}
 				else
 				{
-					base.GetMap().GetCamera().SetPosition((float)(OeConfigFile.ENGINE_INTERNAL_WIDTH / 2), (float)(OeConfigFile.ENGINE_INTERNAL_HEIGHT / 2));
+					base.GetMap().GetCamera().SetPosition(OeConfigFile.ENGINE_INTERNAL_WIDTH / 2, OeConfigFile.ENGINE_INTERNAL_HEIGHT / 2);
 				}
 				if (isFromGameOver)
 				{
 					// On this path the stored score goes up by one before it is restored.
-					fdLastPosition.mScore++;
+					lastPosition.mScore++;
 				}
-				FdGameStatus.Current().SetScore(fdLastPosition.mScore);
-				fdPlayer.Get_Body().ForcePosition(fdLastPosition.mPosition.x, fdLastPosition.mPosition.y);
+				FdGameStatus.Current().SetScore(lastPosition.mScore);
+				fdPlayer.Get_Body().ForcePosition(lastPosition.mPosition.x, lastPosition.mPosition.y);
 			}
 			// Boss rooms keep their current music; only normal rooms restart the level track.
-			if (this._mRoomType == 0)
+			if (this._mRoomType == ROOM_TYPE_NORMAL)
 			{
 				this.PlayLevelMusicTrack();
 			}
 			this._mStateResetWipe.Setup();
-			this._mGameState = 1000;
+			this._mGameState = GAME_STATE_RESET_WIPE;
 			this._mTimeBonusScoreToAdd = 0;
 		}
 
@@ -1915,14 +1901,14 @@ namespace FutureDeathArena
 		}
 
 		/// <summary>
-		/// Saves only for levels that began in normal play, and never for the credits. flag starts
+		/// Saves only for levels that began in normal play, and never for the credits. justScore starts
 		/// true and becomes false when a graded run ends on the last level for its difficulty. Only
 		/// then are the completion achievements granted and the best score kept.
 		/// </summary>
 		public void SaveScore()
 		{
 			string name = base.GetMap().GetLevelData().GetFileName();
-			if (this._mInitialGameState != 0)
+			if (this._mInitialGameState != GAME_STATE_NORMAL)
 			{
 				return;
 			}
@@ -1931,47 +1917,47 @@ namespace FutureDeathArena
 				return;
 			}
 			FdGameSaveData fdSaveData = this.GetFdSaveData();
-			bool flag = true;
-			int cURRENT_PLAYER_TYPE = FdGameStatus.CURRENT_PLAYER_TYPE;
-			int dIFFICULTY = OeTuningManager.DIFFICULTY;
+			bool justScore = true;
+			int character = FdGameStatus.CURRENT_PLAYER_TYPE;
+			int difficulty = OeTuningManager.DIFFICULTY;
 			if (FdGameStatus.IsArcadeMode())
 			{
 				if (this._mWasGraded)
 				{
-					if (dIFFICULTY == 0 || dIFFICULTY == 1)
+					if (difficulty == 0 || difficulty == 1)
 					{
 						if (name.Equals("4"))
 						{
-							flag = false;
+							justScore = false;
 						}
 					}
-					else if (dIFFICULTY == 2)
+					else if (difficulty == 2)
 					{
 						if (name.Equals("ESCAPE"))
 						{
-							flag = false;
+							justScore = false;
 						}
 					}
-					else if (dIFFICULTY == 3)
+					else if (difficulty == 3)
 					{
 						// On difficulty 3 the run is over at "5", or at the escape level if the
 						// true final boss was never reached.
 						if (name.Equals("5"))
 						{
-							flag = false;
+							justScore = false;
 						}
 						else if (!this._mHasReachedTrueFinalBoss && name.Equals("ESCAPE"))
 						{
-							flag = false;
+							justScore = false;
 						}
 					}
 				}
-				if (!flag)
+				if (!justScore)
 				{
-					this.HandleAchievementsArcade(fdSaveData, cURRENT_PLAYER_TYPE, dIFFICULTY);
+					this.HandleAchievementsArcade(fdSaveData, character, difficulty);
                     FdGlobals.UpdateScoreKeepBest("ARCADE");
                 }
-                fdSaveData.UpdateScoreData("ARCADE", flag);
+                fdSaveData.UpdateScoreData("ARCADE", justScore);
                 fdSaveData.Save();
 				return;
 			}
@@ -1979,8 +1965,8 @@ namespace FutureDeathArena
 			// mode, or per level in single planet mode.
 			if (this._mWasGraded)
 			{
-				flag = false;
-				this.HandleAchievementsBossRush(fdSaveData, cURRENT_PLAYER_TYPE, dIFFICULTY);
+				justScore = false;
+				this.HandleAchievementsBossRush(fdSaveData, character, difficulty);
 				if (FdGameStatus.CURRENT_GAME_MODE == 2)
 				{
                     FdGlobals.UpdateScoreKeepBest("BOSSRUSH0MINI");
@@ -2017,7 +2003,7 @@ namespace FutureDeathArena
                     }
 				}
 			}
-			fdSaveData.UpdateScoreData(name, flag);
+			fdSaveData.UpdateScoreData(name, justScore);
 			fdSaveData.Save();
 		}
 
@@ -2029,8 +2015,8 @@ namespace FutureDeathArena
 		{
 			// Run time is counted in frames at 60 per second: 180000 frames is 50 minutes and
 			// 144000 frames is 40 minutes.
-			bool flag = FdGameStatus.Current().TIME < 180000;
-			bool flag2 = FdGameStatus.Current().TIME < 144000;
+			bool isUnder50Minutes = FdGameStatus.Current().TIME < 180000;
+			bool isUnder40Minutes = FdGameStatus.Current().TIME < 144000;
 			data.SetAchievement(8);
 			if (difficulty > 0)
 			{
@@ -2038,11 +2024,11 @@ namespace FutureDeathArena
 			}
 			if (difficulty > 1)
 			{
-				if (flag)
+				if (isUnder50Minutes)
 				{
 					data.SetAchievement(54);
 				}
-				if (flag2)
+				if (isUnder40Minutes)
 				{
 					data.SetAchievement(56);
 				}
@@ -2050,11 +2036,11 @@ namespace FutureDeathArena
 			}
 			if (difficulty > 2)
 			{
-				if (flag)
+				if (isUnder50Minutes)
 				{
 					data.SetAchievement(55);
 				}
-				if (flag2)
+				if (isUnder40Minutes)
 				{
 					data.SetAchievement(57);
 				}
@@ -2411,12 +2397,12 @@ namespace FutureDeathArena
 		/// </summary>
 		public int GetParTimeSeconds()
 		{
-			int num = (int)OeMath.Ceil((double)((float)this._mParTime / 60f));
-			if (num <= 0)
+			int seconds = (int)OeMath.Ceil(this._mParTime / 60f);
+			if (seconds <= 0)
 			{
 				return 0;
 			}
-			return num;
+			return seconds;
 		}
 
 		/// <summary>
@@ -2424,7 +2410,7 @@ namespace FutureDeathArena
 		/// </summary>
 		public int GetRoomTimeInSeconds()
 		{
-			return (int)OeMath.Floor((double)((float)this._mRoomTimer / 60f));
+			return (int)OeMath.Floor(this._mRoomTimer / 60f);
 		}
 
 		public float GetCreditsScrollSpeed()
@@ -2472,29 +2458,29 @@ namespace FutureDeathArena
 		/// </summary>
 		public int GetCustomDataGameState()
 		{
-			string text = this._mMap.GetLevelData().mData.mCustomData[2];
-			if (text.Equals("NOT_SET"))
+			string gameStateText = this._mMap.GetLevelData().mData.mCustomData[2];
+			if (gameStateText.Equals("NOT_SET"))
 			{
-				return 0;
+				return GAME_STATE_NORMAL;
 			}
-			return OeUtils.TryParseInt(text, 0);
+			return OeUtils.TryParseInt(gameStateText, GAME_STATE_NORMAL);
 		}
 
 		public bool GetCustomDataIsEscapeSequence()
 		{
-			string text = this._mMap.GetLevelData().mData.mCustomData[3];
-			return !text.Equals("NOT_SET") && OeUtils.TryParseBooleanFromChar(text, false);
+			string isEscapeText = this._mMap.GetLevelData().mData.mCustomData[3];
+			return !isEscapeText.Equals("NOT_SET") && OeUtils.TryParseBooleanFromChar(isEscapeText, false);
 		}
 
 		public bool GetCustomDataIsCreditsSequence()
 		{
-			string text = this._mMap.GetLevelData().mData.mCustomData[6];
-			return !text.Equals("NOT_SET") && OeUtils.TryParseBooleanFromChar(text, false);
+			string isCreditsText = this._mMap.GetLevelData().mData.mCustomData[6];
+			return !isCreditsText.Equals("NOT_SET") && OeUtils.TryParseBooleanFromChar(isCreditsText, false);
 		}
 
 		public bool IsMenu()
 		{
-			return this._mGameState == 200;
+			return this._mGameState == GAME_STATE_MENU;
 		}
 
 		/// <summary>
@@ -2505,14 +2491,14 @@ namespace FutureDeathArena
 		{
 			if (OeGlobals.IS_DEBUG)
 			{
-				string text = " at " + base.GetMap().GetLevelData().GetFileName() + " in " + (useCurrentRoomName ? this._mRoomName : this._mLastRoomName);
+				string location = " at " + base.GetMap().GetLevelData().GetFileName() + " in " + (useCurrentRoomName ? this._mRoomName : this._mLastRoomName);
 				if (OeGame.IsDebugAutoSpeedOn())
 				{
-					OeConsole.LogMessage("Auto Speed reached " + this._mDebugAutoSpeedLowest + text);
+					OeConsole.LogMessage("Auto Speed reached " + this._mDebugAutoSpeedLowest + location);
 				}
 				else
 				{
-					OeConsole.LogMessage("FPS reached " + this._mDebugLowestFps + text);
+					OeConsole.LogMessage("FPS reached " + this._mDebugLowestFps + location);
 				}
 				this._mDebugAutoSpeedLowest = float.MaxValue;
 				this._mDebugLowestFps = int.MaxValue;
@@ -2528,10 +2514,10 @@ namespace FutureDeathArena
 			this.LogRoomPerformance(false);
 			FdGameStatus.Current().ClearScoreLog();
             FdThingPlayer fdPlayer = this.GetFdPlayer();
-			OeBody oeBody = fdPlayer.Get_Body();
-			oeBody.mIgnoreAllCollision = true;
-			oeBody.ForceVelocityX(0f);
-			oeBody.ForceVelocityY(0f);
+			OeBody playerBody = fdPlayer.Get_Body();
+			playerBody.mIgnoreAllCollision = true;
+			playerBody.ForceVelocityX(0f);
+			playerBody.ForceVelocityY(0f);
 			if (!fdPlayer.mWasHitDuringRoom)
 			{
 				FdGameStatus.Current().MultiplierUp(1);
@@ -2542,7 +2528,7 @@ namespace FutureDeathArena
 				FdGameStatus.Current().AddScore(timeBonusScoreToAdd, true, true);
 			}
 			// Reads the room just entered, whose data is already set by HandleCameraChange.
-			if (this.GetRoomPositionType() == 1)
+			if (this.GetRoomPositionType() == POSITION_TYPE_CHECKPOINT)
 			{
 				if (FdGameStatus.IsArcadeMode() || FdGameStatus.IsSinglePlanetMode())
 				{
@@ -2555,12 +2541,12 @@ namespace FutureDeathArena
 
 		private int GetRoomPositionType()
 		{
-			int result = 0;
-			if (this.GetLastRoomData().IsDataSet(3))
+			int positionType = POSITION_TYPE_NORMAL;
+			if (this.GetLastRoomData().IsDataSet(DATA_TYPE_POSITION_TYPE))
 			{
-				result = OeUtils.TryParseInt(this.GetLastRoomData().mStringData[3]);
+				positionType = OeUtils.TryParseInt(this.GetLastRoomData().mStringData[DATA_TYPE_POSITION_TYPE]);
 			}
-			return result;
+			return positionType;
 		}
 
 		/// <summary>
@@ -2573,11 +2559,11 @@ namespace FutureDeathArena
 			FdThingPlayer fdPlayer = this.GetFdPlayer();
 			fdPlayer.Get_Body().mIgnoreAllCollision = false;
 			int roomPositionType = this.GetRoomPositionType();
-			if (roomPositionType == 1)
+			if (roomPositionType == POSITION_TYPE_CHECKPOINT)
 			{
 				this.GetLastPositions().Clear();
 			}
-			if (roomPositionType != 2)
+			if (roomPositionType != POSITION_TYPE_IGNORE)
 			{
 				this.GetLastPositions().Add(new FdLastPosition(this.GetLastRoomData(), fdPlayer.Get_X(), fdPlayer.Get_Y()));
 			}
