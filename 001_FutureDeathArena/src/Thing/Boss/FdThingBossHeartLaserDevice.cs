@@ -50,7 +50,7 @@ namespace FutureDeathArena.Thing.Boss
 			}
 			this._mFrameCheckHack = -1;
 			this.mNumber = this.Get_SettingToInt("INT_NUMBER");
-			this.mStep = 0;
+			this.mStep = STEP_OFF;
 			this.mTempStep = -1;
             // Emitters below the room's vertical centre face up and are decoys; those at or above
             // it face down and are live.
@@ -61,16 +61,15 @@ namespace FutureDeathArena.Thing.Boss
 			this.Do_ResetFrameTimer(this.mTimerGoingOff, base.Get_TuningAsInt("FRAMES_GOING_OFF"));
             base.Get_Body().mIgnoreBodies = true;
             base.Get_Body().mIgnoreBakedCollision = true;
-            int num = OeConfigFile.ENGINE_TILE_SIZE;
+            int tileSize = OeConfigFile.ENGINE_TILE_SIZE;
             // Hit width is one and a half tiles and height is 13 tiles; with 16-pixel tiles that
             // gives 24 by 208.
-            int num2 = num + num / 2;
-            int num3 = num * 13;
-			base.Get_ExtraBody(0).SetWidth(num2);
-			base.Get_ExtraBody(0).SetHeight(num3);
+            int laserHeight = tileSize * LASER_TILES_HIGH;
+			base.Get_ExtraBody(0).SetWidth(tileSize + tileSize / 2);
+			base.Get_ExtraBody(0).SetHeight(laserHeight);
 			// Centres the hit body half its height below the emitter's 8-pixel offset, so it spans
 			// the drawn beam.
-			base.Get_ExtraBody(0).ForcePosition(base.Get_X(), base.Get_Y() + 8f + (float)num3 / 2f);
+			base.Get_ExtraBody(0).ForcePosition(base.Get_X(), base.Get_Y() + 8f + laserHeight / 2f);
 			base.Do_SetIgnoringTransitionsJustDraw(true);
 		}
 		public override void Do_ReceiveBroadcast(int type, int packet1, int packet2, int packet3)
@@ -83,22 +82,21 @@ namespace FutureDeathArena.Thing.Boss
 				if (type == 7)
 				{
 					this._mFrameCheckHack = base.Get_LevelFrameCount();
-					this.mTempStep = 1;
+					this.mTempStep = STEP_GOING_ON;
 					return;
 				}
 				if (type == 6)
 				{
 					this._mFrameCheckHack = base.Get_LevelFrameCount();
-					this.mTempStep = 3;
+					this.mTempStep = STEP_GOING_OFF;
 				}
 			}
 		}
 		public override void Do_Draw(OeSpriteBatch spriteBatch, double delta)
 		{
 			base.Do_Draw(spriteBatch, delta);
-			if (this.mStep == 2 && !this.mIsFake)
+			if (this.mStep == STEP_ON && !this.mIsFake)
 			{
-				int num = 32;
 				// The last of the 13 sixteen-pixel pieces uses the end animation.
 				for (int i = 0; i < 13; i++)
 				{
@@ -107,7 +105,7 @@ namespace FutureDeathArena.Thing.Boss
 					{
 						isEnd = true;
 					}
-					this.DrawPiece(spriteBatch, base.Get_X() - (float)(num / 2), base.Get_Y() + 8f + (float)(16 * i), isEnd);
+					this.DrawPiece(spriteBatch, base.Get_X() - 32 / 2, base.Get_Y() + 8f + 16 * i, isEnd);
 				}
 			}
 		}
@@ -132,10 +130,10 @@ namespace FutureDeathArena.Thing.Boss
 			}
 			switch (this.mStep)
 			{
-			case 0:
+			case STEP_OFF:
 				base.Do_SetImage(0, 0);
 				return;
-			case 1:
+			case STEP_GOING_ON:
 				base.Do_SetImage(0, 1);
 				// The warning particle spawns only on the timer's first frame of warm-up.
 				if (this.mTimerGoingOn.mCurrentFrame == 0 && !this.mIsFake)
@@ -145,15 +143,15 @@ namespace FutureDeathArena.Thing.Boss
 				if (this.mTimerGoingOn.Update())
 				{
 					base.Do_PlaySound("bossHeartLaserFire");
-					this.mStep = 2;
+					this.mStep = STEP_ON;
 					return;
 				}
 				break;
-			case 2:
+			case STEP_ON:
 				base.Do_SetImage(0, 2);
 				if (this.mTimerGoingOff.Update())
 				{
-					this.mStep = 3;
+					this.mStep = STEP_GOING_OFF;
 				}
 				// Decoys still time out and report, but never update the damaging body.
 				if (!this.mIsFake)
@@ -162,10 +160,10 @@ namespace FutureDeathArena.Thing.Boss
 					return;
 				}
 				break;
-			case 3:
+			case STEP_GOING_OFF:
 				// Reports completion with this emitter's number, then returns to off.
 				base.Do_SendBroadcast(15, this.mNumber);
-				this.mStep = 0;
+				this.mStep = STEP_OFF;
 				break;
 			default:
 				return;
@@ -173,12 +171,12 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void DrawPiece(OeSpriteBatch spriteBatch, float x, float y, bool isEnd)
 		{
-			OeSheet oeSheet = null;
+			OeSheet sheet = null;
 			if (isEnd)
-				oeSheet = _mAnimationEnd.GetCurrentSheet();
+				sheet = _mAnimationEnd.GetCurrentSheet();
 			else
-				oeSheet = _mAnimationBody.GetCurrentSheet();
-			oeSheet.Draw(spriteBatch, OeColor.WHITE, 0.44f, false, false, (OeShaderProgram)null, x, y, 1f, 1f, 0f);
+				sheet = _mAnimationBody.GetCurrentSheet();
+			sheet.Draw(spriteBatch, OeColor.WHITE, 0.44f, false, false, null, x, y, 1f, 1f, 0f);
 		}
 	}
 }

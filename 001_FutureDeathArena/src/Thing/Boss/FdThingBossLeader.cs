@@ -738,28 +738,28 @@ for (int i = 0; i < 70; i++)
 {
 if (this.mCounter == begin + 20 * i)
 {
-// num always equals i + 1 here, so one is (i+1)^2 mod 26 and the others are multiples of it. For i
+// wave always equals i + 1 here, so one is (i+1)^2 mod 26 and the others are multiples of it. For i
 // = 0 the columns are 1, 2, 3, 4, 5.
-int num = (this.mCounter - begin) / 20 + 1;
-int one = (num * (i + 1)) % 26;
-int two = (num * 2 * (i + 1)) % 26;
+int wave = (this.mCounter - begin) / 20 + 1;
+int one = (wave * (i + 1)) % 26;
+int two = (wave * 2 * (i + 1)) % 26;
 // Duplicates are stepped to the next column, wrapping at 26. There are at most five picks out of
 // 26 columns, so every loop ends.
 while (two == one)
 {
 two = this.AdjustTile(two);
 }
-int three = (num * 3 * (i + 1)) % 26;
+int three = (wave * 3 * (i + 1)) % 26;
 while (three == one || three == two)
 {
 three = this.AdjustTile(three);
 }
-int four = (num * 4 * (i + 1)) % 26;
+int four = (wave * 4 * (i + 1)) % 26;
 while (four == one || four == two || four == three)
 {
 four = this.AdjustTile(four);
 }
-int five = (num * 5 * (i + 1)) % 26;
+int five = (wave * 5 * (i + 1)) % 26;
 while (five == one || five == two || five == three || five == four)
 {
 five = this.AdjustTile(five);
@@ -800,9 +800,8 @@ return tile;
 }
 public void StormHelper(int time, int tile)
 {
-int killTime = TELEPORT_TIME;
 // Direction (0, -1) makes ColumnsHelper start the barrier at the bottom edge and move it up.
-this.StormHelperHelper(killTime + 20 * time, 0, -1, tile);
+this.StormHelperHelper(TELEPORT_TIME + 20 * time, 0, -1, tile);
 }
 // 0 1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20 21 22 23 24 25
 public void StormHelperHelper(int startup, int directionX, int directionY, int tile)
@@ -951,8 +950,7 @@ if (this.mCounter < end + (30 * 12))
 // aims at 6*73 + 1 = 439 degrees.
 if (this.mCounter % ((30 / 10)) == 0)
 {
-int cnt = this.mCounter / (30 / 5);
-this.FixBullet(this.Do_ShootBullet(false, OeMath.ToRadians(this.mCounter * 73 + cnt), 1, this.mGunProfile.x, this.mGunProfile.y));
+this.FixBullet(this.Do_ShootBullet(false, OeMath.ToRadians(this.mCounter * 73 + this.mCounter / (30 / 5)), 1, this.mGunProfile.x, this.mGunProfile.y));
 }
 if (this.mCounter >= ((30 * 6)) && this.mCounter % ((30 * 2)) == 0)
 {
@@ -1020,8 +1018,7 @@ this.Do_SetImage(0, 2);
 this.Do_PlaySound("bossLeaderHeadLaunch");
 this.Do_AddParticle("GENMAJOREXPLOSIONCIRCULAR", this.Get_X() + this.mGunProfileHead.x, this.Get_Y() + this.mGunProfileHead.y);
 this.Do_AddCameraShake(20, 1, 1, 1, 1);
-OeThing thing = this.Do_BuildSummon(this.Get_X() + this.mGunProfileHead.x, this.Get_Y() + this.mGunProfileHead.y, true, null, "BOSS_LEADER_HEAD");
-this.Do_AddSummon(thing);
+this.Do_AddSummon(this.Do_BuildSummon(this.Get_X() + this.mGunProfileHead.x, this.Get_Y() + this.mGunProfileHead.y, true, null, "BOSS_LEADER_HEAD"));
 }
 if (this.mCounter > 0 && this.mCounter < stopShootingBalls + (30 * 8))
 {
@@ -1055,7 +1052,7 @@ if (this.mCounter >= END_OF_MOVE)
 directional = -directional;
 }
 this.mAngle += directional;
-this.Do_Shoot360("OBJECT_BULLET_BOSS_SKULL_EYE", 8, 3, (float) mAngle, this.mGunProfile.x, this.mGunProfile.y, true);
+this.Do_Shoot360("OBJECT_BULLET_BOSS_SKULL_EYE", 8, 3, mAngle, this.mGunProfile.x, this.mGunProfile.y, true);
 }
 if (this.mCounter < stopShootingBalls && this.mCounter >= (30 * 12))
 {
@@ -1066,7 +1063,7 @@ speedSpeed = (30);
 }
 if (this.mCounter % speedSpeed == 0)
 {
-this.Do_Shoot360("OBJECT_BULLET_BIG", 8, 3, (float)mAngle, this.mGunProfile.x, this.mGunProfile.y, true);
+this.Do_Shoot360("OBJECT_BULLET_BIG", 8, 3, mAngle, this.mGunProfile.x, this.mGunProfile.y, true);
 }
 }
 }
@@ -1596,20 +1593,20 @@ speedo = 0.8f;
 if (this.mCounter == startup)
 {
 int direfactor = 0;
-int golden = -1;
+int barrierCount = -1;
 // A horizontally moving wall is a column of TilesVertical (12) barriers on the left or right edge;
 // a vertical one is a row of TilesHorizontal (26) on the top or bottom. Barriers are spaced 16
 // pixels and centred 8 pixels in.
 if (directionX != 0)
 {
-this.TilesHorizontal(); golden = this.TilesVertical();
+this.TilesHorizontal(); barrierCount = this.TilesVertical();
 }
 else
 {
-this.TilesVertical(); golden = this.TilesHorizontal();
+this.TilesVertical(); barrierCount = this.TilesHorizontal();
 }
 int cnt = 0;
-for (int i = 0; i < golden; i++)
+for (int i = 0; i < barrierCount; i++)
 {
 if ((gapOneStart == -1 || gapOneEnd == -1 || i < gapOneStart || i > gapOneEnd) 
 && (gapTwoStart == -1 || gapTwoEnd == -1 || i < gapTwoStart || i > gapTwoEnd)
@@ -1701,11 +1698,11 @@ if (this.mCounter == 30 * 60)
 {
 this.mState = 0;
 this.mCounter = 0;
-int begin = this.mMoveGetter.mTotalMovesCounter;
+int movesUsed = this.mMoveGetter.mTotalMovesCounter;
 bool ge7 = false;
 // Until 8 moves have been used, MOVE_FINAL gets a constraint. From the eighth move on, every move
 // except MOVE_FINAL gets one.
-if (begin < 8)
+if (movesUsed < 8)
 {
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_FINAL);
 }
@@ -1713,16 +1710,16 @@ else
 {
 ge7 = true;
 }
-int div = begin % 2;
+int div = movesUsed % 2;
 // Even move counts constrain the sword/robot/barrage group and odd counts constrain the wall
 // group, so the two groups alternate. Count 7 constrains only the first group.
-if (div == 0 || ge7 || begin == 7)
+if (div == 0 || ge7 || movesUsed == 7)
 {
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_SWORD);
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_BALL_ROBOT);
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_BARRAGE);
 }
-if (begin != 7 && div == 1 || ge7)
+if (movesUsed != 7 && div == 1 || ge7)
 {
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_COLUMNS);
 this.mMoveGetter.AddConstraint(FdThingBossLeader.MOVE_CRUSH);

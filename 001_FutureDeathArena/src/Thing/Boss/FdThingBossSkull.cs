@@ -95,10 +95,10 @@ namespace FutureDeathArena.Thing.Boss
 			this.mMoveGetter.AddMove("Track");
 			this.mMoveGetter.AddMove("Circle");
 			this.mBounds = new OeRectangle();
-			OeBody oeBody = this.Do_ExtraBodyAdd(368, 24);
-			oeBody.mType = 70;
-			oeBody.mIgnoreBakedCollision = true;
-			oeBody.mIgnoreBullets = true;
+			OeBody body = this.Do_ExtraBodyAdd(368, 24);
+			body.mType = 70;
+			body.mIgnoreBakedCollision = true;
+			body.mIgnoreBullets = true;
 			this.Do_InitKit();
 			this.Get_Kit().mPermEnemyType = 3;
 			this.Get_Kit().mPermIsIgnoringGravity = true;
@@ -147,7 +147,7 @@ namespace FutureDeathArena.Thing.Boss
 		{
 			base.Do_JustStarted();
 			this.Do_SetBossSeed();
-			this.mMove = -1;
+			this.mMove = MOVE_CHOOSE;
 			this.mStep = 0;
 			this.mMoveGetter.Reset();
 			this.mIsBodyMoving = false;
@@ -160,14 +160,14 @@ namespace FutureDeathArena.Thing.Boss
 			this.mMoveBeamDirection = 1;
 			this.mMoveBeamDirectionOdd = 1;
 			this.mMoveSuckPositionCounter = 0;
-			int num = 24;
-			int num2 = -5;
+			int eyeOffsetX = 24;
+			int eyeOffsetY = -5;
 			this.mLeftEye.Reset();
-			this.mLeftEye.x = (float)(-(float)num);
-			this.mLeftEye.y = (float)num2;
+			this.mLeftEye.x = -eyeOffsetX;
+			this.mLeftEye.y = eyeOffsetY;
 			this.mRightEye.Reset();
-			this.mRightEye.x = (float)num;
-			this.mRightEye.y = (float)num2;
+			this.mRightEye.x = eyeOffsetX;
+			this.mRightEye.y = eyeOffsetY;
 			this.mHeadGem.Reset();
 			this.mHeadGem.x = 1f;
 			this.mHeadGem.y = -20f;
@@ -175,13 +175,13 @@ namespace FutureDeathArena.Thing.Boss
 			this.mThroat.x = 0f;
 			this.mThroat.y = 10f;
 			this.mBounds.Reset();
-			OeRectangle oeRectangle = this.Get_RoomRectangle();
+			OeRectangle room = this.Get_RoomRectangle();
 			// The bounds are the room inset by 16 pixels horizontally and 32 pixels vertically.
 			// Walls, body rows and suck bullets are all placed from these bounds.
-			this.mBounds.x = oeRectangle.GetLeft() + 16;
-			this.mBounds.y = oeRectangle.GetTop() + 32;
-			this.mBounds.width = oeRectangle.GetRight() - 16 - this.mBounds.x;
-			this.mBounds.height = oeRectangle.GetBottom() - 32 - this.mBounds.y;
+			this.mBounds.x = room.GetLeft() + 16;
+			this.mBounds.y = room.GetTop() + 32;
+			this.mBounds.width = room.GetRight() - 16 - this.mBounds.x;
+			this.mBounds.height = room.GetBottom() - 32 - this.mBounds.y;
 			// All timers restart from tuning values, so a restarted fight has no leftover
 			// progress.
 			this.Do_ResetFrameTimer(this.mTimerMoveChoose, this.Get_TuningAsInt("MOVE_CHOOSE_FRAMES_MOVE"));
@@ -244,25 +244,25 @@ namespace FutureDeathArena.Thing.Boss
 			{
 				switch (this.mMove)
 				{
-				case -1:
+				case MOVE_CHOOSE:
 					this.MoveChoose();
 					break;
-				case 0:
+				case MOVE_ROPE:
 					this.MoveRope();
 					break;
-				case 1:
+				case MOVE_SPIT:
 					this.MoveSpit();
 					break;
-				case 2:
+				case MOVE_SUCK:
 					this.MoveSuck();
 					break;
-				case 3:
+				case MOVE_BEAM:
 					this.MoveBeam();
 					break;
-				case 4:
+				case MOVE_TRACK:
 					this.MoveTrack();
 					break;
-				case 5:
+				case MOVE_CIRCLE:
 					this.MoveCircle();
 					break;
 				}
@@ -272,11 +272,11 @@ namespace FutureDeathArena.Thing.Boss
 		public void SetWall(int direction, int positionY, int type)
 		{
 			// Walls stand 40 pixels to the left (-1) or right (+1) of the boss's current x.
-			int num = (int)base.Get_X() + direction * 40;
+			int wallX = (int)base.Get_X() + direction * 40;
 			// Slot 0 sits 8 pixels below the bounds top, and each slot adds 16. For example, slot
 			// 3 is at top + 56.
-			int num2 = this.mBounds.GetTop() + 8 + positionY * 16;
-			this.Do_SendBroadcast(type, num, num2);
+			int wallY = this.mBounds.GetTop() + 8 + positionY * 16;
+			this.Do_SendBroadcast(type, wallX, wallY);
 		}
 		public void ClearAll()
 		{
@@ -290,20 +290,20 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void ShieldMe(int size, bool isOpposite)
 		{
-			int num = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
+			int side = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
 			if (isOpposite)
 			{
-				num = -num;
+				side = -side;
 			}
 			// Each body row spans three wall slots, since a body row is 48 pixels and a wall slot
 			// is 16. Position p covers slots 3p to 3p+2, so slot 3p+1 is the middle of the body.
-			int num2 = this.mBodyMovementPosition * 3;
+			int baseSlot = this.mBodyMovementPosition * 3;
 			for (int i = 0; i < size; i++)
 			{
 				// A size of n gives walls from slot 3p+2-n to 3p+n. Both loops write slot 3p+1 on
 				// the first pass, and larger sizes can reach past slots 0 to 11.
-				this.SetWall(num, num2 + 1 - i, 4);
-				this.SetWall(num, num2 + 1 + i, 4);
+				this.SetWall(side, baseSlot + 1 - i, 4);
+				this.SetWall(side, baseSlot + 1 + i, 4);
 			}
 		}
 		public void ShieldRandom(int amountLeft, int amountRight)
@@ -323,49 +323,48 @@ namespace FutureDeathArena.Thing.Boss
 			// to the old one.
 			this.ClearAll();
 			float healthPercentage = this.Get_Kit().GetHealthPercentage();
-			int num;
-			int num2;
+			int shieldSize;
+			int randomAmount;
 			// Breakpoints are tested from 4 down to 1, so the lowest matching health threshold
 			// wins. They are expected to drop as the intensity number rises.
 			if (healthPercentage <= this.Get_TuningAsFloat("DEFENSE_SHIELD_INTENSITY_4_BREAKPOINT"))
 			{
-				num = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_4");
-				num2 = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_4");
+				shieldSize = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_4");
+				randomAmount = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_4");
 			}
 			else
 			{
 				if (healthPercentage <= this.Get_TuningAsFloat("DEFENSE_SHIELD_INTENSITY_3_BREAKPOINT"))
 				{
-					num = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_3");
-					num2 = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_3");
+					shieldSize = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_3");
+					randomAmount = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_3");
 				}
 				else
 				{
 					if (healthPercentage <= this.Get_TuningAsFloat("DEFENSE_SHIELD_INTENSITY_2_BREAKPOINT"))
 					{
-						num = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_2");
-						num2 = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_2");
+						shieldSize = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_2");
+						randomAmount = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_2");
 					}
 					else
 					{
-						num = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_1");
-						num2 = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_1");
+						shieldSize = this.Get_TuningAsInt("DEFENSE_SHIELD_ME_INTENSITY_1");
+						randomAmount = this.Get_TuningAsInt("DEFENSE_SHIELD_RANDOM_INTENSITY_1");
 					}
 				}
 			}
-			this.ShieldMe(num, false);
+			this.ShieldMe(shieldSize, false);
 			// Random walls can land on the same slot more than once, so the actual wall count may
 			// be lower than the amount.
-			this.ShieldRandom(num2, num2);
-			int num3 = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
-			int num4 = this.mBodyMovementPosition * 3;
+			this.ShieldRandom(randomAmount, randomAmount);
+			int playerSide = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
+			int baseSlot = this.mBodyMovementPosition * 3;
 			// A type-5 broadcast opens one of the three slots beside the body on the far side from
 			// the player. Rope and spit also open one slot on the player's side.
-			this.SetWall(-num3, num4 + this.Get_SeededRandom().NextInt(3), 5);
-			int move = this.mMove;
-			if (move == 0 || move == 1)
+			this.SetWall(-playerSide, baseSlot + this.Get_SeededRandom().NextInt(3), 5);
+			if (this.mMove == MOVE_ROPE || this.mMove == MOVE_SPIT)
 			{
-				this.SetWall(num3, num4 + this.Get_SeededRandom().NextInt(3), 5);
+				this.SetWall(playerSide, baseSlot + this.Get_SeededRandom().NextInt(3), 5);
 			}
 		}
 		public void MoveBody()
@@ -373,17 +372,16 @@ namespace FutureDeathArena.Thing.Boss
 			this.Do_SetImage(0, 0);
 			this.Do_SetImage(8, 0);
 			this.Do_SetImage(9, 0);
-			float x = base.Get_X();
 			// Rows sit 48 pixels apart, starting 24 below the bounds top. For example, position 2
 			// targets bounds top + 120. The spit move ignores the row and centres vertically.
-			float num = (float)(this.mBounds.GetTop() + 24 + this.mBodyMovementPosition * 48);
-			if (this.mMove == 1)
+			float targetY = this.mBounds.GetTop() + 24 + this.mBodyMovementPosition * 48;
+			if (this.mMove == MOVE_SPIT)
 			{
-				num = (float)this.mBounds.GetCenterY();
+				targetY = this.mBounds.GetCenterY();
 			}
 			// Shields are rebuilt and stray default bullets cleared only once the body arrives.
 			// Until then this branch replaces the move switch.
-			if (this.Do_MoveSomewhere(x, num, this.Get_TuningAsFloat("MOVEMENT_SPEED")))
+			if (this.Do_MoveSomewhere(base.Get_X(), targetY, this.Get_TuningAsFloat("MOVEMENT_SPEED")))
 			{
 				this.SetupShields();
 				this.Do_DestroySummonsByName(FdThing.STR_DEFAULT_ENEMY_BULLET, "BULLETMGENEMYDESPAWNSPARK");
@@ -392,62 +390,61 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void MoveCircle()
 		{
-			int num = this.mStep;
-			if (num == 0)
+			if (this.mStep == CIRCLE_STEP_STARTUP)
 			{
 				this.Do_SetImage(0, 0);
 				this.Do_SetImage(8, 0);
 				this.Do_SetImage(9, 85);
 				if (this.mTimerMoveCircleStartup.Update())
 				{
-					this.mStep = 1;
+					this.mStep = CIRCLE_STEP_ATTACK;
 					return;
 				}
 			}
 			else
 			{
-				if (num == 1)
+				if (this.mStep == CIRCLE_STEP_ATTACK)
 				{
 					this.Do_SetImage(0, 0);
 					this.Do_SetImage(8, 0);
 					this.Do_SetImage(9, 86);
-					int mCurrentFrame = this.mTimerMoveCircleAttack.mCurrentFrame;
-					int num2 = mCurrentFrame / 8;
-					int num3 = this.Get_TuningAsInt("MOVE_CIRCLE_AMOUNT_BULLETS");
-					float num4 = this.Get_TuningAsFloat("MOVE_CIRCLE_SLOW_SPEED");
-					float num5 = this.Get_TuningAsFloat("MOVE_CIRCLE_FAST_SPEED");
+					int attackFrame = this.mTimerMoveCircleAttack.mCurrentFrame;
+					int angleOffset = attackFrame / 8;
+					int bulletCount = this.Get_TuningAsInt("MOVE_CIRCLE_AMOUNT_BULLETS");
+					float slowSpeed = this.Get_TuningAsFloat("MOVE_CIRCLE_SLOW_SPEED");
+					float fastSpeed = this.Get_TuningAsFloat("MOVE_CIRCLE_FAST_SPEED");
 					// Volleys fire on fixed frames. The left eye is slow and the right eye is
 					// fast. The value frame/8 is passed as the third argument, so it differs
 					// between volleys.
-					if (mCurrentFrame == 30 || mCurrentFrame == 120 || mCurrentFrame == 180 || mCurrentFrame == 270)
+					if (attackFrame == 30 || attackFrame == 120 || attackFrame == 180 || attackFrame == 270)
 					{
-						this.Do_Shoot360(num3, num4, (float)num2, this.mLeftEye.x, this.mLeftEye.y);
+						this.Do_Shoot360(bulletCount, slowSpeed, angleOffset, this.mLeftEye.x, this.mLeftEye.y);
 						this.Do_PlaySound("bossSkullCircleFire");
 					}
-					if (mCurrentFrame == 60 || mCurrentFrame == 150 || mCurrentFrame == 240)
+					if (attackFrame == 60 || attackFrame == 150 || attackFrame == 240)
 					{
-						this.Do_Shoot360(num3, num5, (float)num2, this.mRightEye.x, this.mRightEye.y);
+						this.Do_Shoot360(bulletCount, fastSpeed, angleOffset, this.mRightEye.x, this.mRightEye.y);
 						this.Do_PlaySound("bossSkullCircleFire");
 					}
 					// A final fast volley fires on the frame the attack timer completes.
 					if (this.mTimerMoveCircleAttack.Update())
 					{
-						this.Do_Shoot360(num3, num5, (float)num2, this.mRightEye.x, this.mRightEye.y);
+						this.Do_Shoot360(bulletCount, fastSpeed, angleOffset, this.mRightEye.x, this.mRightEye.y);
 						this.Do_PlaySound("bossSkullCircleFire");
-						this.mStep = 2;
+						this.mStep = CIRCLE_STEP_COOLDOWN;
 						return;
 					}
 				}
 				else
 				{
-					if (num == 2)
+					if (this.mStep == CIRCLE_STEP_COOLDOWN)
 					{
 						this.Do_SetImage(0, 0);
 						this.Do_SetImage(8, 0);
 						this.Do_SetImage(9, 0);
 						if (this.mTimerMoveCircleCooldown.Update())
 						{
-							this.mMove = -1;
+							this.mMove = MOVE_CHOOSE;
 						}
 					}
 				}
@@ -457,7 +454,7 @@ namespace FutureDeathArena.Thing.Boss
 		{
 			switch (this.mStep)
 			{
-			case 0:
+			case TRACK_STEP_STARTUP:
 				this.Do_SetImage(0, 0);
 				this.Do_SetImage(8, 9);
 				this.Do_SetImage(9, 0);
@@ -472,12 +469,12 @@ namespace FutureDeathArena.Thing.Boss
 				{
 					this.mTimerMoveTrackStartup.Reset();
 					this.Do_SetImage(9, 9);
-					this.mStep = 1;
+					this.mStep = TRACK_STEP_ATTACK;
 					return;
 				}
 				this.mTimerMoveTrackStartup.Increment();
 				return;
-			case 1:
+			case TRACK_STEP_ATTACK:
 			{
 				if (this.mTimerMoveTrackAttack.mCurrentFrame == 30)
 				{
@@ -485,18 +482,18 @@ namespace FutureDeathArena.Thing.Boss
 					// Both trackers spawn once, on attack frame 30. The right one is set up as the
 					// slow eye.
 					this.Do_AddSummon(this.Do_BuildSummon(base.Get_X() + this.mLeftEye.x, base.Get_Y() + this.mLeftEye.y, true, null, "BOSS_SKULL_TRACKER"));
-					var oeThing = this.Do_BuildSummon(base.Get_X() + this.mRightEye.x, base.Get_Y() + this.mRightEye.y, true, null, "BOSS_SKULL_TRACKER");
-					((FdThingBossSkullTracker)oeThing).SetupAsSlowEye();
-					this.Do_AddSummon(oeThing);
+					var slowEye = this.Do_BuildSummon(base.Get_X() + this.mRightEye.x, base.Get_Y() + this.mRightEye.y, true, null, "BOSS_SKULL_TRACKER");
+					((FdThingBossSkullTracker)slowEye).SetupAsSlowEye();
+					this.Do_AddSummon(slowEye);
 				}
 				if (this.mTimerMoveTrackAttack.Update())
 				{
-					this.mStep = 2;
+					this.mStep = TRACK_STEP_COOLDOWN;
 					return;
 				}
 				return;
 			}
-			case 2:
+			case TRACK_STEP_COOLDOWN:
 				if (this.mTimerMoveTrackCooldown.Update())
 				{
 					this.Do_PlaySound("bossSkullEyeTurnOn");
@@ -510,7 +507,7 @@ namespace FutureDeathArena.Thing.Boss
 				if (this.Is_AnimationComplete(8, 84))
 				{
 					this.Do_SetImage(9, 0);
-					this.mMove = -1;
+					this.mMove = MOVE_CHOOSE;
 					return;
 				}
 				return;
@@ -520,8 +517,7 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void MoveBeam()
 		{
-			int num = this.mStep;
-			if (num == 0)
+			if (this.mStep == BEAM_STEP_STARTUP)
 			{
 				this.Do_SetImage(0, 0);
 				this.Do_SetImage(8, 7);
@@ -531,7 +527,7 @@ namespace FutureDeathArena.Thing.Boss
 					this.Do_SetImage(0, 0);
 					this.Do_SetImage(8, 8);
 					this.Do_SetImage(9, 8);
-					this.mStep = 1;
+					this.mStep = BEAM_STEP_ATTACK;
 					this.mMoveBeamDirection = 1;
 					this.mMoveBeamDirectionOdd = 1;
 					return;
@@ -539,7 +535,7 @@ namespace FutureDeathArena.Thing.Boss
 			}
 			else
 			{
-				if (num == 1)
+				if (this.mStep == BEAM_STEP_ATTACK)
 				{
 					// Eyes spawn every MOVE_BEAM_SPAWN_FREQUENCY frames, starting at frame 0, and
 					// alternate left eye, then right eye.
@@ -552,9 +548,9 @@ namespace FutureDeathArena.Thing.Boss
 						}
 						else
 						{
-							var oeThing = this.Do_BuildSummon(base.Get_X() + this.mRightEye.x, base.Get_Y() + this.mRightEye.y, true, null, "BOSS_SKULL_EYE");
-							((FdThingBossSkullEye)oeThing).mAngleOffset = OeMath.ToRadians(this.Get_TuningAsFloat("MOVE_BEAM_ODD_EYE_ANGLE_OFFSET") * (float)this.mMoveBeamDirectionOdd);
-							this.Do_AddSummon(oeThing);
+							var rightEye = this.Do_BuildSummon(base.Get_X() + this.mRightEye.x, base.Get_Y() + this.mRightEye.y, true, null, "BOSS_SKULL_EYE");
+							((FdThingBossSkullEye)rightEye).mAngleOffset = OeMath.ToRadians(this.Get_TuningAsFloat("MOVE_BEAM_ODD_EYE_ANGLE_OFFSET") * this.mMoveBeamDirectionOdd);
+							this.Do_AddSummon(rightEye);
 							this.Do_PlaySound("bossSkullBeamFire");
 							this.mMoveBeamDirectionOdd = -this.mMoveBeamDirectionOdd;
 						}
@@ -562,20 +558,20 @@ namespace FutureDeathArena.Thing.Boss
 					}
 					if (this.mTimerMoveBeamAttack.Update())
 					{
-						this.mStep = 2;
+						this.mStep = BEAM_STEP_COOLDOWN;
 						return;
 					}
 				}
 				else
 				{
-					if (num == 2)
+					if (this.mStep == BEAM_STEP_COOLDOWN)
 					{
 						this.Do_SetImage(0, 0);
 						this.Do_SetImage(8, 0);
 						this.Do_SetImage(9, 0);
 						if (this.mTimerMoveBeamCooldown.Update())
 						{
-							this.mMove = -1;
+							this.mMove = MOVE_CHOOSE;
 							return;
 						}
 					}
@@ -585,45 +581,42 @@ namespace FutureDeathArena.Thing.Boss
 		public void SuckPlayerIn()
 		{
 			// This pushes the player toward the screen centre, the reverse of BlowPlayerOut.
-			int num = this.Get_Player().Is_OnRightSideOfScreen() ? -1 : 1;
+			int pushDirection = this.Get_Player().Is_OnRightSideOfScreen() ? -1 : 1;
 			this.Get_Player().Is_OnBottomSideOfScreen();
-			float num2 = this.Get_TuningAsFloat("SUCKING_PUSH_SPEED");
-			this.Get_Player().Do_Move((float)num, 0f, num2);
+			this.Get_Player().Do_Move(pushDirection, 0f, this.Get_TuningAsFloat("SUCKING_PUSH_SPEED"));
 			// Particles are added every other level frame. Only the emitters on the right side are
 			// turned to face left.
 			if (this.Is_LevelFrameCountModulo(2, 0))
 			{
-				OeRectangle oeRectangle = this.Get_RoomRectangle();
-				this.Do_AddParticles("BOSSSKULLWINDBIG", 2, (float)(oeRectangle.GetCenterX() - 232), (float)oeRectangle.GetCenterY());
-				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, (float)(oeRectangle.GetCenterX() - 232), (float)oeRectangle.GetCenterY());
+				OeRectangle room = this.Get_RoomRectangle();
+				this.Do_AddParticles("BOSSSKULLWINDBIG", 2, room.GetCenterX() - 232, room.GetCenterY());
+				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, room.GetCenterX() - 232, room.GetCenterY());
 				for (int i = 0; i < 2; i++)
 				{
-					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
-					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() + 232), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDBIG", room.GetCenterX() + 232, room.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDSMALL", room.GetCenterX() + 232, room.GetCenterY()).mInfluencedDirection.x = -1;
 				}
 			}
 		}
 		public void BlowPlayerOut()
 		{
-			int num = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
-			float num2 = this.Get_TuningAsFloat("BLOWING_PUSH_SPEED");
-			this.Get_Player().Do_Move((float)num, 0f, num2);
+			int pushDirection = this.Get_Player().Is_OnRightSideOfScreen() ? 1 : -1;
+			this.Get_Player().Do_Move(pushDirection, 0f, this.Get_TuningAsFloat("BLOWING_PUSH_SPEED"));
 			if (this.Is_LevelFrameCountModulo(2, 0))
 			{
-				OeRectangle oeRectangle = this.Get_RoomRectangle();
-				this.Do_AddParticles("BOSSSKULLWINDBIG", 2, (float)(oeRectangle.GetCenterX() + 30), (float)oeRectangle.GetCenterY());
-				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, (float)(oeRectangle.GetCenterX() + 30), (float)oeRectangle.GetCenterY());
+				OeRectangle room = this.Get_RoomRectangle();
+				this.Do_AddParticles("BOSSSKULLWINDBIG", 2, room.GetCenterX() + 30, room.GetCenterY());
+				this.Do_AddParticles("BOSSSKULLWINDSMALL", 2, room.GetCenterX() + 30, room.GetCenterY());
 				for (int i = 0; i < 2; i++)
 				{
-					this.Do_AddParticle("BOSSSKULLWINDBIG", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
-					this.Do_AddParticle("BOSSSKULLWINDSMALL", (float)(oeRectangle.GetCenterX() - 30), (float)oeRectangle.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDBIG", room.GetCenterX() - 30, room.GetCenterY()).mInfluencedDirection.x = -1;
+					this.Do_AddParticle("BOSSSKULLWINDSMALL", room.GetCenterX() - 30, room.GetCenterY()).mInfluencedDirection.x = -1;
 				}
 			}
 		}
 		public void MoveSuck()
 		{
-			int num = this.mStep;
-			if (num == 0)
+			if (this.mStep == SUCK_STEP_STARTUP)
 			{
 				this.Do_SetImage(0, 1);
 				this.Do_SetImage(8, 5);
@@ -637,83 +630,80 @@ namespace FutureDeathArena.Thing.Boss
 					this.Do_SetImage(0, 1);
 					this.Do_SetImage(8, 5);
 					this.Do_SetImage(9, 3);
-					this.mStep = 1;
+					this.mStep = SUCK_STEP_ATTACK;
 					return;
 				}
 			}
 			else
 			{
-				if (num == 1)
+				if (this.mStep == SUCK_STEP_ATTACK)
 				{
 					this.SuckPlayerIn();
 					if (this.mTimerMoveSuckAttack.mCurrentFrame == 0)
 					{
 						this.Do_PlaySound("bossSkullWind");
 					}
-					int num2 = this.Get_TuningAsInt("MOVE_SUCK_BULLET_FREQUENCY");
-					if (this.mTimerMoveSuckAttack.mCurrentFrame % num2 == 0)
+					if (this.mTimerMoveSuckAttack.mCurrentFrame % this.Get_TuningAsInt("MOVE_SUCK_BULLET_FREQUENCY") == 0)
 					{
 						// Perimeter length: two widths plus two heights.
-						int num3 = this.mBounds.width * 2 + this.mBounds.height * 2;
-						int num4 = this.Get_TuningAsInt("MOVE_SUCK_BULLET_SPACING");
+						int perimeter = this.mBounds.width * 2 + this.mBounds.height * 2;
 						// The counter walks the bounds perimeter clockwise from the top-left
 						// corner. The position is counter × spacing, wrapped by the perimeter
 						// length. For example, in a 400×200 bounds with spacing 50, counter 10
 						// gives 500, which lands 100 down the right edge.
-						int num5 = this.mMoveSuckPositionCounter * num4 % num3;
+						int position = this.mMoveSuckPositionCounter * this.Get_TuningAsInt("MOVE_SUCK_BULLET_SPACING") % perimeter;
 						this.mMoveSuckPositionCounter++;
-						float x2;
-						float y2;
-						if (num5 < this.mBounds.width)
+						float bulletX;
+						float bulletY;
+						if (position < this.mBounds.width)
 						{
-							x2 = (float)(this.mBounds.GetLeft() + num5);
-							y2 = (float)this.mBounds.GetTop();
+							bulletX = this.mBounds.GetLeft() + position;
+							bulletY = this.mBounds.GetTop();
 						}
 						else
 						{
-							if (num5 < this.mBounds.width + this.mBounds.height)
+							if (position < this.mBounds.width + this.mBounds.height)
 							{
-								int num6 = num5 - this.mBounds.width;
-								x2 = (float)this.mBounds.GetRight();
-								y2 = (float)(this.mBounds.GetTop() + num6);
+								int edgeOffset = position - this.mBounds.width;
+								bulletX = this.mBounds.GetRight();
+								bulletY = this.mBounds.GetTop() + edgeOffset;
 							}
 							else
 							{
-								if (num5 < this.mBounds.width + this.mBounds.height + this.mBounds.width)
+								if (position < this.mBounds.width + this.mBounds.height + this.mBounds.width)
 								{
-									int num7 = num5 - this.mBounds.width - this.mBounds.height;
-									x2 = (float)(this.mBounds.GetRight() - num7);
-									y2 = (float)this.mBounds.GetBottom();
+									int edgeOffset = position - this.mBounds.width - this.mBounds.height;
+									bulletX = this.mBounds.GetRight() - edgeOffset;
+									bulletY = this.mBounds.GetBottom();
 								}
 								else
 								{
-									int num8 = num5 - this.mBounds.width - this.mBounds.height - this.mBounds.width;
-									x2 = (float)this.mBounds.GetLeft();
-									y2 = (float)(this.mBounds.GetBottom() - num8);
+									int edgeOffset = position - this.mBounds.width - this.mBounds.height - this.mBounds.width;
+									bulletX = this.mBounds.GetLeft();
+									bulletY = this.mBounds.GetBottom() - edgeOffset;
 								}
 							}
 						}
-						OeThing oeThing = this.Do_BuildSummon(x2, y2, true, null, FdThing.STR_DEFAULT_ENEMY_BULLET);
-						FdThingObjectBullet fdThingObjectBullet = (FdThingObjectBullet)oeThing;
-						fdThingObjectBullet.mTargetPosition.x = base.Get_X() + this.mThroat.x;
-						fdThingObjectBullet.mTargetPosition.y = base.Get_Y() + this.mThroat.y;
-						fdThingObjectBullet.mSpeed = this.Get_TuningAsFloat("MOVE_SUCK_BULLET_SPEED");
-						fdThingObjectBullet.SetType(70);
-						oeThing.Get_Body().mIgnoreBakedCollision = true;
-						this.Do_AddSummon(oeThing);
+						FdThingObjectBullet bullet = (FdThingObjectBullet)this.Do_BuildSummon(bulletX, bulletY, true, null, FdThing.STR_DEFAULT_ENEMY_BULLET);
+						bullet.mTargetPosition.x = base.Get_X() + this.mThroat.x;
+						bullet.mTargetPosition.y = base.Get_Y() + this.mThroat.y;
+						bullet.mSpeed = this.Get_TuningAsFloat("MOVE_SUCK_BULLET_SPEED");
+						bullet.SetType(70);
+						bullet.Get_Body().mIgnoreBakedCollision = true;
+						this.Do_AddSummon(bullet);
 					}
 					if (this.mTimerMoveSuckAttack.Update())
 					{
 						// The counter is reset so the next suck move starts again at the top-left
 						// corner.
 						this.mMoveSuckPositionCounter = 0;
-						this.mStep = 2;
+						this.mStep = SUCK_STEP_COOLDOWN;
 						return;
 					}
 				}
 				else
 				{
-					if (num == 2)
+					if (this.mStep == SUCK_STEP_COOLDOWN)
 					{
 						this.SuckPlayerIn();
 						if (this.mTimerMoveSuckCooldown.Update())
@@ -723,7 +713,7 @@ namespace FutureDeathArena.Thing.Boss
 							this.Do_SetImage(9, 0);
 							this.Get_Body().mIgnoreBakedCollision = false;
 							base.Get_Body().Resize(36, 48);
-							this.mMove = -1;
+							this.mMove = MOVE_CHOOSE;
 						}
 					}
 				}
@@ -731,8 +721,7 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void MoveSpit()
 		{
-			int num = this.mStep;
-			if (num == 0)
+			if (this.mStep == SPIT_STEP_STARTUP)
 			{
 				this.Get_Body().mIgnoreBakedCollision = true;
 				base.Get_Body().Resize(36, 68);
@@ -766,13 +755,13 @@ namespace FutureDeathArena.Thing.Boss
 					this.Do_SetImage(8, 3);
 					this.Do_SetImage(9, 2);
 					this.Do_AddCameraShakeWhileOnScreen(360, 1, 1, 1, 1, 1f);
-					this.mStep = 1;
+					this.mStep = SPIT_STEP_ATTACK;
 					return;
 				}
 			}
 			else
 			{
-				if (num == 1)
+				if (this.mStep == SPIT_STEP_ATTACK)
 				{
 					this.BlowPlayerOut();
 					this.Do_AddParticles("BOSSSKULLSPITSPARKS", 2, base.Get_X() + this.mThroat.x, base.Get_Y() + this.mThroat.y);
@@ -780,7 +769,7 @@ namespace FutureDeathArena.Thing.Boss
 					{
 						this.mMoveSpitRotations = 0;
 						this.mMoveSpitDegree = 0f;
-						this.mStep = 2;
+						this.mStep = SPIT_STEP_COOLDOWN;
 						return;
 					}
 					// Whole turns completed so far. After MOVE_SPIT_ROTATIONS_LIMIT turns, firing
@@ -791,17 +780,16 @@ namespace FutureDeathArena.Thing.Boss
 						return;
 					}
 					// Subtracting 90 degrees makes degree 0 point straight up from the throat.
-					this.Do_ShootBullet("OBJECT_BULLET_BOSS_SKULL_BIG", false, (double)OeMath.ToRadians(this.mMoveSpitDegree - 90f), this.Get_TuningAsFloat("MOVE_SPIT_BULLET_SPEED"), this.mThroat.x, this.mThroat.y);
+					this.Do_ShootBullet("OBJECT_BULLET_BOSS_SKULL_BIG", false, OeMath.ToRadians(this.mMoveSpitDegree - 90f), this.Get_TuningAsFloat("MOVE_SPIT_BULLET_SPEED"), this.mThroat.x, this.mThroat.y);
 					// The step grows with each turn completed. For example, on turn 2 the angle
 					// advances by 5 × MOVE_SPIT_ROTATION_MUL per frame, in the direction away from
 					// the player.
-					float num2 = (float)(3 + this.mMoveSpitRotations);
-					this.mMoveSpitDegree += num2 * this.Get_TuningAsFloat("MOVE_SPIT_ROTATION_MUL") * (float)this.mMoveSpitDirection;
+					this.mMoveSpitDegree += (3 + this.mMoveSpitRotations) * this.Get_TuningAsFloat("MOVE_SPIT_ROTATION_MUL") * this.mMoveSpitDirection;
 					return;
 				}
 				else
 				{
-					if (num == 2)
+					if (this.mStep == SPIT_STEP_COOLDOWN)
 					{
 						this.BlowPlayerOut();
 						this.Do_SetImage(8, 3);
@@ -811,7 +799,7 @@ namespace FutureDeathArena.Thing.Boss
 						base.Get_Body().Resize(36, 48);
 						if (this.mTimerMoveSpitCooldown.Update())
 						{
-							this.mMove = -1;
+							this.mMove = MOVE_CHOOSE;
 							return;
 						}
 					}
@@ -820,19 +808,18 @@ namespace FutureDeathArena.Thing.Boss
 		}
 		public void FindNewBodyPosition()
 		{
-			int num = this.mBodyMovementPosition;
+			int previousPosition = this.mBodyMovementPosition;
 			// The loop picks again until the position differs from the previous one, so the boss
 			// always moves to a new row. It relies on NextInt(4) being able to return other
 			// values.
-			while (this.mBodyMovementPosition == num)
+			while (this.mBodyMovementPosition == previousPosition)
 			{
 				this.mBodyMovementPosition = this.Get_SeededRandom().NextInt(4);
 			}
 		}
 		public void MoveRope()
 		{
-			int num = this.mStep;
-			if (num == 0)
+			if (this.mStep == ROPE_STEP_STARTUP)
 			{
 				if (this.mTimerMoveRopeStartup.mCurrentFrame == 0)
 				{
@@ -843,10 +830,9 @@ namespace FutureDeathArena.Thing.Boss
 				this.Do_SetImage(9, 0);
 				if (this.mTimerMoveRopeStartup.Update())
 				{
-					int num2 = this.Get_Player().Is_OnRightSideOfScreen() ? -1 : 1;
 					// When the player is on the right, the rope starts at 180 degrees. Otherwise
 					// the angle left by the last rope (0) is used.
-					if (num2 == -1)
+					if (this.Get_Player().Is_OnRightSideOfScreen())
 					{
 						this.mMoveRopeDegree = 180f;
 					}
@@ -854,13 +840,13 @@ namespace FutureDeathArena.Thing.Boss
 					this.Do_SetImage(0, 0);
 					this.Do_SetImage(8, 2);
 					this.Do_SetImage(9, 0);
-					this.mStep = 1;
+					this.mStep = ROPE_STEP_ATTACK;
 					return;
 				}
 			}
 			else
 			{
-				if (num == 1)
+				if (this.mStep == ROPE_STEP_ATTACK)
 				{
 					// The move ends once MOVE_ROPE_MAX_ROPE_COUNT full turns are done. Count and
 					// degree are reset for the next use.
@@ -871,31 +857,31 @@ namespace FutureDeathArena.Thing.Boss
 						this.Do_SetImage(0, 0);
 						this.Do_SetImage(8, 0);
 						this.Do_SetImage(9, 0);
-						this.mStep = 2;
+						this.mStep = ROPE_STEP_COOLDOWN;
 						return;
 					}
 					// The two bullets are fired at mirrored angles (+d and -d) from the head gem.
-					this.Do_ShootBullet(false, (double)OeMath.ToRadians(this.mMoveRopeDegree), 3f, this.mHeadGem.x, this.mHeadGem.y);
-					this.Do_ShootBullet(false, (double)OeMath.ToRadians(-this.mMoveRopeDegree), 3f, this.mHeadGem.x, this.mHeadGem.y);
+					this.Do_ShootBullet(false, OeMath.ToRadians(this.mMoveRopeDegree), 3f, this.mHeadGem.x, this.mHeadGem.y);
+					this.Do_ShootBullet(false, OeMath.ToRadians(-this.mMoveRopeDegree), 3f, this.mHeadGem.x, this.mHeadGem.y);
 					// This counts full turns so far. The count, plus MOVE_ROPE_DEGREE_ADD and
 					// times MOVE_ROPE_MUL, is the per-frame step, so the spiral speeds up each
 					// turn.
 					this.mMoveRopeCount = (int)(OeMath.Abs(this.mMoveRopeDegree) / 360f);
-					this.mMoveRopeDegree += (float)(this.mMoveRopeCount + this.Get_TuningAsInt("MOVE_ROPE_DEGREE_ADD")) * this.Get_TuningAsFloat("MOVE_ROPE_MUL");
+					this.mMoveRopeDegree += (this.mMoveRopeCount + this.Get_TuningAsInt("MOVE_ROPE_DEGREE_ADD")) * this.Get_TuningAsFloat("MOVE_ROPE_MUL");
 					// The exact float test only fires when a step lands exactly on a multiple of
 					// 360. Stray speed grows with the turn count.
 					if (this.mMoveRopeDegree % 360f == 0f && this.Get_TuningAsInt("MOVE_ROPE_SHOOTS_STRAY_BULLETS") == 1)
 					{
-						this.Do_ShootBullet("OBJECT_BULLET_OVAL", true, 0.0, (float)(this.mMoveRopeCount + 1) * this.Get_TuningAsFloat("MOVE_ROPE_STRAY_BULLET_SPEED"), this.mHeadGem.x, this.mHeadGem.y);
+						this.Do_ShootBullet("OBJECT_BULLET_OVAL", true, 0.0, (this.mMoveRopeCount + 1) * this.Get_TuningAsFloat("MOVE_ROPE_STRAY_BULLET_SPEED"), this.mHeadGem.x, this.mHeadGem.y);
 						this.Do_PlaySound("genEnemyShotWeak");
 						return;
 					}
 				}
 				else
 				{
-					if (num == 2 && this.mTimerMoveRopeCooldown.Update())
+					if (this.mStep == ROPE_STEP_COOLDOWN && this.mTimerMoveRopeCooldown.Update())
 					{
-						this.mMove = -1;
+						this.mMove = MOVE_CHOOSE;
 						return;
 					}
 				}
@@ -913,7 +899,7 @@ namespace FutureDeathArena.Thing.Boss
 				// At the top row (position 0), move 0 (rope) is constrained for this pick.
 				if (this.mBodyMovementPosition == 0)
 				{
-					this.mMoveGetter.AddConstraint(0);
+					this.mMoveGetter.AddConstraint(MOVE_ROPE);
 				}
 				// The move is chosen now, but it only runs after MoveBody finishes travelling. The
 				// move also decides MoveBody's target height.

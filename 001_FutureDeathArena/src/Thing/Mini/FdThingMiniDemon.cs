@@ -134,17 +134,17 @@ namespace FutureDeathArena.Thing.Mini
                 body.mIsDisplayingHitSuccess = true;
             }
 
-            int num = 9;
-            mOrientations = new OePoint[num];
+            int orientationCount = 9;
+            mOrientations = new OePoint[orientationCount];
             for (int i = 0; i < mOrientations.Length; i++)
             {
                 mOrientations[i] = new OePoint();
             }
 
             // Builds a diagonal of positions, each 16 px further in and 16 px lower than the last.
-            // With num = 9 the x values run 160, 144, ..., 32 while y runs 16, 32, ..., 144, so
-            // index 0 is furthest out with the highest wall value.
-            int x = 16 * (1 + num);
+            // With orientationCount = 9 the x values run 160, 144, ..., 32 while y runs 16, 32,
+            // ..., 144, so index 0 is furthest out with the highest wall value.
+            int x = 16 * (1 + orientationCount);
             int y = 16;
             for (int i = 0; i < mOrientations.Length; i++)
             {
@@ -961,18 +961,17 @@ namespace FutureDeathArena.Thing.Mini
                             SendWallGoToTargetBroadcast();
                         }
 
-                        int mc2 = mTimerMoveAllAction.mCurrentFrame;
+                        int actionFrame = mTimerMoveAllAction.mCurrentFrame;
 
-                        if (mc2 % Get_TuningAsInt("MOVE_ORBY_ORB_FREQUENCY") == 0)
+                        if (actionFrame % Get_TuningAsInt("MOVE_ORBY_ORB_FREQUENCY") == 0)
                         {
                             Do_PlaySound("miniDemonOrbySpawn");
-                            OeThing thing = Do_BuildSummon(GetMouthX(), GetMouthY(), true, null, "MINI_DEMON_ORBY");
-                            Do_AddSummon(thing);
+                            Do_AddSummon(Do_BuildSummon(GetMouthX(), GetMouthY(), true, null, "MINI_DEMON_ORBY"));
                         }
 
                         if (IsPlayerTrackable())
                         {
-                            if (mc2 % Get_TuningAsInt("MOVE_ORBY_TRACKING_FREQUENCY") == 0)
+                            if (actionFrame % Get_TuningAsInt("MOVE_ORBY_TRACKING_FREQUENCY") == 0)
                             {
                                 double angle = OeThing.Get_Angle(GetMouthX(), GetMouthY(), Get_PlayerX(), Get_PlayerY());
 
@@ -983,7 +982,7 @@ namespace FutureDeathArena.Thing.Mini
                             // every frequency step measured from that frame. Both aiming and
                             // firing stop while the player is behind the mouth.
                             int firstBullet = Get_TuningAsInt("MOVE_ORBY_SHOOTING_START_FRAME");
-                            if (mc2 >= firstBullet && (mc2 - firstBullet) % Get_TuningAsInt("MOVE_ORBY_BULLET_FREQUENCY") == 0) {
+                            if (actionFrame >= firstBullet && (actionFrame - firstBullet) % Get_TuningAsInt("MOVE_ORBY_BULLET_FREQUENCY") == 0) {
                                 if (Get_TuningAsInt("MOVE_ORBY_SHOOTS_BULLETS") == 1) {
                                     Do_ShootBulletAbsolute(GetMouthX(), GetMouthY(), "OBJECT_BULLET_OVAL", false, mMoveOrbyBulletAngle, Get_TuningAsFloat("MOVE_ORBY_BULLET_SPEED"), 0, 0, 0);
                                 }
@@ -1069,9 +1068,8 @@ namespace FutureDeathArena.Thing.Mini
                         // fast bullets
                         if (mTimerMoveAllAction.mCurrentFrame % Get_TuningAsInt("MOVE_TARGETED_FAST_BULLET_FREQUENCY") == 0)
                         {
-                            int num = 5;
                             float spread = -180 - (2 * increment);
-                            for (int i = 0; i < num; i++)
+                            for (int i = 0; i < 5; i++)
                             {
                                 float angle = spread + (increment * i);
                                 Do_ShootBulletAbsolute(GetMouthX(), GetMouthY(), STR_DEFAULT_ENEMY_BULLET, false, OeMath.ToRadians(angle), mMoveTargetedCurrentVel, 0, 0, 0);
