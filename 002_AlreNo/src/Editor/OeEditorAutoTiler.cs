@@ -38,7 +38,7 @@ namespace AlreNo.Editor
                 }
             }
 
-            int num = 0;
+            int mask = 0;
             const int S_SIZE = 4;
             _mSixteenTileMap = new int[S_SIZE, S_SIZE];
 
@@ -49,8 +49,8 @@ namespace AlreNo.Editor
                     // The value stored at [x, y] is y * 4 + x, and AutoTile reads [xx, yy] as a
                     // column and row offset. So mask n is placed at column n % 4, row n / 4 of the
                     // block. For example, mask 6 is at column 2, row 1.
-                    _mSixteenTileMap[x, y] = num;
-                    num++;
+                    _mSixteenTileMap[x, y] = mask;
+                    mask++;
                 }
             }
 

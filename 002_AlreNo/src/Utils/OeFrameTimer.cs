@@ -70,8 +70,8 @@ namespace AlreNo.Utils
 		public bool IsAtPercentage(float percent)
 		{
 			// Rounds to a whole frame; limit 10 at 0.25 gives 2.5, rounded per OeMath.Round.
-			var num = OeMath.Round(mFrameLimit * percent);
-			if (mCurrentFrame == num) return true;
+			var targetFrame = OeMath.Round(mFrameLimit * percent);
+			if (mCurrentFrame == targetFrame) return true;
 			return false;
 		}
 		public void SetToTwoFourths()

@@ -142,7 +142,7 @@ namespace FutureDeathArena.Thing.Boss
                 case STEP_ATTACK:
 
                     int amount = GetMagicAmount();
-                    bool flag = true;
+                    bool haveAllArrived = true;
 
                     for (int i = 0; i < amount; i++)
                     {
@@ -152,7 +152,7 @@ namespace FutureDeathArena.Thing.Boss
                         // without a null check.
                         if (thing.Do_MoveSomewhere(mVec.x, mVec.y, mAccel) == false)
                         {
-                            flag = false;
+                            haveAllArrived = false;
 
                             // Acceleration grows for every spheroid still travelling in a frame,
                             // so with more spheroids it grows faster.
@@ -161,7 +161,7 @@ namespace FutureDeathArena.Thing.Boss
                     }
 
                     // The attack ends only once all spheroids report they have arrived.
-                    if (flag == true)
+                    if (haveAllArrived == true)
                     {
                         Do_DestroySummons();
                         Do_SetComplete();
