@@ -196,6 +196,7 @@ public class OeThing {
 
 
 	private static OeDictionaryStringObject<OeDictionaryStringObject<string>> _mMapTunings = new OeDictionaryStringObject<OeDictionaryStringObject<string>>();
+	private static OeDictionaryStringObject<OeDictionaryStringObject<string>> _mMapTuningsFloat = new OeDictionaryStringObject<OeDictionaryStringObject<string>>();
 	private static OeDictionaryStringObject<OeList<OeStringPair>> _mMapInitialSettings = new OeDictionaryStringObject<OeList<OeStringPair>>();
 
 	// Scrap
@@ -2141,28 +2142,27 @@ public class OeThing {
 	}
 
 	private string Get_TuningNameAsInt(string dataName) {
-		return Get_TuningName("INT", dataName);
+		return Get_TuningName(_mMapTunings, "INT", dataName);
 	}
 
 	/// <summary>
 	/// Builds tuning keys such as "[INT][speed]" and caches them in a static table keyed by
-	/// instance name and then type and data name, so each string is built only once. The type tag keeps an
-	/// int tuning and a float tuning with the same name apart.
+	/// instance name and then data name, so each string is built only once. Int and float
+	/// tunings have a table each, which keeps two with the same name apart.
 	/// </summary>
-	private string Get_TuningName(string dataType, string dataName) {
+	private string Get_TuningName(OeDictionaryStringObject<OeDictionaryStringObject<string>> tunings, string dataType, string dataName) {
 		string name = Get_Name();
-		if (!_mMapTunings.ContainsKey(name)) {
-			_mMapTunings.Add(name, new OeDictionaryStringObject<string>());
+		if (!tunings.ContainsKey(name)) {
+			tunings.Add(name, new OeDictionaryStringObject<string>());
 		}
-		OeDictionaryStringObject<string> map = _mMapTunings[name];
-		string key = dataType + dataName;
-		if (!map.ContainsKey(key)) {
-			map.Add(key, "[" + dataType + "][" + dataName + "]");
+		OeDictionaryStringObject<string> map = tunings[name];
+		if (!map.ContainsKey(dataName)) {
+			map.Add(dataName, "[" + dataType + "][" + dataName + "]");
 		}
-		return map[key];
+		return map[dataName];
 	}
 	public string Get_TuningNameAsFloat(string dataName) {
-		return Get_TuningName("FLT", dataName);
+		return Get_TuningName(_mMapTuningsFloat, "FLT", dataName);
 	}
 
 	// Only 1 direction can be used at once, set the direction to 0 to ignore
