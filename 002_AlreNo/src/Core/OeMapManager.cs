@@ -506,6 +506,8 @@ namespace AlreNo.Core
 
         public void SendInputFrame(int player, int frame)
         {
+            // The packet size follows the current delay, also when the console changes it: a
+            // 3-byte header plus delay+1 entries.
             int packetSize = 3 + ((1 + this.mInputDelay) * NETWORK_INPUT_DATA_SIZE);
             if (mPacketNetworkInput == null || mPacketNetworkInput.Length != packetSize)
             {
@@ -839,10 +841,6 @@ namespace AlreNo.Core
                     }
                 }
             }
-
-            // The packet size follows the current delay: a 3-byte header plus delay+1 entries. A
-            // delay changed by console resizes it in SendInputFrame.
-            mPacketNetworkInput = new byte[3 + ((1 + this.mInputDelay) * NETWORK_INPUT_DATA_SIZE)];
 
             _mIsPaused = false;
 
