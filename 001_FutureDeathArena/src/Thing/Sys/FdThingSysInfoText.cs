@@ -84,11 +84,11 @@ namespace FutureDeathArena.Thing.Sys
 			}
 
 			int timerSpeed = this.Get_SettingToInt(SETTINGS_INT_TEXT_SPEED);
-			// A speed below 1 shows the whole text at once; the timer is still given 1 so it never
-			// gets a zero period.
-			if (timerSpeed < 1)
+			// A speed below 1 shows the whole text at once, once the special text below is in
+			// place; the timer is still given 1 so it never gets a zero period.
+			bool isShownAtOnce = timerSpeed < 1;
+			if (isShownAtOnce)
 			{
-				this.mCurrentString = this.mTargetString;
 				timerSpeed = 1;
 			}
 
@@ -221,7 +221,7 @@ namespace FutureDeathArena.Thing.Sys
 				}
 			}
 
-			if (this.Get_SettingToInt(SETTINGS_INT_TEXT_SPEED) < 1)
+			if (isShownAtOnce)
 			{
 				this.mCurrentString = this.mTargetString;
 			}
