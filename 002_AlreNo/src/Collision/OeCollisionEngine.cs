@@ -1565,22 +1565,22 @@ namespace AlreNo.Collision
             int bottomRight = GetCollisionGridPositionX(phyRect.GetRight() - offset);
             int brCy = GetCollisionGridPositionY(phyRect.GetBottom() + 1);
 
-            // The bounds test covers the left sample. The right sample shares the row, and its
-            // column is checked against the grid width before it is read.
+            // The bounds test covers the left sample; the right sample is checked with IsPointSafe
+            // before it is read.
             if (bottomLeft >= 0 && blCy >= 0 && bottomLeft < _mCollisionGrid.GetLength(0) && blCy < _mCollisionGrid.GetLength(1))
             {
                 if (collisionBit == OeCollisionBit.ANY)
                 {
                     if (checkLeft && _mCollisionGrid[bottomLeft, blCy] != OeCollisionBit.EMPTY)
                         return true;
-                    if (checkRight && bottomRight < _mCollisionGrid.GetLength(0) && _mCollisionGrid[bottomRight, brCy] != OeCollisionBit.EMPTY)
+                    if (checkRight && IsPointSafe(bottomRight, brCy) && _mCollisionGrid[bottomRight, brCy] != OeCollisionBit.EMPTY)
                         return true;
                 }
                 else
                 {
                     if (checkLeft && _mCollisionGrid[bottomLeft, blCy] == collisionBit)
                         return true;
-                    if (checkRight && bottomRight < _mCollisionGrid.GetLength(0) && _mCollisionGrid[bottomRight, brCy] == collisionBit)
+                    if (checkRight && IsPointSafe(bottomRight, brCy) && _mCollisionGrid[bottomRight, brCy] == collisionBit)
                         return true;
                 }
             }
