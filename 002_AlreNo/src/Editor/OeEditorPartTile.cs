@@ -66,13 +66,13 @@ namespace AlreNo.Editor
         /// </summary>
         public void BucketFill(OeDrawTile givenDraw, int x, int y)
         {
-            Stack<int> pending = new Stack<int>();
-            pending.Push(y);
-            pending.Push(x);
+            Stack<OePoint> pending = new Stack<OePoint>();
+            pending.Push(new OePoint(x, y));
             while (pending.Count > 0)
             {
-                x = pending.Pop();
-                y = pending.Pop();
+                OePoint point = pending.Pop();
+                x = point.x;
+                y = point.y;
 
                 OeTile currentTile = GetGridTile(x, y);
             
@@ -107,7 +107,6 @@ namespace AlreNo.Editor
                 // looping when the painted tile still equals givenDraw, for example when painting a
                 // tile over itself. The lookup is linear, so a fill of n cells costs O(n²)
                 // comparisons.
-                OePoint point = new OePoint(x, y);
                 bool visited = false;
                 for (int i = 0; i < mBucketPoints.Count; i++)
                 {
@@ -124,14 +123,10 @@ namespace AlreNo.Editor
                 mBucketPoints.Add(point);
 
                 // Pushed in reverse so the neighbours are visited in the order x+1, x-1, y+1, y-1.
-                pending.Push(y-1);
-                pending.Push(x);
-                pending.Push(y+1);
-                pending.Push(x);
-                pending.Push(y);
-                pending.Push(x-1);
-                pending.Push(y);
-                pending.Push(x+1);
+                pending.Push(new OePoint(x, y-1));
+                pending.Push(new OePoint(x, y+1));
+                pending.Push(new OePoint(x-1, y));
+                pending.Push(new OePoint(x+1, y));
             }
         }
 
