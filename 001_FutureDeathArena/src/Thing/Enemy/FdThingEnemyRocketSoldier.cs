@@ -52,6 +52,7 @@ namespace FutureDeathArena.Thing.Enemy
                 item.mCallbackOnDeath = RocketCallback;
                 Do_AddSummon(thing);
             }
+            mTimerShooting.Update();
             Do_UpdateKit();
         }
 
