@@ -40,9 +40,6 @@ namespace FutureDeathArena.Thing.Enemy
         public override void Do_JustStarted()
         {
             base.Do_JustStarted();
-            // The angle is taken from mDirection before it is loaded from settings, so it comes
-            // from the direction left over from earlier rather than the configured one.
-            mDegree = mDirection.GetDegree() - 90;
             if (!Is_Summon())
             {
                 mDirection.x = Get_SettingToInt(SETTING_INT_DIRECTION_X);
@@ -54,6 +51,7 @@ namespace FutureDeathArena.Thing.Enemy
                 mDirection.x = -1;
                 mDirection.y = -1;
             }
+            mDegree = mDirection.GetDegree() - 90;
             RotateMe();
             Do_ResetFrameTimer(mShootTimer, Get_TuningAsInt("FRAMES_SHOOT_DELAY_LENGTH"));
             Do_SetAsEnemy();
