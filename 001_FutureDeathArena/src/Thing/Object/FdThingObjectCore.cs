@@ -26,8 +26,7 @@ namespace FutureDeathArena.Thing.Object
         public OeFrameTimer mTimerUncollectable;
 
         /// <summary>
-        /// Settings key for the core's look; it defaults to "0", but the start logic resets
-        /// mWhichCore to 0 instead of reading this setting.
+        /// Settings key for the core's look; it defaults to "0".
         /// </summary>
         protected string SETTINGS_INT_WHICH_CORE = "INT_WHICH_CORE";
 
@@ -70,7 +69,7 @@ namespace FutureDeathArena.Thing.Object
             // All state is reset here, not in the constructor, so a restarted level replays the
             // spawn blink and chime count from the start.
             this.mStep = FdThingObjectCore.STEP_IDLE;
-            this.mWhichCore = 0;
+            this.mWhichCore = this.Get_SettingToInt(this.SETTINGS_INT_WHICH_CORE);
             this.mChimeCount = 0;
             this.mIsDoneSpawnBlinking = false;
             this.mIsCollected = false;
