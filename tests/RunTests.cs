@@ -2,10 +2,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using AlreNo.Utils;
+using AlreNo.LevelData;
 using AlreNo.Resources;
 using AlreNo.Thing;
 using FutureDeathArena;
 using FutureDeathArena.Thing;
+using FutureDeathArena.Thing.Enemy;
+using FutureDeathArena.Thing.Object;
 using FutureDeathArena.Thing.Sys;
 using Xunit;
 
@@ -86,6 +89,35 @@ namespace Tests
                 Assert.Equal(0, cells[health].GetCurrentFrame());
                 Assert.Equal(cells[0].GetFrameLimit(), cells[0].GetCurrentFrame());
                 Assert.NotEqual(File.ReadAllBytes("data/gfx/game/hudHealthCell_00.png"), File.ReadAllBytes("data/gfx/game/hudHealthCell_02.png"));
+            });
+        }
+
+        /// <summary>
+        /// Builds a thing above the player as a level places it, with one setting given.
+        /// </summary>
+        private static OeThing Place(OeThing player, string name, string key, string value)
+        {
+            OeThingInstance instance = new OeThingInstance();
+            instance.mName = name;
+            instance.mArraySettingsData.Add(new OeStringPair(key, value));
+            instance.SetupSettings();
+            return GameRunner.GetMap().BuildThing(player.Get_X(), player.Get_Y() - 64, true, instance, name, null);
+        }
+
+        /// <summary>
+        /// Placed things start from their level settings: a spinner set to face right aims its
+        /// first shot at 0 degrees, and a core set to the skull variant shows the skull.
+        /// </summary>
+        [Fact]
+        public void PlacedThingsStartFromTheirSettings()
+        {
+            GameRunner.Run(() =>
+            {
+                FdThingPlayer player = StartLevelZero();
+                FdThingEnemyTurretSpinner spinner = (FdThingEnemyTurretSpinner)Place(player, "ENEMY_TURRET_SPINNER", "INT_DIRECTION_X", "1");
+                Assert.Equal(0f, spinner.mDegree);
+                OeThing core = Place(player, "OBJECT_CORE", "INT_WHICH_CORE", "7");
+                Assert.Equal(FdSpriteObjectCore.IMAGE_SKULL, core.Get_CurrentImagePhase(FdSpriteObjectCore.LAYER_BASIC));
             });
         }
 
