@@ -69,7 +69,8 @@ namespace AlreNo.Menu
         {
             if (!_mControllersHaveBeenReset)
             {
-                // This flag is set on the first update and then only stays true.
+                // The first update frees the player's controller, so the next one used is taken.
+                OeInput.Instance().GetPlayer(_mPlayer).UnsetController();
                 _mControllersHaveBeenReset = true;
             }
 
@@ -79,8 +80,7 @@ namespace AlreNo.Menu
                 return;
             }
 
-            // The prompt closes as soon as the player has any controller set, and this includes
-            // one that was set before the prompt opened.
+            // The prompt closes as soon as the player has a controller set again.
             if (OeInput.Instance().GetPlayer(_mPlayer).IsControllerSet())
             {
                 GoBackwards();
