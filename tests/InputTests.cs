@@ -1,5 +1,6 @@
 using System.Text;
 using AlreNo.Input;
+using AlreNo.Menu;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -71,6 +72,37 @@ namespace Tests
             {
                 OeInput.HACK_IS_ON_MENU = false;
             }
+        }
+
+        /// <summary>
+        /// The change-controller prompt frees the player's controller when it opens, and closes
+        /// once a controller is set again.
+        /// </summary>
+        [Fact]
+        public void ChangeControllerPromptWaitsForTheNextController()
+        {
+            GameRunner.Run(() =>
+            {
+                OeInputPlayer player = OeInput.Instance().GetPlayer(0);
+                OeMenu parent = new OeMenu(null);
+                OeMenu prompt = new OeMenuChangeController(null, 0);
+                try
+                {
+                    player.SetController(0);
+                    parent.GoForward(prompt);
+                    prompt.Update();
+                    Assert.False(parent.IsOnRoot());
+                    Assert.False(player.IsControllerSet());
+
+                    player.SetController(1);
+                    prompt.Update();
+                    Assert.True(parent.IsOnRoot());
+                }
+                finally
+                {
+                    player.UnsetController();
+                }
+            });
         }
     }
 }
