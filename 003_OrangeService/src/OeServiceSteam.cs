@@ -337,7 +337,7 @@ namespace OrangeService
                 CSteamID id = SteamMatchmaking.GetLobbyMemberByIndex(_mLobby, i);
                 if (id != CSteamID.Nil)
                 {
-                    text += new CSteamID(id.m_SteamID);
+                    text += SteamFriends.GetFriendPersonaName(id);
                     text += ",";
                 }
             }
