@@ -96,6 +96,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LobbyUserNamesAreTheMembersNames()
+        {
+            SteamAPI.IsSteamRunning = true;
+            OeService service = OeService.CreateService(false, false, false);
+            service.CreateLobby();
+            RunFrames(service);
+            Assert.True(service.IsInLobby());
+            Assert.Equal(Environment.UserName + ",", service.GetLobbyUserNames());
+            service.LeaveLobby();
+        }
+
+        [Fact]
         public void SetAchievementReachesSteamUntilReset()
         {
             OeService service = StartSteam(false);
